@@ -1,0 +1,226 @@
+// The start: what Unity's player does when it opens the game's first scene. It builds that scene,
+// starts the game server stand-in unless the setting SUDOKU_SERVER_URL names a server, runs the
+// frames, and takes the user's commands (show, click, type, key, wait, quit).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using Soduko.Const;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public class Session : IDisposable
+    {
+        /// <summary>Game time that follows every command but wait, so tweens and coroutines settle.</summary>
+        public const float Settle = 1f;
+
+        readonly Action<string> output;
+        GameServer.Server server;
+        Transform canvas;
+
+        public bool Ended { get { return EngineLoop.QuitRequested; } }
+
+        Session(Action<string> output) { this.output = output; }
+
+        /// <summary>Builds the first scene and runs it until the first screen is up.</summary>
+        public static Session Boot(Action<string> output)
+        {
+            Session s = new Session(output);
+            Debug.Sink = (type, text) => output((type == LogType.Log ? "log: " : type.ToString().ToLowerInvariant() + ": ") + text);
+            string url = Environment.GetEnvironmentVariable("SUDOKU_SERVER_URL");
+            if (string.IsNullOrEmpty(url))
+            {
+                s.server = new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "gamedata"));
+                s.server.Start(0);
+                url = s.server.BaseUrl;
+            }
+            Constant.base_url = url;
+            s.BuildScene();
+            s.Wait(Settle);
+            return s;
+        }
+
+        void BuildScene()
+        {
+            GameObject camera = new GameObject("UICamera");
+            camera.tag = "UICamera";
+            camera.AddComponent<Camera>();
+
+            GameObject root = new GameObject("Canvas");
+            root.tag = "Canvas";
+            root.AddComponent<Canvas>();
+            canvas = root.transform;
+            foreach (string layer in new[] { "Normal", "Fixed", "PopUp", "ScriptsMgr" }) Child(canvas, layer);
+
+            Transform loading = Child(canvas, "Loading");
+            Transform sprites = Child(Child(loading, "Loading_Ani"), "Sprites");
+            for (int i = 0; i < 8; i++) Child(sprites, "Sprite" + i).gameObject.AddComponent<Image>();
+            loading.gameObject.SetActive(false);
+
+            Transform tips = Child(canvas, "Error_Tips");
+            tips.gameObject.AddComponent<Image>().color = Color.clear;
+            Child(tips, "Text").gameObject.AddComponent<Text>().color = Color.clear;
+
+            Transform pay = Child(canvas, "PayLoading");
+            Child(pay, "Quan").gameObject.AddComponent<Image>();
+            Child(pay, "Text").gameObject.AddComponent<Text>();
+            pay.gameObject.SetActive(false);
+
+            GameObject main = new GameObject("Main");
+            main.AddComponent<Main>();
+            main.AddComponent<UIFrameWork.UIManager>();
+            main.AddComponent<cn.sharesdk.unity3d.ShareSDK>();
+        }
+
+        static Transform Child(Transform parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            return go.transform;
+        }
+
+        /// <summary>Runs frames for that much game time, or until the game quits.</summary>
+        public void Wait(float seconds)
+        {
+            int frames = Mathf.CeilToInt(seconds / EngineLoop.FrameTime - 0.001f);
+            for (int i = 0; i < frames && !Ended; i++) EngineLoop.RunFrame();
+        }
+
+        /// <summary>Carries out one command line; what it answers goes to the output.</summary>
+        public void Execute(string line)
+        {
+            line = line.Trim();
+            if (line.Length == 0) return;
+            string[] parts = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            string rest = parts.Length > 1 ? parts[1].Trim() : "";
+            try
+            {
+                switch (parts[0])
+                {
+                    case "show": Show(); return;
+                    case "click": Click(rest); break;
+                    case "type": Type(rest); break;
+                    case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); break;
+                    case "wait": Wait(float.Parse(rest, CultureInfo.InvariantCulture)); return;
+                    case "quit": EngineLoop.QuitRequested = true; return;
+                    default: output("error: unknown command " + parts[0]); return;
+                }
+            }
+            catch (Exception ex) when (ex is ArgumentException || ex is FormatException || ex is KeyNotFoundException)
+            {
+                output("error: " + ex.Message);
+                return;
+            }
+            Wait(Settle);
+        }
+
+        void Show()
+        {
+            foreach (KeyValuePair<string, GameObject> item in Listed())
+            {
+                GameObject go = item.Value;
+                foreach (Component c in go.GetComponents<Component>())
+                {
+                    string state = Describe(c);
+                    if (state != null) output(item.Key + " " + state);
+                }
+            }
+        }
+
+        static string Describe(Component c)
+        {
+            if (c is Button b) return "Button" + (b.interactable ? "" : " (not interactable)");
+            if (c is Toggle t) return "Toggle " + (t.isOn ? "on" : "off") + (t.interactable ? "" : " (not interactable)");
+            if (c is InputField f) return "InputField \"" + f.text + "\"";
+            if (c is Text x) return "Text \"" + x.text.Replace("\n", "\\n") + "\"";
+            return null;
+        }
+
+        /// <summary>The active objects under the canvas by path; a repeated sibling name gets #2, #3...</summary>
+        List<KeyValuePair<string, GameObject>> Listed()
+        {
+            List<KeyValuePair<string, GameObject>> list = new List<KeyValuePair<string, GameObject>>();
+            Walk(canvas, "", list);
+            return list;
+        }
+
+        static void Walk(Transform t, string path, List<KeyValuePair<string, GameObject>> list)
+        {
+            Dictionary<string, int> seen = new Dictionary<string, int>();
+            for (int i = 0; i < t.childCount; i++)
+            {
+                Transform c = t.GetChild(i);
+                if (!c.gameObject.activeInHierarchy) continue;
+                seen.TryGetValue(c.name, out int n);
+                seen[c.name] = ++n;
+                string p = (path.Length == 0 ? "" : path + "/") + c.name + (n > 1 ? "#" + n : "");
+                list.Add(new KeyValuePair<string, GameObject>(p, c.gameObject));
+                Walk(c, p, list);
+            }
+        }
+
+        GameObject Find(string path)
+        {
+            foreach (KeyValuePair<string, GameObject> item in Listed())
+                if (item.Key == path) return item.Value;
+            throw new ArgumentException("no active object at " + path);
+        }
+
+        /// <summary>A tap: pointer down, up and click go to the nearest object on the way up that
+        /// handles each, as Unity's event system sends them.</summary>
+        void Click(string args)
+        {
+            string[] a = args.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (a.Length != 1 && a.Length != 3) throw new ArgumentException("usage: click PATH [X Y]");
+            GameObject go = Find(a[0]);
+            if (a.Length == 3)
+                Input.mousePosition = new Vector3(float.Parse(a[1], CultureInfo.InvariantCulture), float.Parse(a[2], CultureInfo.InvariantCulture), 0);
+            PointerEventData data = new PointerEventData(EventSystem.current)
+            {
+                position = Input.mousePosition,
+                pressPosition = Input.mousePosition,
+                pointerPress = go,
+                pointerEnter = go,
+                rawPointerPress = go
+            };
+            bool handled = Send<IPointerDownHandler>(go, h => h.OnPointerDown(data));
+            handled |= Send<IPointerUpHandler>(go, h => h.OnPointerUp(data));
+            handled |= Send<IPointerClickHandler>(go, h => h.OnPointerClick(data));
+            if (!handled) output("error: nothing at " + a[0] + " takes a tap");
+        }
+
+        static bool Send<T>(GameObject go, Action<T> call) where T : class
+        {
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                T[] handlers = t.gameObject.GetComponents<T>();
+                if (handlers.Length == 0) continue;
+                foreach (T h in handlers)
+                {
+                    try { call(h); }
+                    catch (Exception ex) { Debug.LogException(ex); }
+                }
+                return true;
+            }
+            return false;
+        }
+
+        void Type(string args)
+        {
+            string[] a = args.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            if (a.Length == 0) throw new ArgumentException("usage: type PATH TEXT");
+            InputField field = Find(a[0]).GetComponents<InputField>().Length > 0 ? Find(a[0]).GetComponent<InputField>() : null;
+            if (field == null) throw new ArgumentException("no InputField at " + a[0]);
+            field.TypeText(a.Length > 1 ? a[1] : "");
+        }
+
+        public void Dispose()
+        {
+            if (server != null) server.Dispose();
+        }
+    }
+}

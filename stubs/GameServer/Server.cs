@@ -1,0 +1,132 @@
+// Stand-in for the game's server: answers the client's "/app/..." and "/aso/..." routes on
+// 127.0.0.1, each reply computed from the request and the state this instance keeps in memory for
+// the run. A route it doesn't know answers {"status":"notfound"}.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using LitJson;
+
+namespace GameServer
+{
+    /// <summary>One request: the route, the posted JSON and the caller's headers.</summary>
+    public class Request
+    {
+        public string Path;
+        public JsonData Body;
+        public string UserId;
+        public string Token;
+
+        public string Str(string key)
+        {
+            return Body != null && Body.IsObject && Body.ContainsKey(key) && Body[key] != null ? Body[key].ToString() : "";
+        }
+    }
+
+    public partial class Server : IDisposable
+    {
+        readonly HttpListener listener = new HttpListener();
+        readonly Dictionary<string, Func<Request, JsonData>> routes = new Dictionary<string, Func<Request, JsonData>>();
+        readonly object gate = new object();
+        readonly string dataDir;
+        Thread loop;
+
+        public int Port { get; private set; }
+        public string BaseUrl { get { return "http://127.0.0.1:" + Port; } }
+
+        /// <summary>dataDir holds the JSON data files (puzzles, courses, goods...).</summary>
+        public Server(string dataDir)
+        {
+            this.dataDir = dataDir;
+            RegisterRoutes();
+        }
+
+        /// <summary>Listens on the port, or on a free one when port is 0.</summary>
+        public void Start(int port)
+        {
+            Port = port != 0 ? port : FreePort();
+            listener.Prefixes.Add(BaseUrl + "/");
+            listener.Start();
+            loop = new Thread(Serve) { IsBackground = true, Name = "GameServer" };
+            loop.Start();
+        }
+
+        static int FreePort()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int p = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return p;
+        }
+
+        void Route(string path, Func<Request, JsonData> handler) { routes[path] = handler; }
+
+        /// <summary>Answers one request; the in-process tests and the HTTP loop both come here.</summary>
+        public JsonData Handle(Request req)
+        {
+            lock (gate)
+            {
+                if (!routes.TryGetValue(req.Path, out Func<Request, JsonData> handler)) return Status("notfound");
+                return handler(req);
+            }
+        }
+
+        void Serve()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = listener.GetContext(); }
+                catch (Exception) { return; }
+                JsonData reply;
+                try
+                {
+                    string text = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                    Request req = new Request
+                    {
+                        Path = ctx.Request.Url.AbsolutePath,
+                        Body = string.IsNullOrWhiteSpace(text) ? new JsonData() : JsonMapper.ToObject(text),
+                        UserId = ctx.Request.Headers["userId"] ?? "",
+                        Token = ctx.Request.Headers["token"] ?? ""
+                    };
+                    reply = Handle(req);
+                }
+                catch (Exception ex)
+                {
+                    reply = Status("error");
+                    reply["msg"] = ex.Message;
+                }
+                byte[] bytes = Encoding.UTF8.GetBytes(reply.ToJson());
+                ctx.Response.ContentType = "application/json; charset=utf-8";
+                ctx.Response.ContentLength64 = bytes.Length;
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+        }
+
+        public static JsonData Status(string status)
+        {
+            JsonData d = new JsonData();
+            d["status"] = status;
+            return d;
+        }
+
+        /// <summary>A data file beside the server, parsed.</summary>
+        JsonData Data(string file)
+        {
+            return JsonMapper.ToObject(File.ReadAllText(Path.Combine(dataDir, file)));
+        }
+
+        public void Dispose()
+        {
+            try { listener.Stop(); listener.Close(); } catch (ObjectDisposedException) { }
+        }
+
+        /// <summary>Each part of the stand-in adds its routes here.</summary>
+        void RegisterRoutes() { }
+    }
+}

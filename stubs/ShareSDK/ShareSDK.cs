@@ -1,0 +1,51 @@
+// Stand-in for the ShareSDK plug-in (cn.sharesdk.unity3d): third-party sign-in is a service that
+// is not rebuilt. Authorize answers with the identity the setting SUDOKU_SIGNIN_IDENTITY gives
+// ("openid,token,name"), else the user cancelled.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace cn.sharesdk.unity3d
+{
+    public enum PlatformType { Unknown = 0, QQ = 24, WeChat = 22 }
+
+    public enum ResponseState { Begin = 0, Success = 1, Fail = 2, Cancel = 3 }
+
+    public class ShareSDK : MonoBehaviour
+    {
+        public delegate void EventHandler(int reqID, ResponseState state, PlatformType type, Hashtable data);
+
+        public EventHandler authHandler;
+        readonly Dictionary<PlatformType, Hashtable> authorized = new Dictionary<PlatformType, Hashtable>();
+        int reqID;
+
+        public int Authorize(PlatformType platform)
+        {
+            reqID++;
+            string identity = Environment.GetEnvironmentVariable("SUDOKU_SIGNIN_IDENTITY");
+            if (string.IsNullOrEmpty(identity))
+            {
+                authHandler?.Invoke(reqID, ResponseState.Cancel, platform, null);
+                return reqID;
+            }
+            string[] parts = identity.Split(',');
+            Hashtable info = new Hashtable();
+            info["openID"] = parts[0];
+            info["token"] = parts.Length > 1 ? parts[1] : parts[0];
+            info["userName"] = parts.Length > 2 ? parts[2] : parts[0];
+            authorized[platform] = info;
+            authHandler?.Invoke(reqID, ResponseState.Success, platform, info);
+            return reqID;
+        }
+
+        public bool IsAuthorized(PlatformType platform) { return authorized.ContainsKey(platform); }
+
+        public void CancelAuthorize(PlatformType platform) { authorized.Remove(platform); }
+
+        public Hashtable GetAuthInfo(PlatformType platform)
+        {
+            return authorized.TryGetValue(platform, out Hashtable info) ? info : null;
+        }
+    }
+}
