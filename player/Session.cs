@@ -136,7 +136,7 @@ namespace Player
             if (c is Button b) return "Button" + (b.interactable ? "" : " (not interactable)");
             if (c is Toggle t) return "Toggle " + (t.isOn ? "on" : "off") + (t.interactable ? "" : " (not interactable)");
             if (c is InputField f) return "InputField \"" + f.text + "\"";
-            if (c is Text x) return "Text \"" + x.text.Replace("\n", "\\n") + "\"";
+            if (c is Text x && x.text.Length > 0 && x.color.a > 0) return "Text \"" + x.text.Replace("\n", "\\n") + "\"";
             return null;
         }
 

@@ -1,7 +1,9 @@
+using System;
 using UnityEngine;
 
 /// <summary>
-/// 广告管理: asks the ad network of this store channel for its ads.
+/// 广告管理: asks the ad network of this store channel for its ads (banner, rewarded video,
+/// splash) and keeps the banner's state for the play screens.
 /// </summary>
 public class ADManager
 {
@@ -15,13 +17,97 @@ public class ADManager
     }
 
     /// <summary>
+    /// 渠道广告开关, set from the server's installation settings (AdType, BannerAdType).
+    /// </summary>
+    public bool isShanhu = false;
+    public bool isShanhuBanner = false;
+    /// <summary>
+    /// A banner has loaded and waits to be shown.
+    /// </summary>
+    public bool canShowBanner = false;
+    /// <summary>
+    /// A banner is on screen.
+    /// </summary>
+    public bool isShowing = false;
+    /// <summary>
+    /// 刷新计时: seconds the banner has been shown, and after how many it is refreshed.
+    /// </summary>
+    public float renderTime = 0;
+    public float RePlayTime = 30;
+    private int bannerHeight;
+
+    private string AppId
+    {
+        get { return AndroidPlatform.Instance.PlatformAD_Data[AndroidPlatform.Instance.PlatformAD_Index, 1]; }
+    }
+
+    private string Slot(int column)
+    {
+        return AndroidPlatform.Instance.PlatformAD_Data[AndroidPlatform.Instance.PlatformAD_Index, column];
+    }
+
+    /// <summary>
     /// 开屏广告: the channel's app id and splash slot come from AndroidPlatform.PlatformAD_Data.
     /// </summary>
     public void LoadSplashAd()
     {
-        int index = AndroidPlatform.Instance.PlatformAD_Index;
-        string appId = AndroidPlatform.Instance.PlatformAD_Data[index, 1];
-        string slotId = AndroidPlatform.Instance.PlatformAD_Data[index, 2];
-        AdNetwork.LoadSplashAd(appId, slotId);
+        AdNetwork.LoadSplashAd(AppId, Slot(2));
+    }
+
+    /// <summary>
+    /// 加载banner: height is the banner's height in the layout (0: the default).
+    /// </summary>
+    public void LoadExpressBannerAd(int height = 0)
+    {
+        bannerHeight = height;
+        canShowBanner = AdNetwork.LoadBanner(AppId, Slot(3));
+    }
+
+    /// <summary>
+    /// 显示banner: callback(0) when it shows, callback(1) when it closes.
+    /// </summary>
+    public void ShowExpressBannerAd(Action<int> callback)
+    {
+        isShowing = true;
+        renderTime = 0;
+        callback(0);
+    }
+
+    /// <summary>
+    /// 刷新banner
+    /// </summary>
+    public void RePlayBanner()
+    {
+        LoadExpressBannerAd(bannerHeight);
+    }
+
+    public void DisposeBanner()
+    {
+        isShowing = false;
+        canShowBanner = false;
+    }
+
+    /// <summary>
+    /// 预加载激励视频
+    /// </summary>
+    public void LoadAD()
+    {
+        AdNetwork.LoadRewardedVideo(AppId, Slot(5));
+    }
+
+    /// <summary>
+    /// 播放激励视频: callback(true) when it was watched to the end.
+    /// </summary>
+    public void Play(Action<bool> callback)
+    {
+        callback(AdNetwork.ShowRewardedVideo(AppId, Slot(5)));
+    }
+
+    /// <summary>
+    /// 刘海屏: the iPhone X family's layout.
+    /// </summary>
+    public bool isIphoneX()
+    {
+        return Application.platform == RuntimePlatform.IPhonePlayer && (float)Screen.height / Screen.width > 2f;
     }
 }

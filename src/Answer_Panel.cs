@@ -10,7 +10,6 @@ using System.Text;
 using UIFrameWork;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>

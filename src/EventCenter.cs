@@ -68,6 +68,24 @@ public class EventCenter
         m_EventTable[eventType] = (CallBack<T, X>)m_EventTable[eventType] + callBack;
     }
 
+    public static void AddListener<T, X, Y>(eEventType eventType, CallBack<T, X, Y> callBack)
+    {
+        OnListenerAdding(eventType, callBack);
+        m_EventTable[eventType] = (CallBack<T, X, Y>)m_EventTable[eventType] + callBack;
+    }
+
+    public static void AddListener<T, X, Y, Z>(eEventType eventType, CallBack<T, X, Y, Z> callBack)
+    {
+        OnListenerAdding(eventType, callBack);
+        m_EventTable[eventType] = (CallBack<T, X, Y, Z>)m_EventTable[eventType] + callBack;
+    }
+
+    public static void AddListener<T, X, Y, Z, W>(eEventType eventType, CallBack<T, X, Y, Z, W> callBack)
+    {
+        OnListenerAdding(eventType, callBack);
+        m_EventTable[eventType] = (CallBack<T, X, Y, Z, W>)m_EventTable[eventType] + callBack;
+    }
+
     public static void RemoveListener(eEventType eventType, CallBack callBack)
     {
         OnListenerRemoving(eventType, callBack);
@@ -94,6 +112,36 @@ public class EventCenter
         if (m_EventTable.ContainsKey(eventType))
         {
             m_EventTable[eventType] = (CallBack<T, X>)m_EventTable[eventType] - callBack;
+            OnListenerRemoved(eventType);
+        }
+    }
+
+    public static void RemoveListener<T, X, Y>(eEventType eventType, CallBack<T, X, Y> callBack)
+    {
+        OnListenerRemoving(eventType, callBack);
+        if (m_EventTable.ContainsKey(eventType))
+        {
+            m_EventTable[eventType] = (CallBack<T, X, Y>)m_EventTable[eventType] - callBack;
+            OnListenerRemoved(eventType);
+        }
+    }
+
+    public static void RemoveListener<T, X, Y, Z>(eEventType eventType, CallBack<T, X, Y, Z> callBack)
+    {
+        OnListenerRemoving(eventType, callBack);
+        if (m_EventTable.ContainsKey(eventType))
+        {
+            m_EventTable[eventType] = (CallBack<T, X, Y, Z>)m_EventTable[eventType] - callBack;
+            OnListenerRemoved(eventType);
+        }
+    }
+
+    public static void RemoveListener<T, X, Y, Z, W>(eEventType eventType, CallBack<T, X, Y, Z, W> callBack)
+    {
+        OnListenerRemoving(eventType, callBack);
+        if (m_EventTable.ContainsKey(eventType))
+        {
+            m_EventTable[eventType] = (CallBack<T, X, Y, Z, W>)m_EventTable[eventType] - callBack;
             OnListenerRemoved(eventType);
         }
     }
@@ -137,6 +185,48 @@ public class EventCenter
                 throw new Exception(string.Format("广播事件错误：事件{0}对应委托具有不同的类型", eventType));
             }
             callBack(arg1, arg2);
+        }
+    }
+
+    public static void Broadcast<T, X, Y>(eEventType eventType, T arg1, X arg2, Y arg3)
+    {
+        Delegate d = GetListener(eventType);
+        if (d != null)
+        {
+            CallBack<T, X, Y> callBack = d as CallBack<T, X, Y>;
+            if (callBack == null)
+            {
+                throw new Exception(string.Format("广播事件错误：事件{0}对应委托具有不同的类型", eventType));
+            }
+            callBack(arg1, arg2, arg3);
+        }
+    }
+
+    public static void Broadcast<T, X, Y, Z>(eEventType eventType, T arg1, X arg2, Y arg3, Z arg4)
+    {
+        Delegate d = GetListener(eventType);
+        if (d != null)
+        {
+            CallBack<T, X, Y, Z> callBack = d as CallBack<T, X, Y, Z>;
+            if (callBack == null)
+            {
+                throw new Exception(string.Format("广播事件错误：事件{0}对应委托具有不同的类型", eventType));
+            }
+            callBack(arg1, arg2, arg3, arg4);
+        }
+    }
+
+    public static void Broadcast<T, X, Y, Z, W>(eEventType eventType, T arg1, X arg2, Y arg3, Z arg4, W arg5)
+    {
+        Delegate d = GetListener(eventType);
+        if (d != null)
+        {
+            CallBack<T, X, Y, Z, W> callBack = d as CallBack<T, X, Y, Z, W>;
+            if (callBack == null)
+            {
+                throw new Exception(string.Format("广播事件错误：事件{0}对应委托具有不同的类型", eventType));
+            }
+            callBack(arg1, arg2, arg3, arg4, arg5);
         }
     }
 }

@@ -1,9 +1,7 @@
 using UnityEngine;
 
-using VJFrame.NetWork;
 using DG.Tweening;
 using UnityEngine.UI;
-using LanleNexSudoku.UFO;
 using System.Collections.Generic;
 
 public partial class Sudoku_Checkerboard : MonoBehaviour
@@ -12,7 +10,7 @@ public partial class Sudoku_Checkerboard : MonoBehaviour
     /// 填数字逻辑
     /// </summary>
     /// <param name="what"></param>
-    public void WriteGrid(int what,bool isCandidate)
+    public void WriteGrid(int what,bool isCandidate = false)
     {
         // Givens cannot be changed and record no undo step.
         if (grid_Button[now_Select].isAnswer)

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Sudoku_Checkerboard_Data_Need;
 using DG.Tweening;
 using Soduko.Tool;
 using UIFrameWork;

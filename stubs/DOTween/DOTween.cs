@@ -9,9 +9,11 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad }
+    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InQuart, OutQuart, OutExpo, OutBack, OutElastic, OutBounce, InOutBounce }
 
     public enum LoopType { Restart, Yoyo, Incremental }
+
+    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
 
     public abstract class Tween
     {
@@ -45,8 +47,26 @@ namespace DG.Tweening
                 case Ease.InOutSine: return -((float)Math.Cos(Math.PI * t) - 1) / 2;
                 case Ease.InQuad: return t * t;
                 case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - (-2 * t + 2) * (-2 * t + 2) / 2;
+                case Ease.InQuart: return t * t * t * t;
+                case Ease.OutQuart: return 1 - (float)Math.Pow(1 - t, 4);
+                case Ease.OutExpo: return t >= 1 ? 1 : 1 - (float)Math.Pow(2, -10 * t);
+                case Ease.OutBack: return 1 + 2.70158f * (float)Math.Pow(t - 1, 3) + 1.70158f * (float)Math.Pow(t - 1, 2);
+                case Ease.OutElastic:
+                    return t <= 0 ? 0 : t >= 1 ? 1 : (float)(Math.Pow(2, -10 * t) * Math.Sin((t * 10 - 0.75) * (2 * Math.PI / 3)) + 1);
+                case Ease.OutBounce: return Bounce(t);
+                case Ease.InOutBounce: return t < 0.5f ? (1 - Bounce(1 - 2 * t)) / 2 : (1 + Bounce(2 * t - 1)) / 2;
                 default: return 1 - (1 - t) * (1 - t);
             }
+        }
+
+        static float Bounce(float t)
+        {
+            const float n = 7.5625f, d = 2.75f;
+            if (t < 1 / d) return n * t * t;
+            if (t < 2 / d) { t -= 1.5f / d; return n * t * t + 0.75f; }
+            if (t < 2.5f / d) { t -= 2.25f / d; return n * t * t + 0.9375f; }
+            t -= 2.625f / d;
+            return n * t * t + 0.984375f;
         }
 
         /// <summary>Moves the tween by dt seconds; returns false once it is finished.</summary>
@@ -113,6 +133,12 @@ namespace DG.Tweening
 
         internal override void Begin() { begin?.Invoke(); }
         internal override void Apply(float t) { apply(t); }
+    }
+
+    /// <summary>A sequence of tweens; the game only keeps one in a field.</summary>
+    public sealed class Sequence : Tween
+    {
+        internal override void Apply(float t) { }
     }
 
     public static class DOTween
@@ -206,6 +232,138 @@ namespace DG.Tweening
                 done = now;
                 return p;
             });
+            t.target = target;
+            t.duration = duration;
+            return DOTween.Add(t);
+        }
+
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
+        {
+            return DOTween.To(target, () => target.position, v => target.position = v, endValue, duration);
+        }
+
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
+        {
+            return DOTween.To(target, () => target.position.y, y => target.position = new Vector3(target.position.x, y, target.position.z), endValue, duration);
+        }
+
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
+        {
+            return DOTween.To(target, () => target.localPosition, v => target.localPosition = v, endValue, duration);
+        }
+
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
+        {
+            return DOTween.To(target, () => target.localPosition.x, x => target.localPosition = new Vector3(x, target.localPosition.y, target.localPosition.z), endValue, duration);
+        }
+
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
+        {
+            return DOTween.To(target, () => target.localPosition.y, y => target.localPosition = new Vector3(target.localPosition.x, y, target.localPosition.z), endValue, duration);
+        }
+
+        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
+        {
+            return DOTween.To(target, () => target.localScale, v => target.localScale = v, endValue, duration);
+        }
+
+        public static Tweener DOScale(this Transform target, float endValue, float duration)
+        {
+            return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
+        }
+
+        /// <summary>A hop in local space, as DOJump.</summary>
+        public static Tweener DOLocalJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
+        {
+            return Jump(target, () => target.localPosition, v => target.localPosition = v, endValue, jumpPower, numJumps, duration);
+        }
+
+        /// <summary>Moves by the offset in world space, relative to where the transform is when the tween starts.</summary>
+        public static Tweener DOBlendableMoveBy(this Transform target, Vector3 byValue, float duration)
+        {
+            Vector3 done = Vector3.zero;
+            Tweener t = new Tweener(null, p =>
+            {
+                Vector3 now = byValue * p;
+                target.position += now - done;
+                done = now;
+                return p;
+            });
+            t.target = target;
+            t.duration = duration;
+            return DOTween.Add(t);
+        }
+
+        /// <summary>Euler angles; FastBeyond360 and the AxisAdd modes turn the whole way given.</summary>
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        {
+            Vector3 start = Vector3.zero;
+            Tweener t = new Tweener(() => start = target.eulerAngles, p =>
+            {
+                Vector3 end = mode == RotateMode.WorldAxisAdd || mode == RotateMode.LocalAxisAdd ? start + endValue : endValue;
+                target.eulerAngles = start + (end - start) * p;
+                return p;
+            });
+            t.target = target;
+            t.duration = duration;
+            return DOTween.Add(t);
+        }
+
+        /// <summary>A hop to the end position: the height of the arc is jumpPower, numJumps arcs.</summary>
+        public static Tweener DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
+        {
+            return Jump(target, () => target.position, v => target.position = v, endValue, jumpPower, numJumps, duration);
+        }
+
+        static Tweener Jump(Transform target, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float jumpPower, int numJumps, float duration)
+        {
+            Vector3 start = Vector3.zero;
+            Tweener t = new Tweener(() => start = getter(), p =>
+            {
+                float arc = Mathf.Sin(p * numJumps * Mathf.PI);
+                setter(start + (endValue - start) * p + new Vector3(0, Mathf.Abs(arc) * jumpPower, 0));
+                return p;
+            });
+            t.target = target;
+            t.duration = duration;
+            t.ease = Ease.Linear;
+            return DOTween.Add(t);
+        }
+
+        /// <summary>Shakes around the start position and comes back to it.</summary>
+        public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1f, int vibrato = 10, float randomness = 90, bool snapping = false, bool fadeOut = true)
+        {
+            Vector3 start = Vector3.zero;
+            Tweener t = new Tweener(() => start = target.localPosition, p =>
+            {
+                float amount = strength * (fadeOut ? 1 - p : 1) * Mathf.Sin(p * vibrato * 2 * Mathf.PI);
+                target.localPosition = start + new Vector3(amount, 0, 0);
+                return p;
+            });
+            t.target = target;
+            t.duration = duration;
+            t.ease = Ease.Linear;
+            return DOTween.Add(t);
+        }
+    }
+
+    /// <summary>DOTween's UI module: the shortcuts on UI graphics.</summary>
+    public static class DOTweenModuleUI
+    {
+        public static Tweener DOFillAmount(this UnityEngine.UI.Image target, float endValue, float duration)
+        {
+            return DOTween.To(target, () => target.fillAmount, f => target.fillAmount = f, endValue, duration);
+        }
+
+        public static Tweener DOVerticalNormalizedPos(this UnityEngine.UI.ScrollRect target, float endValue, float duration)
+        {
+            return DOTween.To(target, () => target.verticalNormalizedPosition, v => target.verticalNormalizedPosition = v, endValue, duration);
+        }
+
+        public static Tweener DOColor(this UnityEngine.UI.Graphic target, Color endValue, float duration)
+        {
+            Color start = Color.white;
+            Tweener t = new Tweener(() => start = target.color, p => { target.color = Color.Lerp(start, endValue, p); return p; });
             t.target = target;
             t.duration = duration;
             return DOTween.Add(t);

@@ -127,6 +127,9 @@ namespace GameServer
         }
 
         /// <summary>Each part of the stand-in adds its routes here.</summary>
-        void RegisterRoutes() { }
+        void RegisterRoutes()
+        {
+            RegisterAccountRoutes();
+        }
     }
 }

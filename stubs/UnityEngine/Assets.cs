@@ -40,8 +40,6 @@ namespace UnityEngine
         public float length { get; internal set; }
     }
 
-    public class Shader : Object { }
-    public class Material : Object { }
     public class Font : Object { }
 
     public class ResourceRequest : AsyncOperation
@@ -63,6 +61,7 @@ namespace UnityEngine
             if (type == typeof(AudioClip)) return new AudioClip { name = last };
             if (type == typeof(Material)) return new Material { name = last };
             if (type == typeof(Font)) return new Font { name = last };
+            if (typeof(Component).IsAssignableFrom(type)) return new GameObject(last, true).GetComponent(type);
             return null;
         }
 

@@ -20,6 +20,27 @@ namespace UnityEngine.Networking
 
     public sealed class DownloadHandlerBuffer : DownloadHandler { }
 
+    /// <summary>A downloaded picture is a placeholder texture of the picture's size when it is a PNG.</summary>
+    public sealed class DownloadHandlerTexture : DownloadHandler
+    {
+        public static Texture2D GetContent(UnityWebRequest www)
+        {
+            byte[] d = www.downloadHandler.data;
+            bool png = d != null && d.Length > 24 && d[1] == 'P' && d[2] == 'N' && d[3] == 'G';
+            int w = png ? (d[16] << 24) | (d[17] << 16) | (d[18] << 8) | d[19] : 2;
+            int h = png ? (d[20] << 24) | (d[21] << 16) | (d[22] << 8) | d[23] : 2;
+            return new Texture2D(w, h);
+        }
+    }
+
+    public static class UnityWebRequestTexture
+    {
+        public static UnityWebRequest GetTexture(string uri)
+        {
+            return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(), null);
+        }
+    }
+
     public sealed class DownloadHandlerAssetBundle : DownloadHandler
     {
         internal AssetBundle bundle;

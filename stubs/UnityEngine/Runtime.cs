@@ -263,6 +263,12 @@ namespace UnityEngine
 
     public class YieldInstruction { }
 
+    /// <summary>The system clipboard, kept in memory.</summary>
+    public static class GUIUtility
+    {
+        public static string systemCopyBuffer { get; set; } = "";
+    }
+
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;

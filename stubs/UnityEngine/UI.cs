@@ -11,7 +11,10 @@ namespace UnityEngine.UI
     {
         public virtual Color color { get; set; } = Color.white;
         public bool raycastTarget { get; set; } = true;
-        public virtual Material material { get; set; }
+        Material mat;
+
+        /// <summary>A graphic with no material of its own uses the default one.</summary>
+        public virtual Material material { get { return mat ?? (mat = new Material { name = "Default UI Material" }); } set { mat = value; } }
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
         public void SetNativeSize() { }
         public void SetAllDirty() { }
@@ -38,6 +41,24 @@ namespace UnityEngine.UI
         public bool preserveAspect { get; set; }
         public float alphaHitTestMinimumThreshold { get; set; }
         public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        public class ScrollRectEvent : UnityEvent<Vector2> { }
+
+        RectTransform contentRect;
+
+        /// <summary>The content is the viewport's child "Content", as Unity's scroll view holds it.</summary>
+        public RectTransform content
+        {
+            get { return contentRect ?? (contentRect = (RectTransform)transform.Find("Viewport/Content")); }
+            set { contentRect = value; }
+        }
+
+        public float horizontalNormalizedPosition { get; set; }
+        public float verticalNormalizedPosition { get; set; } = 1f;
+        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
     }
 
     public class RawImage : MaskableGraphic

@@ -5,13 +5,16 @@ namespace Sudoku.Tests
 {
     public class StartTests
     {
+        /// <summary>LoadingUI opens the login screen only once its bar is at 100% and Answer_Panel is preloaded.</summary>
         [Fact]
-        public void LoadingBarRunsToFull()
+        public void LoadingRunsToFullThenTheLoginScreenOpens()
         {
             using (Game game = new Game())
             {
                 var shown = game.Run("show");
-                Assert.Contains(shown, l => l.StartsWith("Normal/Loading_Panel(Clone)/loading/Num Text \"100%\""));
+                Assert.Contains("Normal/Login_Panel(Clone)/LoginBtn Button", shown);
+                Assert.Contains("Normal/Login_Panel(Clone)/Account InputField \"\"", shown);
+                Assert.DoesNotContain(shown, l => l.StartsWith("Normal/Loading_Panel(Clone)"));
             }
         }
     }

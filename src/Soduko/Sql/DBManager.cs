@@ -147,6 +147,41 @@ namespace Soduko.Sql
             }
         }
 
+        /// <summary>
+        /// UPDATE table SET cols=values WHERE whereCols=whereValues (joined with AND), the values as
+        /// parameters; returns how many rows changed.
+        /// </summary>
+        public int UpdateParameters(string table, string[] cols, object[] values, string[] whereCols, object[] whereValues)
+        {
+            string[] sets = new string[cols.Length];
+            for (int i = 0; i < cols.Length; i++)
+            {
+                sets[i] = cols[i] + "=@s" + i;
+            }
+            string[] wheres = new string[whereCols.Length];
+            for (int i = 0; i < whereCols.Length; i++)
+            {
+                wheres[i] = whereCols[i] + "=@w" + i;
+            }
+            string sql = "UPDATE " + table + " SET " + string.Join(", ", sets);
+            if (wheres.Length > 0)
+            {
+                sql += " WHERE " + string.Join(" AND ", wheres);
+            }
+            using (SqliteCommand command = Command(sql))
+            {
+                for (int i = 0; i < cols.Length; i++)
+                {
+                    command.Parameters.AddWithValue("@s" + i, values[i] ?? (object)DBNull.Value);
+                }
+                for (int i = 0; i < whereCols.Length; i++)
+                {
+                    command.Parameters.AddWithValue("@w" + i, whereValues[i] ?? (object)DBNull.Value);
+                }
+                return command.ExecuteNonQuery();
+            }
+        }
+
         public void UpdateValues(string table, string[] cols, string[] values)
         {
             Execute("UPDATE " + table + " SET " + Assignments(cols, values));
@@ -159,6 +194,20 @@ namespace Soduko.Sql
         public void UpdateValues(string table, string[] cols, string[] values, string whereCol, string operation, string whereValue)
         {
             Execute("UPDATE " + table + " SET " + Assignments(cols, values) + " WHERE " + whereCol + operation + whereValue);
+        }
+
+        /// <summary>
+        /// DELETE FROM table WHERE cols[0] operations[0] values[0] AND ..., e.g. operation "=" and
+        /// value "'123'".
+        /// </summary>
+        public void DeleteValuesAND(string table, string[] cols, string[] operations, string[] values)
+        {
+            string[] conditions = new string[cols.Length];
+            for (int i = 0; i < cols.Length; i++)
+            {
+                conditions[i] = cols[i] + operations[i] + values[i];
+            }
+            Execute("DELETE FROM " + table + " WHERE " + string.Join(" AND ", conditions));
         }
 
         public void DeleteAll(string table)

@@ -1,0 +1,58 @@
+// Stand-in for the Unity engine: materials, line renderers and RectTransformUtility. Nothing is
+// drawn; the values are kept.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Material : Object
+    {
+        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+        readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
+        readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+
+        public Material() { }
+
+        public Material(Material source)
+        {
+            if (source == null) return;
+            name = source.name;
+            foreach (KeyValuePair<string, Texture> kv in source.textures) textures[kv.Key] = kv.Value;
+            foreach (KeyValuePair<string, Vector2> kv in source.scales) scales[kv.Key] = kv.Value;
+            foreach (KeyValuePair<string, Vector2> kv in source.offsets) offsets[kv.Key] = kv.Value;
+        }
+
+        public void SetTexture(string name, Texture value) { textures[name] = value; }
+        public void SetTextureScale(string name, Vector2 value) { scales[name] = value; }
+        public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
+    }
+
+    public sealed class LineRenderer : Component
+    {
+        Vector3[] points = new Vector3[0];
+
+        public Material material { get; set; }
+        public float startWidth { get; set; } = 1f;
+        public float endWidth { get; set; } = 1f;
+
+        public int positionCount
+        {
+            get { return points.Length; }
+            set { System.Array.Resize(ref points, value); }
+        }
+
+        public void SetPositions(Vector3[] positions)
+        {
+            for (int i = 0; i < positions.Length && i < points.Length; i++) points[i] = positions[i];
+        }
+    }
+
+    public static class RectTransformUtility
+    {
+        /// <summary>A point given in world space (the UI's), as a local point of the rect.</summary>
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = rect == null ? screenPoint : (Vector2)rect.InverseTransformPoint(screenPoint);
+            return true;
+        }
+    }
+}
