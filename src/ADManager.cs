@@ -22,6 +22,12 @@ public class ADManager
     public bool isShanhu = false;
     public bool isShanhuBanner = false;
     /// <summary>
+    /// 全屏视频广告: the channel plays full-screen videos instead of rewarded ones (installation
+    /// VivoAd); with AddDownloadTask the channel's app-download ads are allowed.
+    /// </summary>
+    public bool isFullFull = false;
+    public bool isAddDownloadTask = false;
+    /// <summary>
     /// A banner has loaded and waits to be shown.
     /// </summary>
     public bool canShowBanner = false;
@@ -101,6 +107,22 @@ public class ADManager
     public void Play(Action<bool> callback)
     {
         callback(AdNetwork.ShowRewardedVideo(AppId, Slot(5)));
+    }
+
+    /// <summary>
+    /// 预加载全屏视频
+    /// </summary>
+    public void LoadExpressFullScreenVideoAd()
+    {
+        AdNetwork.LoadFullScreenVideo(AppId, Slot(6));
+    }
+
+    /// <summary>
+    /// 播放全屏视频: callback(0) when it was watched to the end, callback(-1) when it failed.
+    /// </summary>
+    public void ShowExpressFullScreenVideoAd(Action<int> callback)
+    {
+        callback(AdNetwork.ShowFullScreenVideo(AppId, Slot(6)) ? 0 : -1);
     }
 
     /// <summary>

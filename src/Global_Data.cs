@@ -6,6 +6,7 @@ using System.Globalization;
 using LitJson;
 using Soduko.Const;
 using Soduko.Sql;
+using Soduko.Tool;
 using UnityEngine;
 
 /// <summary>
@@ -35,9 +36,34 @@ public class Global_Data
     /// </summary>
     public bool useTextTime = false;
     /// <summary>
+    /// 测试时间: the debug overlay's clock (Log sets and advances it by days); the training and
+    /// course pages read it for today while useTextTime is on. Starts at the moment the game starts.
+    /// </summary>
+    public DateTime TestTime = DateTime.Now;
+    /// <summary>
     /// 红点时间: the day the target tab's red dot was last cleared.
     /// </summary>
     public DateTime redBallTime;
+    /// <summary>
+    /// 刷新每日目标: asks for the daily targets to be read again; the Target tab reloads its rows
+    /// on its next frame, the home page its red dot while the tab is hidden, and each clears it.
+    /// </summary>
+    public bool UpdateTarget = false;
+    /// <summary>
+    /// 屏幕比例: how much wider or taller the screen is than the 1080x1920 layout, the larger
+    /// over the smaller factor, so at least 1 (1 on 1080x1920, 1.21875 on 1080x2340); Main_Panel
+    /// sets it in Awake and slides its tabs by 1080 × SceenC.
+    /// </summary>
+    public float SceenC = 1f;
+    /// <summary>
+    /// 停止定时请求: the user logged out (LogoutUI, MyUI); a login (Main_Panel) or a confirmed
+    /// network error (LoginAskUI) clears it.
+    /// </summary>
+    public bool InvokeStop = false;
+    /// <summary>
+    /// 已重新登录: set by Main_Panel each time a login opens it.
+    /// </summary>
+    public bool reEditorLogin = false;
 
     #region 题目与难度
 
@@ -92,6 +118,26 @@ public class Global_Data
     /// GET_SECTION_STEP); Sudoku_Checkerboard_Course pages through it.
     /// </summary>
     public List<Step> Step_List = new List<Step>();
+
+    /// <summary>
+    /// 随机难度键: the random puzzle's level chosen last (0..5, DifficultyName's index), kept in
+    /// PlayerPrefs under this key.
+    /// </summary>
+    private const string DifficultyKey = "Difficulty";
+
+    /// <summary>
+    /// 读取难度: the random puzzle's level chosen last, 0 (入门) when none was kept or the kept
+    /// value is no level.
+    /// </summary>
+    public int GetDifficulty()
+    {
+        int level = PlayerPrefs.GetInt(DifficultyKey, 0);
+        if (level < 0 || level >= DifficultyName.Length)
+        {
+            return 0;
+        }
+        return level;
+    }
 
     /// <summary>
     /// 连接: the numbers joined by the separator, as the hint texts list candidates ("1、5、8").
@@ -178,6 +224,20 @@ public class Global_Data
     /// </summary>
     public int CONSUME_TYPE_REMIND = 10;
     /// <summary>
+    /// 改名价格: diamonds for a new nickname (getInstallation CONSUME_TYPE_RENAME).
+    /// </summary>
+    public int CONSUME_TYPE_RENAME = 10;
+    /// <summary>
+    /// 体验价格: diamonds for one trial game of a locked special puzzle (getInstallation
+    /// CONSUME_TYPE_TRY_SUDOKU).
+    /// </summary>
+    public int CONSUME_TYPE_TRY_SUDOKU = 10;
+    /// <summary>
+    /// 去广告价格: diamonds for one banner-free period (getInstallation
+    /// CONSUME_TYPE_SHIELD_BANNER_AD).
+    /// </summary>
+    public int CONSUME_TYPE_SHIELD_BANNER_AD = 10;
+    /// <summary>
     /// 悔棋步骤: the undo steps of the game in play, the latest on top.
     /// </summary>
     public Stack<Recall_Step> Recall_Date_Step = new Stack<Recall_Step>();
@@ -198,6 +258,20 @@ public class Global_Data
     /// </summary>
     public bool SkinTypeChange = false;
     /// <summary>
+    /// 蓝天数独: the server offers the BlueSky packs (its LanTian installation); the special page
+    /// shows their entry.
+    /// </summary>
+    public bool isBlueSky = false;
+    /// <summary>
+    /// 举报上限: a puzzle reported this many times counts as blocked (the server's
+    /// report_num_block installation); until it is read no count reaches it.
+    /// </summary>
+    public int reportNum = int.MaxValue;
+    /// <summary>
+    /// 新皮肤提示: the server's NewTheme installation var; 1 shows the home page's skin-trial tip.
+    /// </summary>
+    public int isSkinTips = 0;
+    /// <summary>
     /// 不支付: with it on, a diamond shortfall shows a tip (or the diamond page) instead of the
     /// NoMoneyUI store offer, and the recharge entries are hidden.
     /// </summary>
@@ -206,6 +280,12 @@ public class Global_Data
     #endregion
 
     #region 设置
+
+    /// <summary>
+    /// 已获取设置: the server's installations were read since the last login (Main_Panel clears
+    /// it at login and sets it on the reply); the settings page reads them itself while it is off.
+    /// </summary>
+    public bool haveSetting = false;
 
     // A new player's settings: the newbie preset ("1,1,1,1,1" for ErrorRestrictNew, ShowColor,
     // IdenticalNum, AutoKeyboard, candidateColor) with sound, voice and vibration on; the server's
@@ -268,14 +348,173 @@ public class Global_Data
     /// </summary>
     public bool isTouchVibration = true;
 
+    // 设置项说明: for each setting, the server's installation entry: X_name the label, X_info the
+    // explanation under it, X_var 1 when the settings page offers the switch (0 until the server's
+    // installations are read).
+
+    public string user_model_name = "";
+    public string user_model_info = "";
+    public int user_model_var = 0;
+    public string isErrorRestrict_name = "";
+    public string isErrorRestrict_info = "";
+    public int isErrorRestrict_var = 0;
+    public string isShowColor_name = "";
+    public string isShowColor_info = "";
+    public int isShowColor_var = 0;
+    public string isIdenticalNum_name = "";
+    public string isIdenticalNum_info = "";
+    public int isIdenticalNum_var = 0;
+    public string isAutoWipeCandidate_name = "";
+    public string isAutoWipeCandidate_info = "";
+    public int isAutoWipeCandidate_var = 0;
+    public string isCandidateColor_name = "";
+    public string isCandidateColor_info = "";
+    public int isCandidateColor_var = 0;
+    public string isAutoKeyboard_name = "";
+    public string isAutoKeyboard_info = "";
+    public int isAutoKeyboard_var = 0;
+    public string isAutoCandidateError_name = "";
+    public string isAutoCandidateError_info = "";
+    public int isAutoCandidateError_var = 0;
+    public string isAutoInputError_name = "";
+    public string isAutoInputError_info = "";
+    public int isAutoInputError_var = 0;
+    public string ShowAnimation_name = "";
+    public string ShowAnimation_info = "";
+    public int ShowAnimation_var = 0;
+    public string isAiVoice_name = "";
+    public string isAiVoice_info = "";
+    public int isAiVoice_var = 0;
+    public string isAcoustics_name = "";
+    public string isAcoustics_info = "";
+    public int isAcoustics_var = 0;
+    public string isBGM_name = "";
+    public string isBGM_info = "";
+    public int isBGM_var = 0;
+    public string isTouchVibration_name = "";
+    public string isTouchVibration_info = "";
+    public int isTouchVibration_var = 0;
+
+    /// <summary>
+    /// 本地设置键: the settings page keeps each rule it saves on the device as PlayerPrefs int
+    /// (1 on, 0 off) under "Setting_" + the field's name ("Setting_isErrorRestrict").
+    /// </summary>
+    private const string SettingKey = "Setting_";
+
+    /// <summary>
+    /// 读取本地设置: the settings kept on the device, before the server's installations replace
+    /// them: user_model, isErrorRestrict, isShowColor, isIdenticalNum, isAutoWipeCandidate,
+    /// isAutoKeyboard, isAutoCandidateError, isAutoInputError, isAiVoice and isAcoustics, each from
+    /// its "Setting_" key; a key never written keeps the field as it is. isCandidateColor,
+    /// ShowAnimation, isBGM and isTouchVibration are kept on the server only.
+    /// </summary>
+    public void GetSetting()
+    {
+        user_model = LoadSetting("user_model", user_model);
+        isErrorRestrict = LoadSetting("isErrorRestrict", isErrorRestrict);
+        isShowColor = LoadSetting("isShowColor", isShowColor);
+        isIdenticalNum = LoadSetting("isIdenticalNum", isIdenticalNum);
+        isAutoWipeCandidate = LoadSetting("isAutoWipeCandidate", isAutoWipeCandidate);
+        isAutoKeyboard = LoadSetting("isAutoKeyboard", isAutoKeyboard);
+        isAutoCandidateError = LoadSetting("isAutoCandidateError", isAutoCandidateError);
+        isAutoInputError = LoadSetting("isAutoInputError", isAutoInputError);
+        isAiVoice = LoadSetting("isAiVoice", isAiVoice);
+        isAcoustics = LoadSetting("isAcoustics", isAcoustics);
+    }
+
+    /// <summary>
+    /// 新手/老手设置: the preset the guide's first choice picks, the values Main_Panel sends the
+    /// server as ErrorRestrictNew, ShowColor, IdenticalNum, AutoKeyboard, candidateColor: a newbie
+    /// (true) "1,1,1,1,1", an expert (false) "0,1,0,0,1". The rules the settings page keeps on the
+    /// device are stored as it stores them; candidateColor is kept on the server only.
+    /// </summary>
+    public void ChangeNewOrOldSetting(bool isNew)
+    {
+        isErrorRestrict = isNew;
+        isShowColor = true;
+        isIdenticalNum = isNew;
+        isAutoKeyboard = isNew;
+        isCandidateColor = true;
+        StoreSetting("isErrorRestrict", isErrorRestrict);
+        StoreSetting("isShowColor", isShowColor);
+        StoreSetting("isIdenticalNum", isIdenticalNum);
+        StoreSetting("isAutoKeyboard", isAutoKeyboard);
+        PlayerPrefs.Save();
+    }
+
+    private static bool LoadSetting(string name, bool current)
+    {
+        if (!PlayerPrefs.HasKey(SettingKey + name))
+        {
+            return current;
+        }
+        return PlayerPrefs.GetInt(SettingKey + name) != 0;
+    }
+
+    private static void StoreSetting(string name, bool value)
+    {
+        PlayerPrefs.SetInt(SettingKey + name, value ? 1 : 0);
+    }
+
     #endregion
 
     #region 会员与广告
 
     /// <summary>
-    /// 去广告时长: the seconds one banner-free purchase lasts (the server's ShieldBannerAdsSeconds).
+    /// 去广告时长: the seconds one banner-free purchase lasts: the server's ShieldBannerAdsSeconds
+    /// installation, or 1800 while PlayerPrefs "ADClearing" is above 0.
     /// </summary>
-    private int outBannerSeconds = 1800;
+    public int ShieldBannerAdsSeconds = 1800;
+    /// <summary>
+    /// 服务器去广告时长: the server's ShieldBannerAdsSeconds as sent.
+    /// </summary>
+    public int ShieldBannerAdsSecondsServer = 1800;
+    /// <summary>
+    /// 自动插屏: the server's AutoShowAd installation var; 0 lets finished games count toward a
+    /// full-screen ad, any other value stops it.
+    /// </summary>
+    public int AutoShowAd = 0;
+
+    /// <summary>
+    /// 待确认收据: the App Store receipts sent for checking and not yet confirmed, by the MD5 of
+    /// the receipt (IOSIAPMgr; the "pay_data" table keeps them across runs).
+    /// </summary>
+    public Dictionary<string, PayData> payDict = new Dictionary<string, PayData>();
+    /// <summary>
+    /// 特权条件1: the account is at most 7 days old (getUserScoringInfo's createdate); cleared at
+    /// each login until the reply comes.
+    /// </summary>
+    public bool isTeQuan1 = false;
+    /// <summary>
+    /// 特权条件2: the server offers the coupon installation and this version is not in its var
+    /// list. The privilege entry shows while both conditions hold.
+    /// </summary>
+    public bool isTeQuan2 = false;
+
+    /// <summary>
+    /// 会员已到期: 1 when the stored user's membership has ended (its "vip" holds an "enddate",
+    /// milliseconds since 1970, now past), else 0: never a member (no vip, 0 or false), a member
+    /// without an end date, or one whose end is still to come.
+    /// </summary>
+    public int isVipEndTime()
+    {
+        JsonData info = StoredUserInfo();
+        if (info == null || !info.ContainsKey("vip"))
+        {
+            return 0;
+        }
+        JsonData vip = info["vip"];
+        if (vip == null || !vip.IsObject || !vip.ContainsKey("enddate") || vip["enddate"] == null)
+        {
+            return 0;
+        }
+        long end;
+        if (!long.TryParse(vip["enddate"].ToString(), NumberStyles.Integer, CultureInfo.InvariantCulture, out end))
+        {
+            return 0;
+        }
+        return CommonUtil.convertLongDateTime(end) <= DateTime.Now ? 1 : 0;
+    }
 
     /// <summary>
     /// 是否会员: whether the logged-in user (the "user" table's userInfo, kept by
@@ -333,7 +572,7 @@ public class Global_Data
             time = DateTime.MinValue;
             return false;
         }
-        return DateTime.Now < time.AddSeconds(outBannerSeconds);
+        return DateTime.Now < time.AddSeconds(ShieldBannerAdsSeconds);
     }
 
     private static bool IsPositive(JsonData value)
@@ -365,6 +604,57 @@ public class Global_Data
     #region 引导
 
     /// <summary>
+    /// 引导类型: 0 the player has not chosen yet (the guide's first step shows), 1 the newbie
+    /// path, 2 the expert path, 3 the guide is finished. Read at login with getFinishGuide.
+    /// </summary>
+    public int FinishGuide = 0;
+    /// <summary>
+    /// 已完成引导步骤: the guide steps done (the server's guideSchedules types, 1..7).
+    /// </summary>
+    public List<int> GuideType = new List<int>();
+    /// <summary>
+    /// 引导计时: seconds played since the last guide step was done; the next step waits for 8,
+    /// 15, 25, 35 minutes of it.
+    /// </summary>
+    public float GuideTime = 0f;
+
+    /// <summary>
+    /// 读取引导类型: from the stored user (table "user", userInfo): 3 when its "finishGuide" is
+    /// set (true or a positive number), else its "guideType" when 1 or 2, else 0: a new player,
+    /// whose user holds neither, starts the guide.
+    /// </summary>
+    public int getFinishGuide()
+    {
+        JsonData info = StoredUserInfo();
+        if (info == null)
+        {
+            return 0;
+        }
+        if (info.ContainsKey("finishGuide") && IsPositive(info["finishGuide"]))
+        {
+            return 3;
+        }
+        if (info.ContainsKey("guideType") && info["guideType"] != null)
+        {
+            int type;
+            if (int.TryParse(info["guideType"].ToString(), NumberStyles.Integer, CultureInfo.InvariantCulture, out type)
+                && (type == 1 || type == 2))
+            {
+                return type;
+            }
+        }
+        return 0;
+    }
+
+    /// <summary>
+    /// 读取引导进度: the guide step SaveGuidePlan kept (0 = none, as a new player has).
+    /// </summary>
+    public int GetGuidePlan()
+    {
+        return PlayerPrefs.GetInt(Constant.KeyValueDB + KeyValuName.GuideJinDu, 0);
+    }
+
+    /// <summary>
     /// 保存引导进度: the guide step Main_Panel replays on its next start (0 = none), kept in
     /// PlayerPrefs under Constant.KeyValueDB + KeyValuName.GuideJinDu.
     /// </summary>
@@ -372,6 +662,158 @@ public class Global_Data
     {
         PlayerPrefs.SetInt(Constant.KeyValueDB + KeyValuName.GuideJinDu, plan);
         PlayerPrefs.Save();
+    }
+
+    #endregion
+
+    #region 用户与评分
+
+    /// <summary>
+    /// 登录方式: the stored user's "loginType" (table "user", userInfo, kept by
+    /// CommonUtil.initLoginStorage): "yk" a guest, "wx", "qq", "ios", "phone" or "test"; "" when
+    /// no user is stored.
+    /// </summary>
+    public string getloginType()
+    {
+        JsonData info = StoredUserInfo();
+        if (info == null || !info.ContainsKey("loginType") || info["loginType"] == null)
+        {
+            return "";
+        }
+        return info["loginType"].ToString();
+    }
+
+    /// <summary>
+    /// 注册时间: when the account was made (getUserScoringInfo's createdate, local time), read
+    /// after each login.
+    /// </summary>
+    public DateTime createTime;
+    /// <summary>
+    /// 已获取注册时间: createTime has been read from the server.
+    /// </summary>
+    public bool updateTime = false;
+    /// <summary>
+    /// 评分计时开始: the GradeTime row's opentime, when this user's rating clock began on the
+    /// device (now for a user new to it).
+    /// </summary>
+    public DateTime openTime;
+    /// <summary>
+    /// 评分计时累计: the GradeTime row's addtime, 0 for a user new to the device.
+    /// </summary>
+    public int AddTime = 0;
+    /// <summary>
+    /// 评分提示: 0 not due, 1 due (the next win or reward shows the rating prompt and moves it to
+    /// 2), 2 shown; the GradeTime row's sendtype.
+    /// </summary>
+    public int canSendApp = 0;
+
+    /// <summary>
+    /// The stored user's JSON (first row of table "user", column userInfo), or null when none is
+    /// stored or it can't be read.
+    /// </summary>
+    private JsonData StoredUserInfo()
+    {
+        JsonData info = null;
+        try
+        {
+            if (DBManager.Instance.OpenSQLite(Constant.UNITYDATABASE))
+            {
+                IDataReader reader = DBManager.Instance.ReadFullTable(Constant.USER);
+                if (reader != null && reader.Read())
+                {
+                    for (int i = 0; i < reader.FieldCount; i++)
+                    {
+                        if (reader.GetName(i) == "userInfo" && !reader.IsDBNull(i))
+                        {
+                            info = JsonMapper.ToObject(reader.GetString(i));
+                        }
+                    }
+                }
+            }
+        }
+        catch (Exception e)
+        {
+            Debuger.Log("StoredUserInfo: " + e.Message);
+            info = null;
+        }
+        DBManager.Instance.CloseConnection();
+        if (info == null || !info.IsObject)
+        {
+            return null;
+        }
+        return info;
+    }
+
+    /// <summary>
+    /// 卡包数量: the usable coupons of the stored user ("couponCount", sent when the user's main
+    /// info is asked with loadCouponCount), 0 when it holds none.
+    /// </summary>
+    public int GetCardNum()
+    {
+        JsonData info = StoredUserInfo();
+        if (info == null || !info.ContainsKey("couponCount") || info["couponCount"] == null)
+        {
+            return 0;
+        }
+        int count;
+        if (!int.TryParse(info["couponCount"].ToString(), NumberStyles.Integer, CultureInfo.InvariantCulture, out count))
+        {
+            return 0;
+        }
+        return count;
+    }
+
+    #endregion
+
+    #region 课程
+
+    /// <summary>
+    /// 章节列表: the course chapters of the last getCourseChapter reply, in its order.
+    /// </summary>
+    public List<Chapter> Chapter_List = new List<Chapter>();
+    /// <summary>
+    /// 章节动画状态: one per chapter, by Chapter_List's index (grade badge shown, section last
+    /// studied); kept across refreshes while the chapter count doesn't grow.
+    /// </summary>
+    public List<ChapterAni> Chapter_touch_Section_List = new List<ChapterAni>();
+    /// <summary>
+    /// 课程广告按钮: the course tab's advertisement buttons (getCourse's advertisement), each
+    /// shown only with its chapter.
+    /// </summary>
+    public List<CouresAdvertising_Button> CouresAdvertising_ButtonList = new List<CouresAdvertising_Button>();
+
+    #endregion
+
+    #region 地图对战
+
+    /// <summary>
+    /// 刷新冷却: seconds left before the map battle list may be refreshed again (30 after a
+    /// refresh); 0 at each login.
+    /// </summary>
+    public float WarTimeUpdateIndex = 0f;
+    /// <summary>
+    /// 地图序号: the map battle's map chosen in the map list; 0 at each login.
+    /// </summary>
+    public int mapListIndex = 0;
+
+    #endregion
+
+    #region 网络图片
+
+    /// <summary>
+    /// 保存网络图片: the cache copy of a downloaded picture at path (a banner's is
+    /// persistentDataPath/&lt;md5(url)&gt;.png), which the caller loads instead of the address
+    /// next time. In Unity the file is the texture's PNG encoding (EncodeToPNG); the engine
+    /// stand-in's Texture2D has no encoder and the caller hands over no bytes, so nothing is
+    /// written: the caller finds no file and downloads again.
+    /// </summary>
+    public void SaveNetImage(Texture2D texture, string path)
+    {
+        if (texture == null || string.IsNullOrEmpty(path))
+        {
+            return;
+        }
+        Debuger.Log("SaveNetImage: no PNG encoding of the texture, not cached: " + path);
     }
 
     #endregion

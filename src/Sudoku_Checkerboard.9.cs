@@ -485,6 +485,7 @@ public partial class Sudoku_Checkerboard : MonoBehaviour
         {
             return;
         }
+        //收起正在显示的提示
         if (isAIing || isMustERROR)
         {
             MusicManager.instance.StopVoice();
@@ -495,6 +496,15 @@ public partial class Sudoku_Checkerboard : MonoBehaviour
             Tips_Kuang.gameObject.SetActive(false);
             Sudoku_Checkerboard_HeightLine.gameObject.SetActive(false);
             photograph.gameObject.SetActive(false);
+            for (int i = 0; i < lineImageList.Count; i++)
+            {
+                if (lineImageList[i] != null)
+                {
+                    Destroy(lineImageList[i].gameObject);
+                }
+            }
+            lineImageList.Clear();
+            LineDictionary.Clear();
         }
 
         //盘面上每格的同行、同列、同宫已有的数字
@@ -569,6 +579,7 @@ public partial class Sudoku_Checkerboard : MonoBehaviour
     /// </summary>
     public void OneKeyInit()
     {
+        //收起上一局留下的提示
         isAIing = false;
         isMustERROR = false;
         Black_Panel.gameObject.SetActive(false);
@@ -576,10 +587,20 @@ public partial class Sudoku_Checkerboard : MonoBehaviour
         Tips_Kuang.gameObject.SetActive(false);
         Sudoku_Checkerboard_HeightLine.gameObject.SetActive(false);
         photograph.gameObject.SetActive(false);
+        for (int i = 0; i < lineImageList.Count; i++)
+        {
+            if (lineImageList[i] != null)
+            {
+                Destroy(lineImageList[i].gameObject);
+            }
+        }
+        lineImageList.Clear();
+        LineDictionary.Clear();
         新增候选数记录_List.Clear();
         DeleteCandidateList.Clear();
         NowRemindNodes.Clear();
 
+        //AI候选数记录：空格的基本候选数
         for (int i = 0; i < 81; i++)
         {
             for (int d = 0; d < 9; d++)
@@ -615,6 +636,7 @@ public partial class Sudoku_Checkerboard : MonoBehaviour
         {
             return;
         }
+        //收起正在显示的提示
         if (isAIing || isMustERROR)
         {
             MusicManager.instance.StopVoice();
@@ -625,6 +647,15 @@ public partial class Sudoku_Checkerboard : MonoBehaviour
             Tips_Kuang.gameObject.SetActive(false);
             Sudoku_Checkerboard_HeightLine.gameObject.SetActive(false);
             photograph.gameObject.SetActive(false);
+            for (int i = 0; i < lineImageList.Count; i++)
+            {
+                if (lineImageList[i] != null)
+                {
+                    Destroy(lineImageList[i].gameObject);
+                }
+            }
+            lineImageList.Clear();
+            LineDictionary.Clear();
         }
 
         for (int i = 0; i < step.Recall_Date_List.Count; i++)

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using Soduko.Enum;
 using UnityEngine.EventSystems;
-using DataModel;
 using Soduko.Controller;
 using UIFrameWork;
 

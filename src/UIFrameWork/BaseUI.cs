@@ -94,7 +94,12 @@ namespace UIFrameWork
         /// </summary>
         public void RigisterBtnOnClick(string buttonName, UnityAction<PointerEventData> callback)
         {
-            Button button = UnityHelper.Find(transform, buttonName).GetComponent<Button>();
+            RigisterBtnOnClick(UnityHelper.Find(transform, buttonName), callback);
+        }
+
+        public void RigisterBtnOnClick(Transform target, UnityAction<PointerEventData> callback)
+        {
+            Button button = target.GetComponent<Button>();
             button.onClick.AddListener(() =>
             {
                 PointerEventData data = new PointerEventData(EventSystem.current);

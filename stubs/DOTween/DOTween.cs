@@ -135,10 +135,10 @@ namespace DG.Tweening
         internal override void Apply(float t) { apply(t); }
     }
 
-    /// <summary>A sequence of tweens; the game only keeps one in a field.</summary>
-    public sealed class Sequence : Tween
+    /// <summary>A sequence of tweens: here only the jumps, which DOTween builds as sequences.</summary>
+    public sealed class Sequence : Tweener
     {
-        internal override void Apply(float t) { }
+        internal Sequence(Action begin, Func<float, float> apply) : base(begin, apply) { }
     }
 
     public static class DOTween
@@ -273,7 +273,7 @@ namespace DG.Tweening
         }
 
         /// <summary>A hop in local space, as DOJump.</summary>
-        public static Tweener DOLocalJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
+        public static Sequence DOLocalJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
         {
             return Jump(target, () => target.localPosition, v => target.localPosition = v, endValue, jumpPower, numJumps, duration);
         }
@@ -310,15 +310,15 @@ namespace DG.Tweening
         }
 
         /// <summary>A hop to the end position: the height of the arc is jumpPower, numJumps arcs.</summary>
-        public static Tweener DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
+        public static Sequence DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
         {
             return Jump(target, () => target.position, v => target.position = v, endValue, jumpPower, numJumps, duration);
         }
 
-        static Tweener Jump(Transform target, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float jumpPower, int numJumps, float duration)
+        static Sequence Jump(Transform target, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float jumpPower, int numJumps, float duration)
         {
             Vector3 start = Vector3.zero;
-            Tweener t = new Tweener(() => start = getter(), p =>
+            Sequence t = new Sequence(() => start = getter(), p =>
             {
                 float arc = Mathf.Sin(p * numJumps * Mathf.PI);
                 setter(start + (endValue - start) * p + new Vector3(0, Mathf.Abs(arc) * jumpPower, 0));

@@ -27,7 +27,6 @@ namespace GameServer
             u["unionCode"] = UnionCode;
             u["loginType"] = LoginType;
             u["phone"] = Phone;
-            u["vip"] = 0;
             return u;
         }
     }

@@ -126,10 +126,15 @@ namespace GameServer
             try { listener.Stop(); listener.Close(); } catch (ObjectDisposedException) { }
         }
 
-        /// <summary>Each part of the stand-in adds its routes here.</summary>
+        /// <summary>Each part of the stand-in (a file of this partial class) adds its routes here.</summary>
         void RegisterRoutes()
         {
             RegisterAccountRoutes();
+            RegisterUserRoutes();
+            RegisterHomeRoutes();
         }
+
+        partial void RegisterUserRoutes();
+        partial void RegisterHomeRoutes();
     }
 }

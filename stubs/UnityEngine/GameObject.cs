@@ -226,8 +226,11 @@ namespace UnityEngine
         {
             if (destroyed) return;
             if (activeInHierarchy) EngineLoop.Deactivate(this);
+            destroyed = true;
             foreach (Transform child in tr.children.ToArray()) child.gameObject.DestroyNow();
-            foreach (Component c in components.ToArray()) EngineLoop.DestroyComponent(c, false);
+            foreach (Component c in components.ToArray())
+                if (!(c is Transform)) EngineLoop.DestroyComponent(c, false);
+            tr.destroyed = true;
             if (tr.parent != null) tr.parent.children.Remove(tr);
             EngineLoop.RemoveRoot(this);
             destroyed = true;

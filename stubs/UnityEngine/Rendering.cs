@@ -4,6 +4,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    /// <summary>A shader by name; none is compiled here.</summary>
+    public sealed class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+
     public class Material : Object
     {
         readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
@@ -11,6 +17,8 @@ namespace UnityEngine
         readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
         public Material() { }
+
+        public Material(Shader shader) { name = shader != null ? shader.name : ""; }
 
         public Material(Material source)
         {

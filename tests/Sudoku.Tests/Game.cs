@@ -24,18 +24,29 @@ namespace Sudoku.Tests
         readonly MethodInfo execute;
         public readonly string DataDir;
 
-        public Game()
+        /// <summary>serverUrl names the game server; null starts the player's own stand-in.</summary>
+        public Game(string serverUrl = null)
         {
             DataDir = Path.Combine(Path.GetTempPath(), "sudoku-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataDir);
             Environment.SetEnvironmentVariable("SUDOKU_PERSISTENT_PATH", DataDir);
-            Environment.SetEnvironmentVariable("SUDOKU_SERVER_URL", null);
+            Environment.SetEnvironmentVariable("SUDOKU_SERVER_URL", serverUrl);
             string dir = AppContext.BaseDirectory;
             Context context = new Context(dir);
             Type type = context.LoadFromAssemblyName(new AssemblyName("Player")).GetType("Player.Session");
             Action<string> sink = line => { lock (lines) lines.Add(line); };
             session = type.GetMethod("Boot").Invoke(null, new object[] { sink });
             execute = type.GetMethod("Execute");
+        }
+
+        /// <summary>An address on this machine where nothing listens.</summary>
+        public static string NoServer()
+        {
+            System.Net.Sockets.TcpListener l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return "http://127.0.0.1:" + port;
         }
 
         /// <summary>Runs one player command and returns what it printed.</summary>

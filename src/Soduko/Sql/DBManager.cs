@@ -121,7 +121,7 @@ namespace Soduko.Sql
             Execute("CREATE TABLE " + name + " (" + string.Join(", ", cols) + ")");
         }
 
-        public void InsertValues(string table, string[] values)
+        public void InsertValues(string table, params string[] values)
         {
             Execute("INSERT INTO " + table + " VALUES (" + string.Join(", ", values) + ")");
         }
@@ -193,7 +193,9 @@ namespace Soduko.Sql
         /// </summary>
         public void UpdateValues(string table, string[] cols, string[] values, string whereCol, string operation, string whereValue)
         {
-            Execute("UPDATE " + table + " SET " + Assignments(cols, values) + " WHERE " + whereCol + operation + whereValue);
+            // A null whereCol updates every row.
+            string where = whereCol == null ? "" : " WHERE " + whereCol + operation + whereValue;
+            Execute("UPDATE " + table + " SET " + Assignments(cols, values) + where);
         }
 
         /// <summary>

@@ -1,11 +1,15 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Security.Cryptography;
+using System.Text;
 using System.Text.RegularExpressions;
 using LitJson;
 using Soduko.Const;
 using Soduko.Sql;
 using Soduko.Storage;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Soduko.Tool
 {
@@ -90,6 +94,82 @@ namespace Soduko.Tool
                 }
             }
             DBManager.Instance.CloseConnection();
+        }
+
+        static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
+        /// <summary>
+        /// 时间戳: milliseconds since 1970-01-01 UTC, as the server's dates are given.
+        /// </summary>
+        public static long toTimestamp(DateTime time)
+        {
+            return (long)(time.ToUniversalTime() - Epoch).TotalMilliseconds;
+        }
+
+        /// <summary>
+        /// 时间戳转时间: a server date (milliseconds since 1970 UTC) as a local time.
+        /// </summary>
+        public static DateTime convertLongDateTime(long timestamp)
+        {
+            return Epoch.AddMilliseconds(timestamp).ToLocalTime();
+        }
+
+        /// <summary>
+        /// 格式化时间, e.g. "yyyy-MM-dd".
+        /// </summary>
+        public static string dataFormat(DateTime time, string format)
+        {
+            return time.ToString(format);
+        }
+
+        /// <summary>
+        /// 秒数转"分:秒": 125 gives "02:05"; minutes go on past 59 (6000 gives "100:00").
+        /// </summary>
+        public static string toTimeMS(long seconds)
+        {
+            if (seconds < 0)
+            {
+                seconds = 0;
+            }
+            return (seconds / 60).ToString().PadLeft(2, '0') + ":" + (seconds % 60).ToString().PadLeft(2, '0');
+        }
+
+        /// <summary>
+        /// MD5 加密: the lower-case hex digest of the UTF-8 text; length 16 gives the middle 16
+        /// characters of the 32 (the usual "16-bit" MD5).
+        /// </summary>
+        public static string md5Encrypt(string text, int length = 32)
+        {
+            byte[] hash;
+            using (MD5 md5 = MD5.Create())
+            {
+                hash = md5.ComputeHash(Encoding.UTF8.GetBytes(text ?? ""));
+            }
+            StringBuilder sb = new StringBuilder();
+            foreach (byte b in hash)
+            {
+                sb.Append(b.ToString("x2"));
+            }
+            string digest = sb.ToString();
+            return length == 16 ? digest.Substring(8, 16) : digest;
+        }
+
+        /// <summary>
+        /// 文本宽度: the width message takes in the text's font size, a full size for a wide
+        /// (Chinese) character and half of it for the others.
+        /// </summary>
+        public static int CalculateLengthOfText(string message, Text text)
+        {
+            if (string.IsNullOrEmpty(message) || text == null)
+            {
+                return 0;
+            }
+            int total = 0;
+            foreach (char c in message)
+            {
+                total += c < 0x2E80 ? text.fontSize / 2 : text.fontSize;
+            }
+            return total;
         }
     }
 }
