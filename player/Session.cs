@@ -70,6 +70,10 @@ namespace Player
             Child(pay, "Text").gameObject.AddComponent<Text>();
             pay.gameObject.SetActive(false);
 
+            GameObject music = new GameObject("MusicManager");
+            music.AddComponent<AudioSource>();
+            music.AddComponent<MusicManager>();
+
             GameObject main = new GameObject("Main");
             main.AddComponent<Main>();
             main.AddComponent<UIFrameWork.UIManager>();

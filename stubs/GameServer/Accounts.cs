@@ -73,6 +73,7 @@ namespace GameServer
             JsonData reply = Status("success");
             reply["token"] = token;
             reply["user"] = a.ToJson();
+            reply["user"]["guideType"] = HomeStateOf(a).GuideType;
             return reply;
         }
 

@@ -252,13 +252,7 @@ namespace GameServer
         {
             return ForCaller(req, (a, s) =>
             {
-                JsonData user = new JsonData();
-                user["userId"] = a.UserId;
-                user["name"] = a.Name;
-                user["iconPath"] = a.IconPath;
-                user["unionCode"] = a.UnionCode;
-                user["loginType"] = a.LoginType;
-                user["phone"] = a.Phone;
+                JsonData user = a.ToJson();
                 user["guideType"] = s.GuideType;
                 if (req.Str("loadLoginType") == "1")
                 {

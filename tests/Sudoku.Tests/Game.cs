@@ -24,10 +24,14 @@ namespace Sudoku.Tests
         readonly MethodInfo execute;
         public readonly string DataDir;
 
-        /// <summary>serverUrl names the game server; null starts the player's own stand-in.</summary>
-        public Game(string serverUrl = null)
+        readonly bool ownData;
+
+        /// <summary>serverUrl names the game server, null starts the player's own stand-in; dataDir
+        /// is the data folder of an earlier game (a restart), null a new one.</summary>
+        public Game(string serverUrl = null, string dataDir = null)
         {
-            DataDir = Path.Combine(Path.GetTempPath(), "sudoku-test-" + Guid.NewGuid().ToString("N"));
+            ownData = dataDir == null;
+            DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "sudoku-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataDir);
             Environment.SetEnvironmentVariable("SUDOKU_PERSISTENT_PATH", DataDir);
             Environment.SetEnvironmentVariable("SUDOKU_SERVER_URL", serverUrl);
@@ -76,7 +80,12 @@ namespace Sudoku.Tests
         public void Dispose()
         {
             ((IDisposable)session).Dispose();
-            try { Directory.Delete(DataDir, true); } catch (IOException) { }
+            if (ownData) DeleteData(DataDir);
+        }
+
+        public static void DeleteData(string dir)
+        {
+            try { Directory.Delete(dir, true); } catch (IOException) { }
         }
     }
 }

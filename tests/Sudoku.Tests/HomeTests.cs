@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -5,19 +6,47 @@ namespace Sudoku.Tests
 {
     public class HomeTests
     {
+        const string Login = "Normal/Login_Panel(Clone)/";
         const string Bar = "Normal/Main_Panel(Clone)/Bar/Bar/";
         const string Title = "Normal/Main_Panel(Clone)/Titel/Name Text ";
+        const string NickName = "Normal/Main_Panel(Clone)/Mine/MyLayout/Panel/MineLayout/NickName Text ";
+
+        static GameServer.Server Server(string url)
+        {
+            GameServer.Server s = new GameServer.Server(Path.Combine(System.AppContext.BaseDirectory, "gamedata"));
+            s.Start(int.Parse(url.Substring(url.LastIndexOf(':') + 1)));
+            return s;
+        }
+
+        /// <summary>The first start found no server, so the login screen stayed; the guest button,
+        /// once the agreement is ticked, asks for confirmation and logs in.</summary>
+        [Fact]
+        public void GuestButtonAndItsConfirmationLogIn()
+        {
+            string url = Game.NoServer();
+            using (Game game = new Game(url))
+            using (Server(url))
+            {
+                game.Run("click " + Login + "YKBtn");
+                Assert.Contains(game.Run("show"), l => l.StartsWith(Login + "LoginBtn"));
+                game.Run("click " + Login + "Toggle");
+                game.Run("click " + Login + "YKBtn");
+                Assert.Contains("PopUp/YKLogin_Panel(Clone)/WriteBG/Sure Button", game.Run("show"));
+                game.Run("click PopUp/YKLogin_Panel(Clone)/WriteBG/Sure");
+                var shown = game.Run("show");
+                Assert.Contains(Bar + "Play_Btn Toggle on", shown);
+                Assert.DoesNotContain(shown, l => l.StartsWith(Login));
+            }
+        }
 
         /// <summary>A first start logs in as a guest by itself and opens the home screen; each of its
         /// five tabs is reached from the bar.</summary>
         [Fact]
-        public void FirstStartLogsInAsGuestAndTheHomeTabsOpen()
+        public void HomeTabsOpenFromTheBar()
         {
             using (Game game = new Game())
             {
-                var shown = game.Run("show");
-                Assert.Contains(Bar + "Play_Btn Toggle on", shown);
-                Assert.Contains(shown, l => l.StartsWith("Normal/Main_Panel(Clone)/Mine/MyLayout/Panel/MineLayout/NickName Text \"数独玩家"));
+                Assert.Contains(Bar + "Play_Btn Toggle on", game.Run("show"));
                 string[] tabs = { "Course_Btn", "Tool_Btn", "Goals_Btn", "My_Btn" };
                 string[] names = { "课程", "工具", "目标", "我的" };
                 for (int i = 0; i < tabs.Length; i++)
@@ -26,6 +55,29 @@ namespace Sudoku.Tests
                     Assert.Contains(Title + "\"" + names[i] + "\"", game.Run("show"));
                 }
                 Assert.DoesNotContain(game.Output, l => l.StartsWith("exception:"));
+            }
+        }
+
+        /// <summary>Starting again with the saved login goes straight to the home screen of the same account.</summary>
+        [Fact]
+        public void RestartGoesInWithTheSavedLogin()
+        {
+            string url = Game.NoServer();
+            using (Server(url))
+            {
+                string dir;
+                string name;
+                using (Game first = new Game(url, Path.Combine(Path.GetTempPath(), "sudoku-test-" + System.Guid.NewGuid().ToString("N"))))
+                {
+                    dir = first.DataDir;
+                    name = first.Run("show").Single(l => l.StartsWith(NickName));
+                    first.Run("quit");
+                }
+                using (Game again = new Game(url, dir))
+                {
+                    Assert.Contains(name, again.Run("show"));
+                }
+                Game.DeleteData(dir);
             }
         }
     }
