@@ -70,6 +70,16 @@ namespace Player
             Child(pay, "Text").gameObject.AddComponent<Text>();
             pay.gameObject.SetActive(false);
 
+            // The debug overlay (Log: its panel hidden, its button's graphic set as the scene has
+            // it) and, beside it, the update dialog it shows, hidden.
+            Transform log = Child(canvas, "Log");
+            Child(log, "ALL").gameObject.SetActive(false);
+            Transform showButton = Child(log, "showButton");
+            showButton.gameObject.AddComponent<Button>().targetGraphic = showButton.gameObject.AddComponent<Image>();
+            Child(showButton, "Text").gameObject.AddComponent<Text>();
+            Child(canvas, "MustUpdate").gameObject.SetActive(false);
+            log.gameObject.AddComponent(typeof(Main).Assembly.GetType("Log", true));
+
             GameObject music = new GameObject("MusicManager");
             music.AddComponent<AudioSource>();
             music.AddComponent<MusicManager>();
@@ -167,22 +177,16 @@ namespace Player
             }
         }
 
-        GameObject Find(string path)
-        {
-            foreach (KeyValuePair<string, GameObject> item in Listed())
-                if (item.Key == path) return item.Value;
-            throw new ArgumentException("no active object at " + path);
-        }
-
         /// <summary>A tap: pointer down, up and click go to the nearest object on the way up that
         /// handles each, as Unity's event system sends them.</summary>
         void Click(string args)
         {
-            string[] a = args.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            if (a.Length != 1 && a.Length != 3) throw new ArgumentException("usage: click PATH [X Y]");
-            GameObject go = Find(a[0]);
-            if (a.Length == 3)
-                Input.mousePosition = new Vector3(float.Parse(a[1], CultureInfo.InvariantCulture), float.Parse(a[2], CultureInfo.InvariantCulture), 0);
+            GameObject go;
+            string rest = Resolve(args, out go);
+            string[] xy = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (xy.Length != 0 && xy.Length != 2) throw new ArgumentException("usage: click PATH [X Y]");
+            if (xy.Length == 2)
+                Input.mousePosition = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
             PointerEventData data = new PointerEventData(EventSystem.current)
             {
                 position = Input.mousePosition,
@@ -194,7 +198,7 @@ namespace Player
             bool handled = Send<IPointerDownHandler>(go, h => h.OnPointerDown(data));
             handled |= Send<IPointerUpHandler>(go, h => h.OnPointerUp(data));
             handled |= Send<IPointerClickHandler>(go, h => h.OnPointerClick(data));
-            if (!handled) output("error: nothing at " + a[0] + " takes a tap");
+            if (!handled) output("error: nothing at " + go.name + " takes a tap");
         }
 
         static bool Send<T>(GameObject go, Action<T> call) where T : class
@@ -215,11 +219,27 @@ namespace Player
 
         void Type(string args)
         {
-            string[] a = args.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
-            if (a.Length == 0) throw new ArgumentException("usage: type PATH TEXT");
-            InputField field = Find(a[0]).GetComponents<InputField>().Length > 0 ? Find(a[0]).GetComponent<InputField>() : null;
-            if (field == null) throw new ArgumentException("no InputField at " + a[0]);
-            field.TypeText(a.Length > 1 ? a[1] : "");
+            GameObject go;
+            string text = Resolve(args, out go);
+            if (go.GetComponents<InputField>().Length == 0) throw new ArgumentException("no InputField at " + go.name);
+            go.GetComponent<InputField>().TypeText(text);
+        }
+
+        /// <summary>The longest leading part of args that is the path of an active object (paths may
+        /// hold spaces); returns what follows it.</summary>
+        string Resolve(string args, out GameObject go)
+        {
+            List<KeyValuePair<string, GameObject>> listed = Listed();
+            go = null;
+            string best = null;
+            foreach (KeyValuePair<string, GameObject> item in listed)
+                if ((args == item.Key || args.StartsWith(item.Key + " ")) && (best == null || item.Key.Length > best.Length))
+                {
+                    best = item.Key;
+                    go = item.Value;
+                }
+            if (go == null) throw new ArgumentException("no active object at " + args);
+            return args.Substring(best.Length).Trim();
         }
 
         public void Dispose()

@@ -1,4 +1,5 @@
 using System;
+using Soduko.Const;
 using UnityEngine;
 
 /// <summary>
@@ -41,6 +42,29 @@ public class ADManager
     public float renderTime = 0;
     public float RePlayTime = 30;
     private int bannerHeight;
+
+    /// <summary>
+    /// 插屏计数: won games count toward a full-screen video, each by its level's weight
+    /// (fullIndex_Add[level - 1]); at fullIndex_gameResults_Max one plays and the count starts
+    /// again. Kept in PlayerPrefs (SaveFullADIndex).
+    /// </summary>
+    public int fullIndex_gameResults = PlayerPrefs.GetInt(Constant.KeyValueDB + KeyValuName.FullAdIndex, 0);
+    public int[] fullIndex_Add = new int[] { 1, 1, 2, 2, 3, 3 };
+    public int fullIndex_gameResults_Max = 6;
+    /// <summary>
+    /// 每日挑战插屏: 1 once today's daily challenge was started (its win then plays a video at
+    /// once), 2 after that video, 0 none.
+    /// </summary>
+    public int fullIndex_DailyChallenge = 0;
+
+    /// <summary>
+    /// 保存插屏计数
+    /// </summary>
+    public void SaveFullADIndex()
+    {
+        PlayerPrefs.SetInt(Constant.KeyValueDB + KeyValuName.FullAdIndex, fullIndex_gameResults);
+        PlayerPrefs.Save();
+    }
 
     private string AppId
     {

@@ -330,7 +330,7 @@ public class Answer_Panel : BaseUI
             else if (BUY_TYPE == 1)
             {
 
-                if (zuanshiIndex < Global_Data.Instance.CONSUME_TYPE_REMIND)
+                if (zuanshiIndex < Global_Data.Instance.CONSUME_ONE_KEY)
                 {
                     autoTipsLock = false;
                     if (Global_Data.Instance.isNoPay)

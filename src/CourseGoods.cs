@@ -1,5 +1,4 @@
 using Mcs.KomodoUnitySDK;
-using RSG;
 using Soduko.Service;
 using Soduko.Tool;
 using UIFrameWork;

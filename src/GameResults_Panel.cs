@@ -479,6 +479,7 @@ public class GameResults_Panel : BaseUI
     private void OnDisable()
     {
         EventCenter.RemoveListener<bool, int, Dictionary<string, object>, string, AnswerType>(eEventType.WIN_LOSE, onWin_Lose);
+        EventCenter.RemoveListener<bool, int>(eEventType.WIN_LOSE_GUIDE, onGuide_Win_Lose);
     }
     private void Restart()
     {

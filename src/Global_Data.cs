@@ -12,7 +12,7 @@ using UnityEngine;
 /// <summary>
 /// 全局数据: the game's state shared by every page, one instance for the run.
 /// </summary>
-public class Global_Data
+public partial class Global_Data
 {
     private static readonly Global_Data _instance = new Global_Data();
     public static Global_Data Instance
@@ -126,17 +126,78 @@ public class Global_Data
     private const string DifficultyKey = "Difficulty";
 
     /// <summary>
-    /// 读取难度: the random puzzle's level chosen last, 0 (入门) when none was kept or the kept
-    /// value is no level.
+    /// 随机难度: the random puzzle's level chosen last (0..5, DifficultyName's index); the random
+    /// page shows it and opens its statistics page on it. Read at login (GetDifficulty), kept by
+    /// SaveDifficulty.
+    /// </summary>
+    public int Difficulty = 0;
+
+    /// <summary>
+    /// 读取难度: sets Difficulty to the level kept on the device, 0 (入门) when none was kept or the
+    /// kept value is no level, and returns it.
     /// </summary>
     public int GetDifficulty()
     {
         int level = PlayerPrefs.GetInt(DifficultyKey, 0);
         if (level < 0 || level >= DifficultyName.Length)
         {
-            return 0;
+            level = 0;
         }
+        Difficulty = level;
         return level;
+    }
+
+    /// <summary>
+    /// 保存难度: keeps Difficulty on the device.
+    /// </summary>
+    public void SaveDifficulty()
+    {
+        PlayerPrefs.SetInt(DifficultyKey, Difficulty);
+        PlayerPrefs.Save();
+    }
+
+    /// <summary>
+    /// 关卡列表缓存: the getSudokuLibraryUserInfo reply of each mode and difficulty, by
+    /// "&lt;AnswerType&gt;_&lt;level&gt;" ("NORMAL_LEVEL_1"); the level table builds its buttons from it,
+    /// and a won level's logId is written into it (GameResults_Panel), so it is asked once a run.
+    /// </summary>
+    public Dictionary<string, JsonData> AnswerButton_List = new Dictionary<string, JsonData>();
+
+    /// <summary>
+    /// 特色数独按钮: the special modes' buttons of the special page (SpecialPanel adds them), each
+    /// with its answerType, lock and trial state; empty until that page was built.
+    /// </summary>
+    public List<Special_Button> SB_List = new List<Special_Button>();
+
+    /// <summary>
+    /// 丝路按钮: the silk road page's seven buttons, SB_Array[(int)type - 30].
+    /// </summary>
+    public Special_Button[] SB_Array = new Special_Button[7];
+
+    /// <summary>
+    /// 丝路名: the level table's title for the silk road types, SilkRoadName[(int)type - 30].
+    /// </summary>
+    public string[] SilkRoadName = new string[] { "丝路九宫", "丝路锯齿", "丝路对角线", "丝路奇偶", "丝路不连续", "丝路BL", "丝路杀手" };
+
+    /// <summary>
+    /// 特色规则: each mode's rules text, by (int)AnswerType, from the store's goods (their info);
+    /// empty until read.
+    /// </summary>
+    public string[] SpecialTips = NewTexts();
+
+    /// <summary>
+    /// 体验中: by (int)AnswerType, the mode is played as a paid trial of a locked special mode.
+    /// </summary>
+    public bool[] isFunPlay = new bool[RECORD_COUNT];
+
+    private static string[] NewTexts()
+    {
+        string[] texts = new string[RECORD_COUNT];
+        for (int i = 0; i < texts.Length; i++)
+        {
+            texts[i] = "";
+        }
+        return texts;
     }
 
     /// <summary>
@@ -575,6 +636,16 @@ public class Global_Data
         return DateTime.Now < time.AddSeconds(ShieldBannerAdsSeconds);
     }
 
+    /// <summary>
+    /// 保存免广告时间: a banner-free period begins now (bought with diamonds or a rewarded ad on
+    /// the results page); haveOutBannerTime reads it back.
+    /// </summary>
+    public void SaveRemoveBannerTime()
+    {
+        PlayerPrefs.SetString(Constant.KeyValueDB + KeyValuName.OutBannerTime, DateTime.Now.ToString(CultureInfo.InvariantCulture));
+        PlayerPrefs.Save();
+    }
+
     private static bool IsPositive(JsonData value)
     {
         if (value == null)
@@ -664,6 +735,16 @@ public class Global_Data
         PlayerPrefs.Save();
     }
 
+    /// <summary>
+    /// 保存引导计时: keeps GuideTime (seconds) in PlayerPrefs under Constant.KeyValueDB +
+    /// KeyValuName.GuideTime; a guide step done sets it to 0 and saves it.
+    /// </summary>
+    public void updateGuideTime()
+    {
+        PlayerPrefs.SetFloat(Constant.KeyValueDB + KeyValuName.GuideTime, GuideTime);
+        PlayerPrefs.Save();
+    }
+
     #endregion
 
     #region 用户与评分
@@ -706,6 +787,27 @@ public class Global_Data
     /// 2), 2 shown; the GradeTime row's sendtype.
     /// </summary>
     public int canSendApp = 0;
+
+    /// <summary>
+    /// 保存评分计时: writes openTime, AddTime and canSendApp into the GradeTime row (the one row
+    /// Main_Panel keeps for the logged-in user, typeId 0); with no such table nothing is written.
+    /// </summary>
+    public void SaveGrade()
+    {
+        try
+        {
+            if (DBManager.Instance.OpenSQLite(Constant.UNITYDATABASE) && DBManager.Instance.ReadFullTable("GradeTime") != null)
+            {
+                DBManager.Instance.UpdateParameters("GradeTime", new string[] { "opentime", "addtime", "sendtype" },
+                    new object[] { openTime.ToString(), AddTime, canSendApp }, new string[] { "typeId" }, new object[] { 0 });
+            }
+        }
+        catch (DbException e)
+        {
+            Debug.LogError("GradeTime: " + e.Message);
+        }
+        DBManager.Instance.CloseConnection();
+    }
 
     /// <summary>
     /// The stored user's JSON (first row of table "user", column userInfo), or null when none is

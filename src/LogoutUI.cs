@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using DataModel;
 using Soduko.Tool;
 using Soduko.Service;
 using LitJson;

@@ -8,7 +8,6 @@ using Soduko.Tool;
 using UIFrameWork;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>

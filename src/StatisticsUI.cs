@@ -9,7 +9,6 @@ using Soduko.Controller;
 using Soduko.Enum;
 using UnityEngine.UI;
 using System;
-using RSG;
 
 /// <summary>
 /// Statistics screen with six level pages. Each page has its own statistics texts and a paged

@@ -452,12 +452,10 @@ public partial class Sudoku_Checkerboard : MonoBehaviour
 
 
             }
-
-            return;
         }
 
         //先直接比对
-        if (grid_Button[now_Select].Num.text != SudokuAnswerList[now_Select].ToString())
+        if (Global_Data.Instance.isAutoInputError && grid_Button[now_Select].Num.text != SudokuAnswerList[now_Select].ToString())
         {
             // With answer checking on, a digit that differs from the solution is wrong even if no
             // neighbour repeats it.

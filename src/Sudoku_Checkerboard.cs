@@ -173,11 +173,11 @@ public partial class Sudoku_Checkerboard : MonoBehaviour
                     {
                      Recall_Date date=GetOneRecallDate(errorlist[i]);
                     step.Recall_Date_List.Add(date); 
-                    step.time=(int)Global_Data.Instance.GameTimeIndex;
-                    Global_Data.Instance.Recall_Date_Step.Push(step);
                      grid_Button[errorlist[i]].Num.text = "";
                      SudokuNowList[errorlist[i]] = 0;
                     }
+                    step.time=(int)Global_Data.Instance.GameTimeIndex;
+                    Global_Data.Instance.Recall_Date_Step.Push(step);
                     if(nowAswer!=null)
                     {
                                     nowAswer.data = GetRecall_Data(); 

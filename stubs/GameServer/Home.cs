@@ -2,8 +2,8 @@
 // /app/award/..., /app/coupon/..., /app/daily/..., the home banners, game-type unlocks, statistics,
 // the course lists while no course data is served) and what the game's controllers call. Each
 // account's state lives here, keyed by Account.UserId: diamonds, settings, guide steps, theme,
-// unlocked game types, medals, statistics, daily targets and the rewarded-ad allowance. It grants
-// no VIP and sells nothing for real money.
+// unlocked game types, medals, statistics, game logs, daily targets and the rewarded-ad allowance.
+// It grants no VIP and sells nothing for real money.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -50,6 +50,10 @@ namespace GameServer
             public readonly List<JsonData> Medals = new List<JsonData>();
             /// <summary>"type:level" → games won and their totals.</summary>
             public readonly Dictionary<string, GameStatistics> Statistics = new Dictionary<string, GameStatistics>();
+            /// <summary>Finished games, in the order they came.</summary>
+            public readonly List<GameLog> GameLogs = new List<GameLog>();
+            /// <summary>The free rename is used: the next one costs HomeRules.PriceRename.</summary>
+            public bool Renamed;
             public readonly HashSet<string> NoviceRewards = new HashSet<string>();
             public bool NoviceCourseFinished;
             /// <summary>The day (yyyy-MM-dd) the daily counters below are for.</summary>
@@ -64,6 +68,15 @@ namespace GameServer
         {
             public int FinishNum, CheckNum, RemindNum;
             public long FastestTime, AllTime;
+        }
+
+        /// <summary>One finished game: its puzzle, time (s) and when it ended (ms).</summary>
+        class GameLog
+        {
+            public string LogId;
+            public int Type, Level;
+            public string LibraryId;
+            public long Time, CreateDate;
         }
 
         /// <summary>A daily target: id, text (* marks where the progress goes), goal, diamonds.</summary>
@@ -207,17 +220,43 @@ namespace GameServer
             s.DailyProgress[dailyAwardId] = n + count;
         }
 
-        /// <summary>Records a won game in the statistics of its type and level (times in s).</summary>
+        /// <summary>Records a won game in the statistics of its type and level (times in s); the
+        /// medals it makes due are given (Mine.cs).</summary>
         public void AddGameStatistics(Account a, int type, int level, long time, int checkNum, int remindNum)
         {
-            HomeState s = HomeStateOf(a);
-            string key = type + ":" + level;
-            if (!s.Statistics.TryGetValue(key, out GameStatistics g)) s.Statistics[key] = g = new GameStatistics();
-            g.FastestTime = g.FinishNum == 0 ? time : Math.Min(g.FastestTime, time);
-            g.FinishNum++;
-            g.AllTime += time;
-            g.CheckNum += checkNum;
-            g.RemindNum += remindNum;
+            lock (gate)
+            {
+                HomeState s = HomeStateOf(a);
+                string key = type + ":" + level;
+                if (!s.Statistics.TryGetValue(key, out GameStatistics g)) s.Statistics[key] = g = new GameStatistics();
+                g.FastestTime = g.FinishNum == 0 ? time : Math.Min(g.FastestTime, time);
+                g.FinishNum++;
+                g.AllTime += time;
+                g.CheckNum += checkNum;
+                g.RemindNum += remindNum;
+                AwardDueMedals(a, s);
+            }
+        }
+
+        /// <summary>Records a finished game in the account's game logs, which the statistics
+        /// screen lists by type and level (time in s); returns its logId.</summary>
+        public string AddGameLog(Account a, int type, int level, string libraryId, long time)
+        {
+            lock (gate)
+            {
+                HomeState s = HomeStateOf(a);
+                GameLog log = new GameLog
+                {
+                    LogId = a.UserId + "_" + (s.GameLogs.Count + 1),
+                    Type = type,
+                    Level = level,
+                    LibraryId = libraryId ?? "",
+                    Time = time,
+                    CreateDate = NowMs()
+                };
+                s.GameLogs.Add(log);
+                return log.LogId;
+            }
         }
 
         /// <summary>Whether the account unlocked a game type; unlocks one.</summary>
@@ -227,7 +266,11 @@ namespace GameServer
         /// <summary>Gives the account a medal (medalUserId set, not yet lit: no receiveDate).</summary>
         public void AwardMedal(Account a, string groupType, int medalId, string name, int order, string info)
         {
-            HomeState s = HomeStateOf(a);
+            lock (gate) AwardMedal(a, HomeStateOf(a), groupType, medalId, name, order, info);
+        }
+
+        void AwardMedal(Account a, HomeState s, string groupType, int medalId, string name, int order, string info)
+        {
             JsonData m = new JsonData();
             m["groupType"] = groupType;
             m["medalId"] = medalId;
@@ -268,13 +311,28 @@ namespace GameServer
             });
         }
 
-        /// <summary>{name?, iconPath?, guideType?} → status.</summary>
+        /// <summary>{name?, iconPath?, guideType?} → status. A new name (1 to 24 bytes) is free
+        /// the first time, then costs HomeRules.PriceRename diamonds (no_money when too few); an
+        /// empty or longer one answers param_error, changing nothing.</summary>
         JsonData UpdateUserInfo(Request req)
         {
             return ForCaller(req, (a, s) =>
             {
-                string name = req.Str("name").Trim();
-                if (name.Length > 0) a.Name = name;
+                if (req.Body != null && req.Body.IsObject && req.Body.ContainsKey("name"))
+                {
+                    string name = req.Str("name").Trim();
+                    if (name.Length == 0 || System.Text.Encoding.UTF8.GetByteCount(name) > 24) return Status("param_error");
+                    if (name != a.Name)
+                    {
+                        if (s.Renamed)
+                        {
+                            if (s.Diamonds < HomeRules.PriceRename) return Status("no_money");
+                            s.Diamonds -= HomeRules.PriceRename;
+                        }
+                        s.Renamed = true;
+                        a.Name = name;
+                    }
+                }
                 string icon = req.Str("iconPath");
                 if (icon.Length > 0) a.IconPath = icon;
                 if (req.Str("guideType").Length > 0) s.GuideType = Int(req, "guideType", s.GuideType);
@@ -491,19 +549,20 @@ namespace GameServer
             });
         }
 
-        /// <summary>{num (-1: all), groupType?} → {medals:[{groupType, medalId, name, order, info,
-        /// createDate, receiveDate?, medalUserId, medalSumNum}]}, the latest first.</summary>
+        /// <summary>{num (-1: all)} → {medals:[{groupType, medalId, name, order, info, createDate,
+        /// receiveDate?, medalUserId, medalSumNum}]}, the medals held, the latest first; with
+        /// {groupType} every medal of that group in order (Mine.cs), medalUserId only on those held.</summary>
         JsonData GetMedalUser(Request req)
         {
             return ForCaller(req, (a, s) =>
             {
                 int num = Int(req, "num", -1);
                 string group = req.Str("groupType");
-                JsonData list = EmptyList();
-                for (int i = s.Medals.Count - 1; i >= 0 && (num < 0 || list.Count < num); i--)
+                JsonData list = group.Length > 0 ? MedalGroup(s, group) : EmptyList();
+                for (int i = s.Medals.Count - 1; group.Length == 0 && i >= 0 && (num < 0 || list.Count < num); i--)
                 {
                     JsonData m = s.Medals[i];
-                    if (group.Length > 0 && m["groupType"].ToString() != group) continue;
+                    m["medalSumNum"] = Holders((int)m["medalId"]);
                     list.Add(m);
                 }
                 JsonData reply = Status("success");

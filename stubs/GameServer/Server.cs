@@ -132,9 +132,13 @@ namespace GameServer
             RegisterAccountRoutes();
             RegisterUserRoutes();
             RegisterHomeRoutes();
+            RegisterMineRoutes();
+            RegisterGameRoutes();
         }
 
         partial void RegisterUserRoutes();
         partial void RegisterHomeRoutes();
+        partial void RegisterMineRoutes();
+        partial void RegisterGameRoutes();
     }
 }

@@ -54,7 +54,7 @@ namespace UnityEngine
         static Object Make(string path, Type type)
         {
             string last = path.Substring(path.LastIndexOf('/') + 1);
-            if (type == typeof(GameObject) || type == typeof(Object)) return new GameObject(last, true);
+            if (type == typeof(GameObject) || type == typeof(Object)) return Prefabs.Fill(path, new GameObject(last, true));
             if (type == typeof(Sprite)) return Sprite.Blank(last);
             if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(2, 2) { name = last };
             if (type == typeof(U2D.SpriteAtlas)) return new U2D.SpriteAtlas { name = last };

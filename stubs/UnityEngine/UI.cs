@@ -77,11 +77,15 @@ namespace UnityEngine.UI
         public bool supportRichText { get; set; } = true;
         public bool resizeTextForBestFit { get; set; }
         public float lineSpacing { get; set; } = 1f;
+        public HorizontalWrapMode horizontalOverflow { get; set; }
+        public VerticalWrapMode verticalOverflow { get; set; }
         public float preferredWidth { get { return content.Length * fontSize; } }
         public float preferredHeight { get { return fontSize * 1.2f * (1 + content.Split('\n').Length - 1); } }
     }
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum HorizontalWrapMode { Wrap, Overflow }
+    public enum VerticalWrapMode { Truncate, Overflow }
 
     public class Selectable : UIBehaviour
     {

@@ -150,9 +150,67 @@ namespace Soduko.Controller
                 bool succ = ErrorCode.code_success == CommonUtil.getStatus(obj);
                 if (!succ)
                 {
-                    UIManager.instance.ShowTips(FailTip(obj));
+                    UIManager.instance.ShowTips(FailTip(obj, "绑定失败"));
                 }
                 callback(succ);
+            });
+        }
+
+        /// <summary>
+        /// 解绑账号: takes the identity of that login type off the logged-in account.
+        /// </summary>
+        public void BindingCut(MonoBehaviour mono, string loginType, Action<bool> callback)
+        {
+            Dictionary<string, object> dict = new Dictionary<string, object>();
+            dict.Add("loginType", loginType);
+            LoginService.unbindAccount(mono, dict, (obj) =>
+            {
+                callback(ErrorCode.code_success == CommonUtil.getStatus(obj));
+            });
+        }
+
+        /// <summary>
+        /// 注册/绑定验证码: sends a code to a phone number not yet registered. The callback gets the
+        /// reply (getInterval, verifiorDate in ms), or null after a tip when refused.
+        /// </summary>
+        public void getAuth(MonoBehaviour mono, string phone, Action<JsonData> callback)
+        {
+            LoginService.getAuth(mono, PhoneParams(phone), CodeReply(callback));
+        }
+
+        /// <summary>
+        /// 找回密码验证码: sends a code to a registered phone number; the callback as getAuth's.
+        /// </summary>
+        public void getAuthentication(MonoBehaviour mono, string phone, Action<JsonData> callback)
+        {
+            LoginService.getAuthentication(mono, PhoneParams(phone), CodeReply(callback));
+        }
+
+        /// <summary>
+        /// 重置密码: sets a new password with the code sent to the phone, and logs in with it.
+        /// A refusal is shown as a tip and the callback is not called.
+        /// </summary>
+        public void updateUserIsp(MonoBehaviour mono, string account, string password, string authCode, Action callback)
+        {
+            UserToken user = new UserToken();
+            user.loginType = LoginType.PHONE.GetStringValue();
+            user.loginUnionid = account;
+            user.password = password;
+            Dictionary<string, object> dict = PhoneParams(account);
+            dict.Add("password", password);
+            dict.Add("authCode", authCode);
+            LoginService.updateUserIsp(mono, dict, LoginReply(user, callback));
+        }
+
+        /// <summary>
+        /// 退出登录: tells the server the login ends. It runs on UIManager, as the screen that asks
+        /// has usually been left already.
+        /// </summary>
+        public void logout(MonoBehaviour mono, Action callback)
+        {
+            LoginService.Logout(UIManager.instance, null, (obj) =>
+            {
+                callback();
             });
         }
 
@@ -188,6 +246,29 @@ namespace Soduko.Controller
             };
         }
 
+        static Dictionary<string, object> PhoneParams(string phone)
+        {
+            Dictionary<string, object> dict = new Dictionary<string, object>();
+            dict.Add("phone", phone);
+            return dict;
+        }
+
+        static Action<object> CodeReply(Action<JsonData> callback)
+        {
+            return (obj) =>
+            {
+                if (ErrorCode.code_success == CommonUtil.getStatus(obj))
+                {
+                    callback((JsonData)obj);
+                }
+                else
+                {
+                    UIManager.instance.ShowTips(FailTip(obj, "验证码发送失败"));
+                    callback(null);
+                }
+            };
+        }
+
         static Dictionary<string, object> LoginParams(UserToken user)
         {
             Dictionary<string, object> dict = new Dictionary<string, object>();
@@ -218,7 +299,7 @@ namespace Soduko.Controller
             UpdateLastLoginType(user.loginType);
         }
 
-        static string FailTip(object obj)
+        static string FailTip(object obj, string otherwise = "登录失败")
         {
             switch (CommonUtil.getStatus(obj))
             {
@@ -226,8 +307,19 @@ namespace Soduko.Controller
                     return "账号或密码错误";
                 case "neterror":
                     return "网络连接失败";
+                case "autherror":
+                    return "验证码错误";
+                case ErrorCode.phonenumberisexist:
+                    return "该手机号已注册";
+                case ErrorCode.phonenumberismiss:
+                    return "该手机号未注册";
+                case ErrorCode.authcode_getbusy:
+                    return "验证码获取太频繁，请稍后再试";
+                case ErrorCode.code_channel_bind_already:
+                case ErrorCode.code_channel_account_bind_already:
+                    return "该账号已绑定";
                 default:
-                    return "登录失败";
+                    return otherwise;
             }
         }
     }

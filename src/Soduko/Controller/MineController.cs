@@ -6,6 +6,7 @@ using Soduko.Const;
 using Soduko.Service;
 using Soduko.Sql;
 using Soduko.Tool;
+using UIFrameWork;
 using UnityEngine;
 
 namespace Soduko.Controller
@@ -34,6 +35,50 @@ namespace Soduko.Controller
                 else
                 {
                     callback(null);
+                }
+            });
+        }
+
+        /// <summary>
+        /// 用户信息 for the nickname and avatar pages: the callback gets the reply's "user" (name,
+        /// iconPath, updateName "success" once the free rename is used), or null when the request
+        /// failed.
+        /// </summary>
+        public void getUserInfo(MonoBehaviour mono, Action<JsonData> callback)
+        {
+            HttpHelper.Request(mono, "/app/user/getUserInfo", HttpHelper.MethodType.POST, null, (obj) =>
+            {
+                JsonData data = obj as JsonData;
+                if (ErrorCode.code_success == CommonUtil.getStatus(obj) && data.hasKey("user"))
+                {
+                    callback(data["user"]);
+                }
+                else
+                {
+                    callback(null);
+                }
+            });
+        }
+
+        /// <summary>
+        /// 修改用户信息 {name | iconPath}: the callback runs once the server took it; a refusal is
+        /// shown as a tip (a rename after the free one costs diamonds).
+        /// </summary>
+        public void updateUserInfo(MonoBehaviour mono, Dictionary<string, object> dict, Action callback)
+        {
+            UserService.updateUserInfo(mono, dict, (obj) =>
+            {
+                switch (CommonUtil.getStatus(obj))
+                {
+                    case ErrorCode.code_success:
+                        callback();
+                        break;
+                    case "no_money":
+                        UIManager.instance.ShowTips("钻石不足");
+                        break;
+                    default:
+                        UIManager.instance.ShowTips("修改失败");
+                        break;
                 }
             });
         }

@@ -55,6 +55,25 @@ namespace Soduko.Service
         }
 
         /// <summary>
+        /// 保存设置 {type, value:"0"|"1"}: one setting of the settings page; reads status.
+        /// </summary>
+        public static void saveOrUpdateInstallation(MonoBehaviour mono, Dictionary<string, object> dict, Action<object> callback)
+        {
+            string path = "/app/user/saveOrUpdateInstallation";
+            HttpHelper.Request(mono, path, HttpHelper.MethodType.POST, dict, callback, "TEXT", true, false);
+        }
+
+        /// <summary>
+        /// 版本检查 {type:"AndroidVersion"}: reads version.name, var (the oldest version served),
+        /// value (the latest), info, url. Asked at start, without the loading overlay.
+        /// </summary>
+        public static void getUpdateVersion(MonoBehaviour mono, Dictionary<string, object> dict, Action<object> callback)
+        {
+            string path = "/app/user/getUpdateVersion";
+            HttpHelper.Request(mono, path, HttpHelper.MethodType.POST, dict, callback, "TEXT", false, false);
+        }
+
+        /// <summary>
         /// 获取设置: reads installations[].type/value/var/name/info and the prices
         /// CONSUME_TYPE_RENAME, CONSUME_TYPE_REMIND, CONSUME_TYPE_TRY_SUDOKU,
         /// CONSUME_TYPE_SHIELD_BANNER_AD, errorNum.

@@ -16,7 +16,7 @@ namespace Soduko.Tool
     /// <summary>
     /// 通用工具: reply fields, the stored login, phone numbers.
     /// </summary>
-    public static class CommonUtil
+    public static partial class CommonUtil
     {
         /// <summary>
         /// Whether the reply object holds the key; false for null or a reply that is not an object.
