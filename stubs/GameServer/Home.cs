@@ -607,7 +607,7 @@ namespace GameServer
         }
 
         /// <summary>{type, level} → {statistics:{type, level, finishNum, checkNum, remindNum,
-        /// fastestTime, allTime}} (times in s); no statistics while nothing was won there.</summary>
+        /// fastestTime, allTime}} (times in s); statistics null while nothing was won there.</summary>
         JsonData GetGameStatistics(Request req)
         {
             return ForCaller(req, (a, s) =>
@@ -615,6 +615,7 @@ namespace GameServer
                 int type = Int(req, "type", 1);
                 int level = Int(req, "level", 1);
                 JsonData reply = Status("success");
+                reply["statistics"] = null;
                 if (s.Statistics.TryGetValue(type + ":" + level, out GameStatistics g) && g.FinishNum > 0)
                 {
                     JsonData st = new JsonData();

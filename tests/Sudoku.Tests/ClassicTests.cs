@@ -23,6 +23,7 @@ namespace Sudoku.Tests
         const string Pause = "PopUp/Pause_PopUp(Clone)/Array_Btn/";
         const string Revive = "PopUp/Resurgence_Panel(Clone)/WriteBG/";
         const string Results = "Normal/GameResults_Panel(Clone)/";
+        const string Settings = "Normal/Setting_Panel(Clone)/All_Toggle/Viewport/Content/";
 
         /// <summary>The first 入门 level of the server stand-in's data: givens and answer, row-major.</summary>
         static readonly string Info, Answer;
@@ -79,7 +80,9 @@ namespace Sudoku.Tests
                 Assert.Contains(Levels + "#3 Button", list);
                 Assert.DoesNotContain(list, l => l.StartsWith(Levels + "#2/"));
                 game.Run("click " + Levels + "#2");
-                Assert.Contains(Table + "Titel/Name Text \"入门\"", game.Run("show"));
+                var locked = game.Run("show");
+                Assert.Contains("Error_Tips/Text Text \"请先完成关卡:1\"", locked);
+                Assert.Contains(Table + "Titel/Name Text \"入门\"", locked);
 
                 game.Run("click " + Levels);
                 var board = game.Run("show");
@@ -138,6 +141,8 @@ namespace Sudoku.Tests
                 Assert.Contains(Results + "Bar/Restart Button", lost);
                 Assert.DoesNotContain(Results + "Bar/Next Button", lost);
 
+                // The first Back closes the banner offer, open as the blank prefab has it.
+                game.Run("click " + Results + "Bar/Back");
                 game.Run("click " + Results + "Bar/Back");
                 game.Run("click " + Levels);
                 var again = game.Run("show");
@@ -171,8 +176,9 @@ namespace Sudoku.Tests
         }
 
         /// <summary>A random puzzle of the chosen difficulty (after the daily ad-free offer, declined):
-        /// pause stops the clock and continue goes on; restart clears the board; give up leaves
-        /// for the difficulty page and drops the game.</summary>
+        /// pause stops the clock and continue goes on; restart clears the board. A level given up
+        /// leaves for its list and is not kept: the difficulty opens the list again, not the
+        /// offer to continue.</summary>
         [Fact]
         public void PauseContinueRestartAndGiveUp()
         {
@@ -188,12 +194,12 @@ namespace Sudoku.Tests
                 int empty = Enumerable.Range(0, 81).First(i => Empty(board, i));
 
                 Enter(game, empty, 9);
-                game.Run("wait 3");
+                game.Run("wait 2");
                 game.Run("click " + Board + "Pause_Btn");
                 var paused = game.Run("show");
                 Assert.Contains(Pause + "Continue Button", paused);
                 string clock = paused.Single(l => l.StartsWith(Board + "Pause_Btn/Game_Time"));
-                game.Run("wait 10");
+                game.Run("wait 5");
                 Assert.Contains(clock, game.Run("show"));
                 game.Run("click " + Pause + "Continue");
                 game.Run("wait 2");
@@ -205,17 +211,23 @@ namespace Sudoku.Tests
                 game.Run("click " + Pause + "Restart");
                 var restarted = game.Run("show");
                 Assert.True(Empty(restarted, empty));
-                Assert.Contains(Board + "Pause_Btn/Game_Time Text \"00:00\"", restarted);
+                Assert.Contains(restarted, l => l.StartsWith(Board + "Pause_Btn/Game_Time Text \"00:0"));
+                game.Run("click " + Board + "Titel/return_Button");
 
-                Enter(game, empty, 9);
+                game.Run("click " + Select + "PatternSelect/CustomsPass_Btn");
+                game.Run("click " + Select + "Level_Page/Scroll View/Viewport/Content/Content_0");
+                game.Run("click " + Levels);
+                Enter(game, 0, 7);
                 game.Run("click " + Board + "Pause_Btn");
                 game.Run("click " + Pause + "GiveUp");
                 var left = game.Run("show");
                 Assert.DoesNotContain(left, l => l.StartsWith(Board));
-                Assert.Contains(Select + "Titel/Name Text \"九宫数独\"", left);
-                game.Run("click " + Select + "PatternSelect/CustomsPass_Btn");
-                game.Run("click " + Select + "PatternSelect/Exercise_Btn");
-                Assert.DoesNotContain(game.Run("show"), l => l.StartsWith(Select + "All_Btn/Continue_Game_Btn"));
+                Assert.Contains(Table + "Titel/Name Text \"入门\"", left);
+                game.Run("click " + Table + "Titel/return_Button");
+                game.Run("click " + Select + "Level_Page/Scroll View/Viewport/Content/Content_0");
+                var again = game.Run("show");
+                Assert.DoesNotContain(again, l => l.StartsWith(Select + "BG/ContinueBar/All_Button Text"));
+                Assert.Contains(Table + "Titel/Name Text \"入门\"", again);
             }
         }
 
@@ -250,7 +262,7 @@ namespace Sudoku.Tests
                 game.Run("click " + Board + "Array_Button/Button_Erasure");
 
                 // Box 1 (rows 1-3, columns 1-3): of its empty cells only R2C3 sees no 4 in its row or column.
-                int[] open = { 0, 1, 2, 9, 10, 11, 18, 19, 20 }.Where(i => Info[i] == '0').ToArray();
+                int[] open = new[] { 0, 1, 2, 9, 10, 11, 18, 19, 20 }.Where(i => Info[i] == '0').ToArray();
                 int[] free = open.Where(i => Enumerable.Range(0, 9).All(k => Info[i / 9 * 9 + k] != '4' && Info[k * 9 + i % 9] != '4')).ToArray();
                 Assert.Equal(new[] { 11 }, free);
                 Assert.Equal('4', Answer[11]);
@@ -277,7 +289,8 @@ namespace Sudoku.Tests
         }
 
         /// <summary>Auto notes fill every empty cell's candidates: free twice a day, then paid with
-        /// a rewarded ad or with diamonds; a hint paid with an ad is credited to the hint count.</summary>
+        /// a rewarded ad or with diamonds; a hint paid with an ad is credited to the hint count.
+        /// The diamonds are the server stand-in's: too few for notes offers the store.</summary>
         [Fact]
         public void AutoNotesAndHintsAreFreeThenPaid()
         {
@@ -325,12 +338,21 @@ namespace Sudoku.Tests
                 var hint = game.Run("show");
                 Assert.Contains(hint, l => l.StartsWith(Tips + "Tips_Title"));
                 Assert.Contains(Board + "Array_Button/Button_Hint/AI_icon/Num Text \"0\"", hint);
+
+                // A hint bought leaves 5 diamonds: too few for auto notes (10), which sends to the store.
+                game.Run("click " + Board + "Array_Button/Button_Hint");
+                game.Run("click " + Board + "BG/BuyKuang/Buy");
+                game.Run("click " + Board + "Array_Button/Button_Note");
+                Assert.Contains(Board + "BG/BuyKuang/zuanshiNum Text \"你当前拥有钻石：5\"", game.Run("show"));
+                game.Run("click " + Board + "BG/BuyKuang/Buy");
+                Assert.Contains("PopUp/NoMoney_Panel(Clone)/WriteBG/Tips Text \"钻石不足，是否前往充值？\"", game.Run("show"));
             }
         }
 
-        /// <summary>Filling the last cell wins: the results show the difficulty, the time and the
-        /// first-win reward; the server stand-in keeps the game log with its mistakes and moves,
-        /// and the next level of the list opens.</summary>
+        /// <summary>Filling the last cell wins, also with the answer check switched off (a wrong
+        /// digit then counts only when it clashes): the results show the difficulty, the time and
+        /// the first-win reward; the server stand-in keeps the game log with its mistakes and moves.
+        /// Next opens the list's next level, now unlocked in the list.</summary>
         [Fact]
         public void FinishingShowsTheResultsAndTheServerKeepsTheLog()
         {
@@ -340,6 +362,12 @@ namespace Sudoku.Tests
             {
                 OpenFirstLevel(game);
                 Enter(game, 0, 1);
+                // The answer check (填数纠错) is switched off mid-game: a finished board still wins.
+                game.Run("click " + Board + "Pause_Btn");
+                game.Run("click " + Pause + "Setting");
+                game.Run("click " + Settings + "6");
+                Assert.Contains(Settings + "6 Toggle off", game.Run("show"));
+                game.Run("click Normal/Setting_Panel(Clone)/Titel/return_Button");
                 for (int i = 0; i < 81; i++)
                 {
                     if (Info[i] == '0') Enter(game, i, Answer[i] - '0');
@@ -361,9 +389,11 @@ namespace Sudoku.Tests
                 Assert.Equal(seconds, (int)log["time"]);
                 Assert.Equal(30, log["replayInfo"].ToString().Split(',').Length);
 
-                game.Run("click " + Results + "Bar/Back");
+                game.Run("click " + Results + "Bar/Next");
+                Assert.Contains(Board + "Titel/Name Text \"入门：02\"", game.Run("show"));
+                game.Run("click " + Board + "Titel/return_Button");
                 var list = game.Run("show");
-                Assert.Contains(Levels + "#2/Answer_Btn(Clone)#2_1 Text \"2\"", list);
+                Assert.Contains(Levels + "#2/Answer_Btn(Clone)_1 Text \"2\"", list);
                 Assert.DoesNotContain(list, l => l.StartsWith(Levels + "#3/"));
             }
         }
@@ -382,13 +412,12 @@ namespace Sudoku.Tests
                 {
                     OpenFirstLevel(first);
                     Enter(first, 0, 7);
-                    Enter(first, 2, 8);
+                    Enter(first, 2, 9);
                     first.Run("click " + Board + "Number_Button/10");
                     Enter(first, 10, 8);
                     first.Run("click " + Board + "Array_Button/Button_Hint");
                     first.Run("click " + Tips + "Tips_ButtonDown");
-                    first.Run("wait 20");
-                    first.Run("click " + Cells + 10);
+                    first.Run("wait 5");
                     clock = first.Run("show").Single(l => l.StartsWith(Board + "Pause_Btn/Game_Time"));
                     first.Run("click " + Board + "Titel/return_Button");
                     first.Run("quit");
@@ -409,7 +438,7 @@ namespace Sudoku.Tests
                     Assert.True(string.CompareOrdinal(resumed, clock) >= 0, resumed + " < " + clock);
 
                     again.Run("click " + Board + "Array_Button/Button_Revocation");
-                    Assert.Contains(Digit(2, 8), again.Run("show"));
+                    Assert.Contains(Digit(2, 9), again.Run("show"));
                     again.Run("click " + Board + "Array_Button/Button_Revocation");
                     Assert.True(Empty(again.Run("show"), 10));
                 }

@@ -19,11 +19,11 @@ namespace Soduko.Tool
     public static partial class CommonUtil
     {
         /// <summary>
-        /// Whether the reply object holds the key; false for null or a reply that is not an object.
+        /// Whether the reply object holds the key with a value; a null value counts as absent.
         /// </summary>
         public static bool hasKey(this JsonData data, string key)
         {
-            return data != null && data.IsObject && data.ContainsKey(key);
+            return data != null && data.IsObject && data.ContainsKey(key) && data[key] != null;
         }
 
         /// <summary>
