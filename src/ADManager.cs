@@ -6,7 +6,7 @@ using UnityEngine;
 /// 广告管理: asks the ad network of this store channel for its ads (banner, rewarded video,
 /// splash) and keeps the banner's state for the play screens.
 /// </summary>
-public class ADManager
+public partial class ADManager
 {
     private static readonly ADManager _instance = new ADManager();
     public static ADManager Instance

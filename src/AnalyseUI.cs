@@ -1,6 +1,5 @@
 using DG.Tweening;
 using LitJson;
-using Soduko.Game;
 using Soduko.Service;
 using Soduko.Tool;
 using System;

@@ -1,28 +1,13 @@
 // 题型页名: the names Answer_Table_Panel compares its ON_UPDATE sender with (nameof) to tell
 // which mode's level table to show again; GameResults_Panel and the boards send the same strings.
-// Only the names are used, so each is a bare static class. The first ten stand for screens whose
-// own files are not yet in the build (src/DiagonalPanel.cs, FourPanel.cs, ParityPanel.cs,
-// SixPanel.cs, KillerPanel.cs, GreaterthanPanel.cs, ContinuePanel.cs, AnalyseUI.cs,
-// SpecialSelectPanel.cs): when such a file joins the build, its name here goes.
+// Only the names are used, so each is a bare static class. FourPanel and SixPanel stand for
+// screens whose own files are not yet in the build (src/FourPanel.cs, SixPanel.cs): when such a
+// file joins the build, its name here goes.
 
-/// <summary>对角线数独页</summary>
-public static class DiagonalPanel { }
 /// <summary>四宫数独页</summary>
 public static class FourPanel { }
-/// <summary>奇偶数独页</summary>
-public static class ParityPanel { }
 /// <summary>六宫数独页</summary>
 public static class SixPanel { }
-/// <summary>杀手数独页</summary>
-public static class KillerPanel { }
-/// <summary>数比数独页</summary>
-public static class GreaterthanPanel { }
-/// <summary>连续数独页</summary>
-public static class ContinuePanel { }
-/// <summary>复盘页</summary>
-public static class AnalyseUI { }
-/// <summary>特色数独难度页</summary>
-public static class SpecialSelectPanel { }
 
 /// <summary>四宫对角线 (FourPanel)</summary>
 public static class FourDiagonalPanel { }

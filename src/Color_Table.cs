@@ -24,6 +24,13 @@ public class Color_Table
     public static string KEY_COLOTCHANGE = "#c8f0c8";   //提示: 变化的格子
     public static string KEY_SWITCH_COLOR = "#ffd1d1";  //提示: 排除
     public static string INPUT_BUTTON_POINT = "#66b1ff";//键盘点
+    public static string HOUR_WIN_COLOR = "#ff9c00";    //整点挑战: 自己上榜
+    public static string HOUR_NORMAL_COLOR = "#666666"; //整点挑战: 榜上其他人
+    public static string BUTTON_GREEN = "#36c16f";      //按钮文字: 绿
+    public static string BUTTON_WRITE = "#FFFFFF";      //按钮文字: 白
+    public static string KILLER = "#000000";            //杀手数独: 围栏与和
+    public static string GREATER_THAN = "#000000";      //数比数独: 不等号
+    public static string CONTINUE_LINE = "#3182F6";     //连续数独: 连续标记
 
     /// <summary>
     /// "#RRGGBB" or "#RRGGBBAA"; anything else gives white.

@@ -1,4 +1,3 @@
-using Mcs.KomodoUnitySDK;
 using Soduko.Service;
 using Soduko.Tool;
 using UIFrameWork;

@@ -656,8 +656,8 @@ public class DailyChallenge_Panel : BaseUI
                         Debuger.Log(analyse_data.ToJson());
                         if (CommonUtil.hasKey(analyse_data["replay"], "replayInfo"))
                         {
-                            // currPanel names this panel, so AnalyseUI can return here.
-                            UIManager.instance.ShowUI("AnalyseUI", currPanel: "DailyChallenge_Panel");
+                            // exUIName names this panel, so AnalyseUI can return here.
+                            UIManager.instance.ShowUI("AnalyseUI", exUIName: "DailyChallenge_Panel");
                             EventCenter.Broadcast(eEventType.SEND_ANALYSE_DATA, library_data, analyse_data);
                         }
                         else

@@ -1,4 +1,3 @@
-using DG.Tweening.Core.Easing;
 using LitJson;
 using Soduko;
 using Soduko.Tool;
@@ -50,9 +49,9 @@ public class DailyGameResults_Panel : BaseUI {
             dic.Add("month", GenerateCalendar.SelectYear + "-" + GenerateCalendar.SelectMonth);
             // Reloads the month library to check the selected day's entry before saving the log.
             // Index SelectDay - 1 assumes entry 0 is the 1st of the month.
-            Service.AnswerService.getMonthLibrary(this, dic, (obj) =>
+            Soduko.Service.AnswerService.getMonthLibrary(this, dic, (obj) =>
             {
-                if ("success" == Tool.CommonUtil.getStatus(obj))
+                if ("success" == Soduko.Tool.CommonUtil.getStatus(obj))
                 {
                     if (obj == null)
                     {
@@ -66,12 +65,12 @@ public class DailyGameResults_Panel : BaseUI {
 
                     // The log is saved only when the day's entry already has userStatus. Status
                     // "1" is what GenerateCalendar draws as finished.
-                    if (Tool.CommonUtil.hasKey(task["monthLibrary"][GenerateCalendar.SelectDay - 1], "userStatus"))
+                    if (Soduko.Tool.CommonUtil.hasKey(task["monthLibrary"][GenerateCalendar.SelectDay - 1], "userStatus"))
                     {
                         dict.Add("status", "1");
-                        Service.AnswerService.saveOrUpdateGameLog(this, dict, (obj2) =>
+                        Soduko.Service.AnswerService.saveOrUpdateGameLog(this, dict, (obj2) =>
                         {
-                            if ("success" != Tool.CommonUtil.getStatus(obj2))
+                            if ("success" != Soduko.Tool.CommonUtil.getStatus(obj2))
                             {
                                 UIManager.instance.ShowTips("获取失败");
                                 return;

@@ -1,4 +1,3 @@
-using DG.Tweening.Core.Easing;
 using LitJson;
 using Soduko;
 using Soduko.Tool;
@@ -109,9 +108,9 @@ public class DateDayButton : Button {
             updateDisplayTime = DateTime.Now;
             Dictionary<string, object> dic = new Dictionary<string, object>();
             dic.Add("libraryId", libraryId);
-            Service.AnswerService.getDailyGameStatistics(this, dic, (obj) =>
+            Soduko.Service.AnswerService.getDailyGameStatistics(this, dic, (obj) =>
             {
-                if ("success" == Tool.CommonUtil.getStatus(obj))
+                if ("success" == Soduko.Tool.CommonUtil.getStatus(obj))
                 {
                     if (obj == null)
                     {

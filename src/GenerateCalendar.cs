@@ -198,9 +198,9 @@ public class GenerateCalendar : MonoBehaviour
         //月的每日挑战数据
         Dictionary<string, object> dic = new Dictionary<string, object>();
         dic.Add("month", year + "-" + mouth);
-        Service.AnswerService.getMonthLibrary(this,dic, (obj) =>
+        Soduko.Service.AnswerService.getMonthLibrary(this,dic, (obj) =>
         {
-            if ("success" == Tool.CommonUtil.getStatus(obj))
+            if ("success" == Soduko.Tool.CommonUtil.getStatus(obj))
             {
                 if (obj == null)
                 {
@@ -227,19 +227,19 @@ public class GenerateCalendar : MonoBehaviour
                         DateDayButton btn = DateDatButtonList[index1];
                         // Only days that have an entry become clickable.
                         btn.BtnLock = false;
-                        if (Tool.CommonUtil.hasKey(task["monthLibrary"][i-1], "libraryId"))
+                        if (Soduko.Tool.CommonUtil.hasKey(task["monthLibrary"][i-1], "libraryId"))
                         {
                             btn.libraryId = task["monthLibrary"][i - 1]["libraryId"].ToString();
                         }
-                        if (Tool.CommonUtil.hasKey(task["monthLibrary"][i - 1], "level"))
+                        if (Soduko.Tool.CommonUtil.hasKey(task["monthLibrary"][i - 1], "level"))
                         {
                             btn.level = int.Parse(task["monthLibrary"][i - 1]["level"].ToString());
                         }
-                        if (Tool.CommonUtil.hasKey(task["monthLibrary"][i - 1], "logId"))
+                        if (Soduko.Tool.CommonUtil.hasKey(task["monthLibrary"][i - 1], "logId"))
                         {
                             btn.logId = task["monthLibrary"][i - 1]["logId"].ToString();
                         }
-                        if (Tool.CommonUtil.hasKey(task["monthLibrary"][i - 1], "userStatus"))
+                        if (Soduko.Tool.CommonUtil.hasKey(task["monthLibrary"][i - 1], "userStatus"))
                         {
                             // "1" means finished: a check replaces the number. "2" means in
                             // progress: the bar fill is fixed at 0.75. Any other value leaves the

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using Soduko.Com;
 using Soduko.Service;
 using Soduko.Tool;
 using UIFrameWork;

@@ -270,11 +270,12 @@ public class HourAnswer : MonoBehaviour
                     }
 
                     // After the board is shown, status 2 is reported for this libraryId to mark it
-                    // opened. The outcome is only logged, and the board stays open either way.
+                    // opened. The outcome is only logged, and the board stays open either way. The
+                    // board's page hid this row, so the request runs on the UIManager.
                     Dictionary<string, object> dicOpen = new Dictionary<string, object>();
                     dicOpen.Add("libraryId", libraryId);
                     dicOpen.Add("status", 2);
-                    AnswerService.challengeSaveOrUpdateGameLog(this, dicOpen, delegate (object open)
+                    AnswerService.challengeSaveOrUpdateGameLog(UIManager.instance, dicOpen, delegate (object open)
                     {
                         if ("success" == CommonUtil.getStatus(open))
                         {

@@ -38,7 +38,14 @@ public class HttpHelper
     static IEnumerator Send(string path, MethodType type, Dictionary<string, object> dict, Action<object> callback, bool isShowLoading, bool isRefresh)
     {
         UnityWebRequest request = new UnityWebRequest(Constant.base_url + path, type.ToString());
-        string body = dict == null ? "{}" : JsonMapper.ToJson(dict);
+        // Written through a JsonWriter of its own, so a JsonData value (a reply's field passed on
+        // as it is) is written as its value: JsonMapper.ToJson(dict) throws on one.
+        JsonWriter writer = new JsonWriter();
+        if (dict != null)
+        {
+            JsonMapper.ToJson(dict, writer);
+        }
+        string body = dict == null ? "{}" : writer.ToString();
         request.uploadHandler = new UploadHandlerRaw(Encoding.UTF8.GetBytes(body));
         request.downloadHandler = new DownloadHandlerBuffer();
         request.SetRequestHeader("Content-Type", "application/json");

@@ -43,7 +43,7 @@ public class Monthbonus : MonoBehaviour
         dict.Add("order", order);
       
         Debuger.Log("&&&&&&&&&&&&&&&&&&&&&&&&&"+ order + "****"+ month);
-        Service.AnswerService.receiveReward(this, dict, (obj) => {
+        Soduko.Service.AnswerService.receiveReward(this, dict, (obj) => {
             if ("success" == CommonUtil.getStatus(obj))
             {
                 // On success the button is swapped for a green claimed label. On failure the

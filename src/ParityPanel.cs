@@ -315,16 +315,16 @@ public class ParityPanel : BaseUI
     private void OnEnable()
     {
         Debuger.Log("答题层加载监听");
-        EventCenter.AddListener(eEventType.NUM_BUTTON, onTouchNumButton);
-        EventCenter.AddListener(eEventType.UPDATE_KEYBOARD, onUpdateNumButton);
+        EventCenter.AddListener<int>(eEventType.NUM_BUTTON, onTouchNumButton);
+        EventCenter.AddListener<int[]>(eEventType.UPDATE_KEYBOARD, onUpdateNumButton);
         EventCenter.AddListener(eEventType.UPDATE_KEYBOARD_POINT, onUpdateNumButtonPoint);
-        EventCenter.AddListener(eEventType.GAME_INFO, onGameInfo);
-        EventCenter.AddListener(eEventType.GAME_WAR_INFO, onWarGameInfo);
-        EventCenter.AddListener(eEventType.GAME_PHOTO_INFO, onPhotoGameInfo);
+        EventCenter.AddListener<AnswerType, string, bool>(eEventType.GAME_INFO, onGameInfo);
+        EventCenter.AddListener<AnswerType, string, string, bool>(eEventType.GAME_WAR_INFO, onWarGameInfo);
+        EventCenter.AddListener<AnswerType, string, string, bool>(eEventType.GAME_PHOTO_INFO, onPhotoGameInfo);
         EventCenter.AddListener(eEventType.ERROR_NUM, onErrorNum);
-        EventCenter.AddListener(eEventType.PAUSE_LOGIC, onPausePage);
+        EventCenter.AddListener<int>(eEventType.PAUSE_LOGIC, onPausePage);
         EventCenter.AddListener(eEventType.PAY_BACK_ANSERT, onAutoTips);
-        EventCenter.AddListener(eEventType.MOVIE, onMoive);
+        EventCenter.AddListener<int>(eEventType.MOVIE, onMoive);
         ADManager.Instance.LoadAD();
         // Every enable starts in normal-entry mode with full-size number buttons.
         onOff_Candidate.isOn = false;
@@ -348,16 +348,16 @@ public class ParityPanel : BaseUI
     private void OnDisable()
     {
         Debuger.Log("答题层卸载监听");
-        EventCenter.RemoveListener(eEventType.NUM_BUTTON, onTouchNumButton);
-        EventCenter.RemoveListener(eEventType.UPDATE_KEYBOARD, onUpdateNumButton);
+        EventCenter.RemoveListener<int>(eEventType.NUM_BUTTON, onTouchNumButton);
+        EventCenter.RemoveListener<int[]>(eEventType.UPDATE_KEYBOARD, onUpdateNumButton);
         EventCenter.RemoveListener(eEventType.UPDATE_KEYBOARD_POINT, onUpdateNumButtonPoint);
-        EventCenter.RemoveListener(eEventType.GAME_INFO, onGameInfo);
-        EventCenter.RemoveListener(eEventType.GAME_WAR_INFO, onWarGameInfo);
-        EventCenter.RemoveListener(eEventType.GAME_PHOTO_INFO, onPhotoGameInfo);
+        EventCenter.RemoveListener<AnswerType, string, bool>(eEventType.GAME_INFO, onGameInfo);
+        EventCenter.RemoveListener<AnswerType, string, string, bool>(eEventType.GAME_WAR_INFO, onWarGameInfo);
+        EventCenter.RemoveListener<AnswerType, string, string, bool>(eEventType.GAME_PHOTO_INFO, onPhotoGameInfo);
         EventCenter.RemoveListener(eEventType.ERROR_NUM, onErrorNum);
-        EventCenter.RemoveListener(eEventType.PAUSE_LOGIC, onPausePage);
+        EventCenter.RemoveListener<int>(eEventType.PAUSE_LOGIC, onPausePage);
         EventCenter.RemoveListener(eEventType.PAY_BACK_ANSERT, onAutoTips);
-        EventCenter.RemoveListener(eEventType.MOVIE, onMoive);
+        EventCenter.RemoveListener<int>(eEventType.MOVIE, onMoive);
     }
 
     private void Start()

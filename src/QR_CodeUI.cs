@@ -11,7 +11,6 @@ using Soduko.Controller;
 using Soduko.Tool;
 using Soduko.Service;
 using Soduko.Model;
-using Soduko.Constant;
 using Soduko.Sql;
 using LitJson;
 using System;

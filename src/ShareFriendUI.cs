@@ -237,14 +237,14 @@ public class ShareFriendUI : BaseUI {
                 }
                 else
                 {
-                    UIFrameWork.UIManager.instance.ShowUI("请检查QQ是否已安装");
+                    UIFrameWork.UIManager.instance.ShowTips("请检查QQ是否已安装");
                     haveQQ = false;
                     QQQunSure.transform.GetChild(0).GetComponent<Text>().text = "复制群号";
                 }
             }
             else
             {
-                UIFrameWork.UIManager.instance.ShowUI("群号已复制到粘贴板");
+                UIFrameWork.UIManager.instance.ShowTips("群号已复制到粘贴板");
                 GUIUtility.systemCopyBuffer = "000000000";
             }
         });

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using LitJson;
-using Mono.Data.SqliteClient;
 using UIFrameWork;
 using System.Data;
 using Soduko.Service;

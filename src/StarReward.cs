@@ -72,7 +72,7 @@ public class StarReward : MonoBehaviour {
             dict.Add("month", GenerateCalendar.SelectYear + "-" + GenerateCalendar.SelectMonth);
             // order is 1-based: tiers 1–3.
             dict.Add("order", who + 1);
-            Service.AnswerService.receiveReward(this, dict, (obj) => {
+            Soduko.Service.AnswerService.receiveReward(this, dict, (obj) => {
                 if ("success" == CommonUtil.getStatus(obj))
                 {
                     // Reloads the state so the claimed tier shows its check mark and the box
@@ -113,7 +113,7 @@ public class StarReward : MonoBehaviour {
         Dictionary<string, object> dict = new Dictionary<string, object>();
         string month = GenerateCalendar.SelectYear + "-" + GenerateCalendar.SelectMonth;
         dict.Add("month", month);
-        Service.AnswerService.getMonthAward(RewardBtn.GetComponent<MonoBehaviour>(), dict, (obj) =>
+        Soduko.Service.AnswerService.getMonthAward(RewardBtn.GetComponent<MonoBehaviour>(), dict, (obj) =>
         {
             // Only the first unreached tier shows "value/target" at full scale. Example: 5 stars
             // with targets 3, 10, 20 shows tier 2 as "5/10" and tier 3 as "20".

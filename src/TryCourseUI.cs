@@ -1,13 +1,11 @@
 using UIFrameWork;
 using Soduko.Tool;
 using Soduko.Service;
-using Soduko.Tool.Sql;
 using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
 using System.Collections.Generic;
 using DG.Tweening;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Pop-up for trying a locked lesson. TRY_COURSE_1, 2 and 3 choose which sub-panel shows. One

@@ -1,14 +1,12 @@
 using UIFrameWork;
 using Soduko.Tool;
 using Soduko.Service;
-using Soduko.Tool.Sql;
 using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
 using System.Collections.Generic;
 using System;
 using DG.Tweening;
-using UnityEngine.SceneManagement;
 using System.Xml.Serialization;
 
 /// <summary>

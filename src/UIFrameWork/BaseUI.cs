@@ -108,5 +108,22 @@ namespace UIFrameWork
                 callback(data);
             });
         }
+
+        /// <summary>
+        /// 添加事件触发: the object's EventTrigger (added when missing) calls action on each event
+        /// of the kind eventID.
+        /// </summary>
+        public void AddTriggersListener(GameObject obj, EventTriggerType eventID, UnityAction<BaseEventData> action)
+        {
+            EventTrigger trigger = obj.GetComponent<EventTrigger>();
+            if (trigger == null)
+            {
+                trigger = obj.AddComponent<EventTrigger>();
+            }
+            EventTrigger.Entry entry = new EventTrigger.Entry();
+            entry.eventID = eventID;
+            entry.callback.AddListener(action);
+            trigger.triggers.Add(entry);
+        }
     }
 }

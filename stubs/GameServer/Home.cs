@@ -134,8 +134,6 @@ namespace GameServer
             Route("/app/user/getRechargeList", GetRechargeList);
             Route("/app/user/investUserMoneyIAP", InvestUserMoneyIAP);
             Route("/app/commodity/getCommodityBanner", GetCommodityBanner);
-            Route("/app/course/getCourseChapter", req => Listing(req, "chapters"));
-            Route("/app/course/getCourse", req => Listing(req, "advertisement"));
             Route("/app/award/checkNoviceReward", CheckNoviceReward);
             Route("/app/award/receiveNoviceReward", ReceiveNoviceReward);
             Route("/app/award/getMedalUser", GetMedalUser);

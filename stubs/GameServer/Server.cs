@@ -134,11 +134,19 @@ namespace GameServer
             RegisterHomeRoutes();
             RegisterMineRoutes();
             RegisterGameRoutes();
+            RegisterChallengeRoutes();
+            RegisterSpecialRoutes();
+            RegisterCourseRoutes();
+            RegisterShareRoutes();
         }
 
         partial void RegisterUserRoutes();
         partial void RegisterHomeRoutes();
         partial void RegisterMineRoutes();
         partial void RegisterGameRoutes();
+        partial void RegisterChallengeRoutes();
+        partial void RegisterSpecialRoutes();
+        partial void RegisterCourseRoutes();
+        partial void RegisterShareRoutes();
     }
 }

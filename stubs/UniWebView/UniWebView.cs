@@ -20,9 +20,22 @@ public class UniWebView : MonoBehaviour
 
     public bool Shown { get; private set; }
 
+    /// <summary>The addresses loaded, the current one last.</summary>
+    readonly System.Collections.Generic.List<string> history = new System.Collections.Generic.List<string>();
+
     public void Load(string url, bool skipEncoding = false, string readAccessURL = null)
     {
         Url = url;
+        history.Add(url);
+    }
+
+    public bool CanGoBack { get { return history.Count > 1; } }
+
+    public void GoBack()
+    {
+        if (!CanGoBack) return;
+        history.RemoveAt(history.Count - 1);
+        Url = history[history.Count - 1];
     }
 
     public bool Show(bool fade = false, UniWebViewTransitionEdge edge = UniWebViewTransitionEdge.None, float duration = 0.4f, Action completionHandler = null)

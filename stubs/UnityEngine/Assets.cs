@@ -8,13 +8,13 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public class Texture : Object
+    public partial class Texture : Object
     {
         public virtual int width { get; set; } = 2;
         public virtual int height { get; set; } = 2;
     }
 
-    public sealed class Texture2D : Texture
+    public sealed partial class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }

@@ -2,7 +2,7 @@
 // blank object whose children are made as the code looks them up by path or index. Where a screen
 // lists what its prefab holds before anything made it, the game ships that content as a text file
 // in its Resources folder (src/Resources/<path>.txt, copied beside the program): one line per
-// object, its path, then the components it holds and optionally size=W,H; '#' starts a comment.
+// object, its path (it may hold spaces), then the components it holds and optionally size=W,H; '#' starts a comment.
 using System;
 using System.IO;
 using System.Reflection;
@@ -32,8 +32,11 @@ namespace UnityEngine
                 string line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
                 string[] parts = line.Split(' ');
-                Transform t = prefab.transform.Find(parts[0]);
-                for (int i = 1; i < parts.Length; i++)
+                // A path may hold spaces: its words run up to the first component name or size=.
+                int n = 1;
+                while (n < parts.Length && !parts[n].StartsWith("size=") && FindComponentType(parts[n]) == null) n++;
+                Transform t = prefab.transform.Find(string.Join(" ", parts, 0, n));
+                for (int i = n; i < parts.Length; i++)
                 {
                     if (parts[i].StartsWith("size="))
                     {
@@ -48,10 +51,17 @@ namespace UnityEngine
 
         static Type ComponentType(string name)
         {
+            Type t = FindComponentType(name);
+            if (t == null) throw new ArgumentException("no component type " + name);
+            return t;
+        }
+
+        static Type FindComponentType(string name)
+        {
             foreach (Assembly a in AssemblyLoadContext.GetLoadContext(typeof(Component).Assembly).Assemblies)
                 foreach (Type t in a.GetTypes())
                     if (t.Name == name && typeof(Component).IsAssignableFrom(t)) return t;
-            throw new ArgumentException("no component type " + name);
+            return null;
         }
     }
 }

@@ -20,10 +20,14 @@ namespace UnityEngine
 
         public Material(Shader shader) { name = shader != null ? shader.name : ""; }
 
+        /// <summary>The main colour (white until set).</summary>
+        public Color color { get; set; } = Color.white;
+
         public Material(Material source)
         {
             if (source == null) return;
             name = source.name;
+            color = source.color;
             foreach (KeyValuePair<string, Texture> kv in source.textures) textures[kv.Key] = kv.Value;
             foreach (KeyValuePair<string, Vector2> kv in source.scales) scales[kv.Key] = kv.Value;
             foreach (KeyValuePair<string, Vector2> kv in source.offsets) offsets[kv.Key] = kv.Value;

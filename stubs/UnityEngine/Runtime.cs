@@ -62,7 +62,7 @@ namespace UnityEngine
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
-    public static class Application
+    public static partial class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
@@ -82,7 +82,11 @@ namespace UnityEngine
             get { string p = Setting("SUDOKU_PERSISTENT_PATH", "userdata"); Directory.CreateDirectory(p); return p; }
         }
 
-        public static string streamingAssetsPath { get { return Setting("SUDOKU_STREAMING_PATH", "streamingassets"); } }
+        /// <summary>The folder a player build always ships (here made if missing).</summary>
+        public static string streamingAssetsPath
+        {
+            get { string p = Setting("SUDOKU_STREAMING_PATH", "streamingassets"); Directory.CreateDirectory(p); return p; }
+        }
         public static string dataPath { get { return Path.GetFullPath("."); } }
         public static string temporaryCachePath { get { return Path.GetTempPath(); } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }

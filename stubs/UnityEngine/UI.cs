@@ -59,6 +59,20 @@ namespace UnityEngine.UI
         public float horizontalNormalizedPosition { get; set; }
         public float verticalNormalizedPosition { get; set; } = 1f;
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+        public bool horizontal { get; set; } = true;
+        public bool vertical { get; set; } = true;
+
+        /// <summary>A drag moves the content by the pointer's delta along the axes that scroll,
+        /// as a share of the content's size (clamped to 0..1).</summary>
+        public virtual void OnBeginDrag(PointerEventData eventData) { }
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            Vector2 size = content != null ? content.sizeDelta : Vector2.zero;
+            if (horizontal && size.x > 0) horizontalNormalizedPosition = Mathf.Clamp01(horizontalNormalizedPosition - eventData.delta.x / size.x);
+            if (vertical && size.y > 0) verticalNormalizedPosition = Mathf.Clamp01(verticalNormalizedPosition + eventData.delta.y / size.y);
+            onValueChanged.Invoke(new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition));
+        }
+        public virtual void OnEndDrag(PointerEventData eventData) { }
     }
 
     public class RawImage : MaskableGraphic
@@ -94,7 +108,18 @@ namespace UnityEngine.UI
         public bool interactable { get; set; } = true;
         public Graphic targetGraphic { get; set; }
         public Transition transition { get; set; } = Transition.ColorTint;
-        public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
+        public SpriteState spriteState { get; set; }
+        /// <summary>Unset, it is the Image on the same object, as a button or toggle made in the
+        /// editor holds its own Image as its target graphic.</summary>
+        public Image image
+        {
+            get
+            {
+                if (targetGraphic == null) targetGraphic = GetComponent<Image>();
+                return targetGraphic as Image;
+            }
+            set { targetGraphic = value; }
+        }
         public virtual bool IsInteractable() { return interactable; }
         public virtual void Select() { EventSystem.current.SetSelectedGameObject(gameObject); }
     }

@@ -12,7 +12,7 @@ namespace Soduko.Controller
     /// <summary>
     /// 成就: the player's medals, through AchieveService, and the classic games logged.
     /// </summary>
-    public class AchieveController : BaseController<AchieveController>
+    public partial class AchieveController : BaseController<AchieveController>
     {
         /// <summary>
         /// 个人勋章列表: at most num medals (-1: all), of one group type (null: every group), the

@@ -11,7 +11,7 @@ namespace Soduko.Controller
     /// <summary>
     /// 游戏: the player's statistics and the daily rewarded-ad allowance, through AnswerService.
     /// </summary>
-    public class GameController : BaseController<GameController>
+    public partial class GameController : BaseController<GameController>
     {
         /// <summary>
         /// 经典数独统计 of one difficulty (index 0-5 is level 1-6): the callback gets the whole reply

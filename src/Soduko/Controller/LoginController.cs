@@ -18,7 +18,7 @@ namespace Soduko.Controller
     /// 登录控制: logs in through LoginService and keeps what a login gives (CommonUtil.initLoginStorage)
     /// and what it was made with (table user_token), so that the next start finds it.
     /// </summary>
-    public class LoginController : BaseController<LoginController>
+    public partial class LoginController : BaseController<LoginController>
     {
         /// <summary>
         /// 是否已登录: true when a stored token is still valid on the server.

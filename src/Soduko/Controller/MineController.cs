@@ -16,7 +16,7 @@ namespace Soduko.Controller
     /// of the user kept on the device (table "user", column userInfo, written at login by
     /// CommonUtil.initLoginStorage).
     /// </summary>
-    public class MineController : BaseController<MineController>
+    public partial class MineController : BaseController<MineController>
     {
         /// <summary>
         /// 用户主页信息: dict asks for extras (loadLoginType, loadCouponCount, loadUserTheme: 1).

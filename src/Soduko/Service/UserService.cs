@@ -7,7 +7,7 @@ namespace Soduko.Service
     /// <summary>
     /// 用户服务类
     /// </summary>
-    public class UserService
+    public partial class UserService
     {
         /// <summary>
         /// 用户钻石余额: reads money.userMoney.

@@ -83,31 +83,52 @@ namespace Soduko.Sql
         {
             using (SqliteCommand command = Command("SELECT * FROM " + table))
             {
-                IDataReader reader;
-                try
+                return ReadAll(command);
+            }
+        }
+
+        /// <summary>
+        /// SELECT * FROM table WHERE libraryId = the given id (a parameter), read at once like
+        /// ReadFullTable; null when the table does not exist.
+        /// </summary>
+        public IDataReader ReadWhereTable(string table, string libraryId)
+        {
+            using (SqliteCommand command = Command("SELECT * FROM " + table + " WHERE libraryId=@id"))
+            {
+                command.Parameters.AddWithValue("@id", libraryId ?? "");
+                return ReadAll(command);
+            }
+        }
+
+        /// <summary>
+        /// The command's rows, read at once; null when its table does not exist.
+        /// </summary>
+        private static IDataReader ReadAll(SqliteCommand command)
+        {
+            IDataReader reader;
+            try
+            {
+                reader = command.ExecuteReader();
+            }
+            catch (DbException)
+            {
+                return null;
+            }
+            using (reader)
+            {
+                string[] names = new string[reader.FieldCount];
+                for (int i = 0; i < names.Length; i++)
                 {
-                    reader = command.ExecuteReader();
+                    names[i] = reader.GetName(i);
                 }
-                catch (DbException)
+                List<object[]> rows = new List<object[]>();
+                while (reader.Read())
                 {
-                    return null;
+                    object[] values = new object[names.Length];
+                    reader.GetValues(values);
+                    rows.Add(values);
                 }
-                using (reader)
-                {
-                    string[] names = new string[reader.FieldCount];
-                    for (int i = 0; i < names.Length; i++)
-                    {
-                        names[i] = reader.GetName(i);
-                    }
-                    List<object[]> rows = new List<object[]>();
-                    while (reader.Read())
-                    {
-                        object[] values = new object[names.Length];
-                        reader.GetValues(values);
-                        rows.Add(values);
-                    }
-                    return new RowsReader(names, rows);
-                }
+                return new RowsReader(names, rows);
             }
         }
 
@@ -121,9 +142,14 @@ namespace Soduko.Sql
             Execute("CREATE TABLE " + name + " (" + string.Join(", ", cols) + ")");
         }
 
-        public void InsertValues(string table, params string[] values)
+        /// <summary>
+        /// INSERT INTO table VALUES; gives back the statement's reader (no rows), which some
+        /// callers keep in their reader variable.
+        /// </summary>
+        public IDataReader InsertValues(string table, params string[] values)
         {
             Execute("INSERT INTO " + table + " VALUES (" + string.Join(", ", values) + ")");
+            return new RowsReader(new string[0], new List<object[]>());
         }
 
         /// <summary>
