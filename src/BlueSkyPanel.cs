@@ -2,15 +2,12 @@ using DG.Tweening;
 using LitJson;
 using Soduko.Service;
 using Soduko.Tool;
-using Soduko.View;
 using System;
 using System.Collections.Generic;
 using UIFrameWork;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityEngine.Playables;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// 蓝天挑战选择界面

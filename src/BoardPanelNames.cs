@@ -1,13 +1,6 @@
 // 题型页名: the names Answer_Table_Panel compares its ON_UPDATE sender with (nameof) to tell
 // which mode's level table to show again; GameResults_Panel and the boards send the same strings.
-// Only the names are used, so each is a bare static class. FourPanel and SixPanel stand for
-// screens whose own files are not yet in the build (src/FourPanel.cs, SixPanel.cs): when such a
-// file joins the build, its name here goes.
-
-/// <summary>四宫数独页</summary>
-public static class FourPanel { }
-/// <summary>六宫数独页</summary>
-public static class SixPanel { }
+// Only the names are used, so each is a bare static class.
 
 /// <summary>四宫对角线 (FourPanel)</summary>
 public static class FourDiagonalPanel { }

@@ -646,7 +646,7 @@ public class CiLiFang_Answer_Panel : BaseUI
                 switch (nowType469)
                 {
                     case 0:
-                        for (int i = 0; i < onPageHave; i++)
+                        for (int i = 0; i < page469; i++)
                         {
                             // The reply is read by slot position. A puzzle counts as attempted
                             // when its entry has a "logId", which assumes entries come back in the
@@ -662,7 +662,7 @@ public class CiLiFang_Answer_Panel : BaseUI
                         }
                         break;
                     case 1:
-                        for (int i = 0; i < onPageHave; i++)
+                        for (int i = 0; i < page469; i++)
                         {
                             if (CommonUtil.hasKey(datas["suoukuLibrary"][i], "logId"))
                             {
@@ -675,7 +675,7 @@ public class CiLiFang_Answer_Panel : BaseUI
                         }
                         break;
                     case 2:
-                        for (int i = 0; i < onPageHave; i++)
+                        for (int i = 0; i < page469; i++)
                         {
                             if (CommonUtil.hasKey(datas["suoukuLibrary"][i], "logId"))
                             {

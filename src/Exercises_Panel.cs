@@ -9,7 +9,6 @@ using System.Data;
 using UIFrameWork;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /****************
@@ -570,6 +569,7 @@ public class Exercises_Panel : BaseUI {
                 Global_Data.Instance.record_Answer[37].final_data = "";
                 Global_Data.Instance.record_Answer[37].association_data = "";
                 Global_Data.Instance.CreateNewAnswerDBLibrary(Global_Data.Instance.record_Answer[37]);
+                sudoku_Checkerboard_Exercises.nowAswer = Global_Data.Instance.record_Answer[37];
             } else {
                 sudoku_Checkerboard_Exercises.Initialize_Checkerboard(Global_Data.Instance.Exercises_List[ExercisesIndex]);
                 if (sudoku_Checkerboard_Exercises.isVisual) {

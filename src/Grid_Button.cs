@@ -13,6 +13,10 @@ public class Grid_Button : MonoBehaviour
     public Text Num;
     public Text[] Candidate_Num = new Text[9];
     /// <summary>
+    /// 候选数底色: each mark's background (its child 0), coloured by the lessons' boards.
+    /// </summary>
+    public Image[] Candidate_Num_BG = new Image[9];
+    /// <summary>
     /// 显示的候选数, by digit-1.
     /// </summary>
     public bool[] CandidateShow = new bool[9];
@@ -24,6 +28,10 @@ public class Grid_Button : MonoBehaviour
     public bool isError;
     public bool isCandidate;
     public bool isAnswer;
+    /// <summary>
+    /// 奇数格: marked to hold an odd digit (丝路奇偶 and BL).
+    /// </summary>
+    public bool isJi;
     /// <summary>
     /// 颜色动画中: the finish animation owns the cell's colour until it ends.
     /// </summary>
@@ -44,6 +52,8 @@ public class Grid_Button : MonoBehaviour
             Candidate_Num[i] = candidates.GetChild(i).GetComponent<Text>();
             Candidate_Num[i].text = (i + 1).ToString();
             Candidate_Num[i].color = Color.clear;
+            Candidate_Num_BG[i] = Candidate_Num[i].transform.GetChild(0).GetComponent<Image>();
+            Candidate_Num_BG[i].color = Color.clear;
         }
         GetComponent<Button>().onClick.AddListener(() =>
         {
@@ -64,7 +74,26 @@ public class Grid_Button : MonoBehaviour
             CandidateShow[i] = false;
             CandidateColor[i] = 0;
             Candidate_Num[i].color = Color.clear;
+            Candidate_Num_BG[i].color = Color.clear;
         }
+    }
+
+    /// <summary>
+    /// 锁定: a cell outside an exercise's area can't be chosen (the board greys it, isLock).
+    /// </summary>
+    public void Grid_Lock()
+    {
+        isLock = true;
+        GetComponent<Button>().interactable = false;
+    }
+
+    /// <summary>
+    /// 解锁: the cell can be chosen again.
+    /// </summary>
+    public void Grid_unLock()
+    {
+        isLock = false;
+        GetComponent<Button>().interactable = true;
     }
 
     /// <summary>

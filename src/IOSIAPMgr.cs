@@ -126,6 +126,7 @@ public class IOSIAPMgr : BaseUI
 
     public void toRecharge(string s)
     {
+        IOSBridge.BuyProduct(s, gameObject);
     }
 
     /// <summary>

@@ -1,6 +1,6 @@
 using DG.Tweening;
 using LitJson;
-using Soduko;
+using Sql = Soduko.Sql;
 using Soduko.Service;
 using Soduko.Tool;
 using System;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UIFrameWork;
-using Soduko.GlobalCache;
 using Soduko.Service;
 using Soduko.Tool;
 using LitJson;
@@ -407,7 +406,7 @@ public class Schulte_Panel : BaseUI
 
         if (TextLine_Big.transform.localPosition.x <= -450)
         {
-            TextLine_Big.transform.localPosition = new Vector3(-450, 0);
+            TextLine_Big.transform.localPosition = new Vector3(-450, TextLine_Big.transform.localPosition.y);
         }
 
         // One-shot flag, cleared before showing, so each finished load shows the banner once.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UIFrameWork;
-using Soduko.GlobalCache;
 using Soduko.Service;
 using Soduko.Tool;
 using LitJson;

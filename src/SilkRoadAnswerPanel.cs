@@ -1,6 +1,5 @@
 using DG.Tweening;
 using LitJson;
-using Soduko.BussinessLayer.Sudoku.SudokuModel;
 using Soduko.Service;
 using Soduko.Sql;
 using Soduko.Tool;

@@ -6,7 +6,6 @@ using LitJson;
 using Soduko.Service;
 using Soduko.Tool;
 using Soduko;
-using Soduko.Dao;
 /// <summary>
 /// 皮肤商店UI
 /// </summary>

@@ -138,6 +138,9 @@ namespace GameServer
             RegisterSpecialRoutes();
             RegisterCourseRoutes();
             RegisterShareRoutes();
+            RegisterSmallBoardRoutes();
+            RegisterTrainingRoutes();
+            RegisterStoreRoutes();
         }
 
         partial void RegisterUserRoutes();
@@ -148,5 +151,8 @@ namespace GameServer
         partial void RegisterSpecialRoutes();
         partial void RegisterCourseRoutes();
         partial void RegisterShareRoutes();
+        partial void RegisterSmallBoardRoutes();
+        partial void RegisterTrainingRoutes();
+        partial void RegisterStoreRoutes();
     }
 }
