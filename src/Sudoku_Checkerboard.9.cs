@@ -475,17 +475,10 @@ public partial class Sudoku_Checkerboard : MonoBehaviour
     }
 
     /// <summary>
-    /// 一键笔记: every empty cell's marks become its basic candidates (the digits absent from its
-    /// row, column and box), written by WriteGrids as one undo step and saved. An open hint is
-    /// closed first.
+    /// 收起提示: a hint or error page on show is closed, its lines destroyed.
     /// </summary>
-    public void OneKey()
+    private void CloseShownTips()
     {
-        if (isFullAndWin)
-        {
-            return;
-        }
-        //收起正在显示的提示
         if (isAIing || isMustERROR)
         {
             MusicManager.instance.StopVoice();
@@ -506,6 +499,21 @@ public partial class Sudoku_Checkerboard : MonoBehaviour
             lineImageList.Clear();
             LineDictionary.Clear();
         }
+    }
+
+    /// <summary>
+    /// 一键笔记: every empty cell's marks become its basic candidates (the digits absent from its
+    /// row, column and box), written by WriteGrids as one undo step and saved. An open hint is
+    /// closed first.
+    /// </summary>
+    public void OneKey()
+    {
+        if (isFullAndWin)
+        {
+            return;
+        }
+        //收起正在显示的提示
+        CloseShownTips();
 
         //盘面上每格的同行、同列、同宫已有的数字
         bool[,] used = new bool[81, 9];
@@ -637,26 +645,7 @@ public partial class Sudoku_Checkerboard : MonoBehaviour
             return;
         }
         //收起正在显示的提示
-        if (isAIing || isMustERROR)
-        {
-            MusicManager.instance.StopVoice();
-            isAIing = false;
-            isMustERROR = false;
-            Black_Panel.gameObject.SetActive(false);
-            Sudoku_Checkerboard_Up.gameObject.SetActive(false);
-            Tips_Kuang.gameObject.SetActive(false);
-            Sudoku_Checkerboard_HeightLine.gameObject.SetActive(false);
-            photograph.gameObject.SetActive(false);
-            for (int i = 0; i < lineImageList.Count; i++)
-            {
-                if (lineImageList[i] != null)
-                {
-                    Destroy(lineImageList[i].gameObject);
-                }
-            }
-            lineImageList.Clear();
-            LineDictionary.Clear();
-        }
+        CloseShownTips();
 
         for (int i = 0; i < step.Recall_Date_List.Count; i++)
         {
