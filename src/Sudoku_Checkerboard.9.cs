@@ -482,23 +482,31 @@ public partial class Sudoku_Checkerboard : MonoBehaviour
         if (isAIing || isMustERROR)
         {
             MusicManager.instance.StopVoice();
-            isAIing = false;
-            isMustERROR = false;
-            Black_Panel.gameObject.SetActive(false);
-            Sudoku_Checkerboard_Up.gameObject.SetActive(false);
-            Tips_Kuang.gameObject.SetActive(false);
-            Sudoku_Checkerboard_HeightLine.gameObject.SetActive(false);
-            photograph.gameObject.SetActive(false);
-            for (int i = 0; i < lineImageList.Count; i++)
-            {
-                if (lineImageList[i] != null)
-                {
-                    Destroy(lineImageList[i].gameObject);
-                }
-            }
-            lineImageList.Clear();
-            LineDictionary.Clear();
+            HideTips();
         }
+    }
+
+    /// <summary>
+    /// The hint layer, panel and lines go, whatever was on show.
+    /// </summary>
+    private void HideTips()
+    {
+        isAIing = false;
+        isMustERROR = false;
+        Black_Panel.gameObject.SetActive(false);
+        Sudoku_Checkerboard_Up.gameObject.SetActive(false);
+        Tips_Kuang.gameObject.SetActive(false);
+        Sudoku_Checkerboard_HeightLine.gameObject.SetActive(false);
+        photograph.gameObject.SetActive(false);
+        for (int i = 0; i < lineImageList.Count; i++)
+        {
+            if (lineImageList[i] != null)
+            {
+                Destroy(lineImageList[i].gameObject);
+            }
+        }
+        lineImageList.Clear();
+        LineDictionary.Clear();
     }
 
     /// <summary>
@@ -588,22 +596,7 @@ public partial class Sudoku_Checkerboard : MonoBehaviour
     public void OneKeyInit()
     {
         //收起上一局留下的提示
-        isAIing = false;
-        isMustERROR = false;
-        Black_Panel.gameObject.SetActive(false);
-        Sudoku_Checkerboard_Up.gameObject.SetActive(false);
-        Tips_Kuang.gameObject.SetActive(false);
-        Sudoku_Checkerboard_HeightLine.gameObject.SetActive(false);
-        photograph.gameObject.SetActive(false);
-        for (int i = 0; i < lineImageList.Count; i++)
-        {
-            if (lineImageList[i] != null)
-            {
-                Destroy(lineImageList[i].gameObject);
-            }
-        }
-        lineImageList.Clear();
-        LineDictionary.Clear();
+        HideTips();
         新增候选数记录_List.Clear();
         DeleteCandidateList.Clear();
         NowRemindNodes.Clear();
