@@ -80,6 +80,15 @@ namespace Player
             Child(canvas, "MustUpdate").gameObject.SetActive(false);
             log.gameObject.AddComponent(typeof(Main).Assembly.GetType("Log", true));
 
+            // The two map grids the map screens paint: five base layers (fill, then left, top,
+            // right and bottom borders), four highlight layers and the flag layer.
+            foreach (string name in new[] { "Grid", "PuzzleGrid" })
+            {
+                GameObject grid = new GameObject(name);
+                grid.AddComponent<Grid>();
+                for (int i = 0; i < 10; i++) Child(grid.transform, "Tilemap" + i).gameObject.AddComponent<UnityEngine.Tilemaps.Tilemap>();
+            }
+
             GameObject music = new GameObject("MusicManager");
             music.AddComponent<AudioSource>();
             music.AddComponent<MusicManager>();

@@ -897,6 +897,53 @@ public partial class Global_Data
     /// 地图序号: the map battle's map chosen in the map list; 0 at each login.
     /// </summary>
     public int mapListIndex = 0;
+    /// <summary>
+    /// 地图: the chosen map battle's id and its size in cells (getMapBattleInfoList).
+    /// </summary>
+    public string mapId;
+    public int row;
+    public int col;
+    /// <summary>
+    /// 地图结束 / 已领奖: the chosen map's isFinished and the user's isGetReward (1 = yes).
+    /// </summary>
+    public int isWarGameFinish;
+    public int isWarGameGift;
+    /// <summary>
+    /// 拼图地图: the same for the picture puzzle map, with its picture and photo addresses.
+    /// </summary>
+    public float WarTimeUpdateIndex_Puzzle = 0f;
+    public int mapListIndex_Puzzle = 0;
+    public string mapId_Puzzle;
+    public int row_Puzzle;
+    public int col_Puzzle;
+    public int isWarGameFinish_Puzzle;
+    public int isWarGameGift_Puzzle;
+    public string puzzleMapUrl;
+    public string puzzlePhotoUrl;
+    /// <summary>
+    /// 相册图片: the photo book's downloaded photos, by the md5 of their address.
+    /// </summary>
+    public Dictionary<string, Sprite> BookPhotoList = new Dictionary<string, Sprite>();
+    /// <summary>
+    /// 题型名称: a map cell's game name, by (int)AnswerType.
+    /// </summary>
+    public string[] AnswerTypeNmae = AnswerTypeNames();
+
+    private static string[] AnswerTypeNames()
+    {
+        string[] names = NewTexts();
+        names[(int)AnswerType.CLASSIC] = "经典数独";
+        names[(int)AnswerType.SPECIAL_DIAGONAL] = "对角线数独";
+        names[(int)AnswerType.SPECIAL_FOUR] = "四宫数独";
+        names[(int)AnswerType.SPECIAL_PARITY] = "奇偶数独";
+        names[(int)AnswerType.SPECIAL_SIX] = "六宫数独";
+        names[(int)AnswerType.SPECIAL_KILLER] = "杀手数独";
+        names[(int)AnswerType.SPECIAL_GREATERTHAN] = "数比数独";
+        names[(int)AnswerType.SPECIAL_CONTINUE_FOUR] = "四宫连续";
+        names[(int)AnswerType.SPECIAL_CONTINUE_SIX] = "六宫连续";
+        names[(int)AnswerType.SPECIAL_CONTINUE_NINE] = "连续数独";
+        return names;
+    }
 
     #endregion
 

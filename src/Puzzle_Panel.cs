@@ -1578,7 +1578,7 @@ public class Puzzle_Panel : BaseUI
                 {
                     if (CommonUtil.hasKey(json["cellInfo"], "gameType"))
                     {
-                        Global_Data.AnswerType type;
+                        AnswerType type;
                         // Server gameType values are shifted onto AnswerType. 10, 13, 14, 37, 38
                         // and 39 map to named special types, values of 15 and up add 1, and lower
                         // values subtract 1. For example, 1 becomes 0 and 20 becomes 21. The enum
@@ -1986,7 +1986,7 @@ public class Puzzle_Panel : BaseUI
                     Debug.Log("-------------" + json.ToJson());
                     // From here on, json is the gameInfo object.
                     json = json["gameInfo"];
-                    Global_Data.AnswerType type;
+                    AnswerType type;
                     if (int.Parse(json["gameType"] + "") == 10)
                     {
                         type = AnswerType.SPECIAL_SIX;
@@ -2046,37 +2046,37 @@ public class Puzzle_Panel : BaseUI
                         UIManager.instance.ShowUI("FourPanel", this.GetType().ToString());
                         EventCenter.Broadcast(eEventType.GAME_PHOTO_INFO, type, Global_Data.Instance.AnswerTypeNmae[(int)type], now_WB.WBD.i, true);
                     }
-                    else if (type == Global_Data.AnswerType.CLASSIC)
+                    else if (type == AnswerType.CLASSIC)
                     {
                         BG2.SetActive(false);
                         UIManager.instance.ShowUI("Answer_Panel", this.GetType().ToString());
                         EventCenter.Broadcast(eEventType.GAME_PHOTO_INFO, type, Global_Data.Instance.AnswerTypeNmae[(int)type], now_WB.WBD.i, true);
                     }
-                    else if (type == Global_Data.AnswerType.SPECIAL_CONTINUE_NINE)
+                    else if (type == AnswerType.SPECIAL_CONTINUE_NINE)
                     {
                         BG2.SetActive(false);
                         UIManager.instance.ShowUI("ContinuePanel", this.GetType().ToString());
                         EventCenter.Broadcast(eEventType.GAME_PHOTO_INFO, type, Global_Data.Instance.AnswerTypeNmae[(int)type], now_WB.WBD.i, true);
                     }
-                    else if (type == Global_Data.AnswerType.SPECIAL_DIAGONAL)
+                    else if (type == AnswerType.SPECIAL_DIAGONAL)
                     {
                         BG2.SetActive(false);
                         UIManager.instance.ShowUI("DiagonalPanel", this.GetType().ToString());
                         EventCenter.Broadcast(eEventType.GAME_PHOTO_INFO, type, Global_Data.Instance.AnswerTypeNmae[(int)type], now_WB.WBD.i, true);
                     }
-                    else if (type == Global_Data.AnswerType.SPECIAL_KILLER)
+                    else if (type == AnswerType.SPECIAL_KILLER)
                     {
                         BG2.SetActive(false);
                         UIManager.instance.ShowUI("KillerPanel", this.GetType().ToString());
                         EventCenter.Broadcast(eEventType.GAME_PHOTO_INFO, type, Global_Data.Instance.AnswerTypeNmae[(int)type], now_WB.WBD.i, true);
                     }
-                    else if (type == Global_Data.AnswerType.SPECIAL_PARITY)
+                    else if (type == AnswerType.SPECIAL_PARITY)
                     {
                         BG2.SetActive(false);
                         UIManager.instance.ShowUI("ParityPanel", this.GetType().ToString());
                         EventCenter.Broadcast(eEventType.GAME_PHOTO_INFO, type, Global_Data.Instance.AnswerTypeNmae[(int)type], now_WB.WBD.i, true);
                     }
-                    else if (type == Global_Data.AnswerType.SPECIAL_GREATERTHAN)
+                    else if (type == AnswerType.SPECIAL_GREATERTHAN)
                     {
                         BG2.SetActive(false);
                         UIManager.instance.ShowUI("GreaterthanPanel", this.GetType().ToString());

@@ -2,10 +2,8 @@ using UIFrameWork;
 using UnityEngine;
 using System.Collections.Generic;
 using Soduko.Tool;
-using Playbook;
 using DG.Tweening;
 using LitJson;
-using zFrame.Event;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 

@@ -141,6 +141,8 @@ namespace GameServer
             RegisterSmallBoardRoutes();
             RegisterTrainingRoutes();
             RegisterStoreRoutes();
+            RegisterMapBattleRoutes();
+            RegisterPuzzleMapRoutes();
         }
 
         partial void RegisterUserRoutes();
@@ -154,5 +156,7 @@ namespace GameServer
         partial void RegisterSmallBoardRoutes();
         partial void RegisterTrainingRoutes();
         partial void RegisterStoreRoutes();
+        partial void RegisterMapBattleRoutes();
+        partial void RegisterPuzzleMapRoutes();
     }
 }

@@ -121,7 +121,7 @@ namespace UnityEngine
 
     public enum CameraClearFlags { Skybox = 1, Color = 2, Depth = 3, Nothing = 4 }
 
-    public sealed class Camera : Behaviour
+    public sealed partial class Camera : Behaviour
     {
         public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
         public float orthographicSize { get; set; } = 5f;

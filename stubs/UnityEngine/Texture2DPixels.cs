@@ -32,6 +32,8 @@ namespace UnityEngine
 
         public Color32[] GetPixels32() { return (Color32[])Pixels.Clone(); }
 
+        public Color[] GetPixels() { return Array.ConvertAll(Pixels, c => (Color)c); }
+
         public void SetPixels32(Color32[] colors)
         {
             if (colors == null || colors.Length != width * height)

@@ -56,6 +56,14 @@ namespace UnityEngine.UI
             set { contentRect = value; }
         }
 
+        RectTransform viewportRect;
+
+        public RectTransform viewport
+        {
+            get { return viewportRect ?? (viewportRect = (RectTransform)transform.Find("Viewport")); }
+            set { viewportRect = value; }
+        }
+
         public float horizontalNormalizedPosition { get; set; }
         public float verticalNormalizedPosition { get; set; } = 1f;
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();

@@ -115,6 +115,30 @@ namespace Soduko.Tool
         }
 
         /// <summary>
+        /// 服务器时间: the server's time (Timestamp) as it was at the local time betweenTimestamp,
+        /// both in milliseconds; 0 until GetDTime has run.
+        /// </summary>
+        public static long Timestamp;
+        public static long betweenTimestamp;
+
+        /// <summary>
+        /// 获取服务器时间: takes the local time at once, then the server's when it answers.
+        /// </summary>
+        public static void GetDTime()
+        {
+            Timestamp = betweenTimestamp = toTimestamp(DateTime.Now);
+            Soduko.Service.LoginService.getCurrentTimestamp(UIFrameWork.UIManager.instance, new Dictionary<string, object>(), (object obj) =>
+            {
+                JsonData json = (JsonData)obj;
+                if (json.ContainsKey("currentTimestamp"))
+                {
+                    betweenTimestamp = toTimestamp(DateTime.Now);
+                    Timestamp = long.Parse(json["currentTimestamp"].ToString());
+                }
+            });
+        }
+
+        /// <summary>
         /// 格式化时间, e.g. "yyyy-MM-dd".
         /// </summary>
         public static string dataFormat(DateTime time, string format)
