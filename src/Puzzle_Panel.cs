@@ -1638,7 +1638,7 @@ public class Puzzle_Panel : BaseUI
                             {
                                 StarBtn.gameObject.SetActive(true);
                                 ThisAnswerType = 0;
-                                WillUse.gameObject.SetActive(true);
+                                WillUse.transform.parent.gameObject.SetActive(true);
                                 WillUse.text = "1点行动力";
                             }
                         }

@@ -1,6 +1,7 @@
 // Stand-in for the game's server: answers the client's "/app/..." and "/aso/..." routes on
 // 127.0.0.1, each reply computed from the request and the state this instance keeps in memory for
-// the run. A route it doesn't know answers {"status":"notfound"}.
+// the run. A route it doesn't know answers {"status":"notfound"}. It also hands out the picture
+// files of its data that a part registers (files).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +20,8 @@ namespace GameServer
         public JsonData Body;
         public string UserId;
         public string Token;
+        /// <summary>The host and port the caller reached this server at.</summary>
+        public string Host;
 
         public string Str(string key)
         {
@@ -30,6 +33,8 @@ namespace GameServer
     {
         readonly HttpListener listener = new HttpListener();
         readonly Dictionary<string, Func<Request, JsonData>> routes = new Dictionary<string, Func<Request, JsonData>>();
+        /// <summary>Path → a picture file this server hands out as it is (GET).</summary>
+        readonly Dictionary<string, string> files = new Dictionary<string, string>();
         readonly object gate = new object();
         readonly string dataDir;
         Thread loop;
@@ -82,6 +87,14 @@ namespace GameServer
                 HttpListenerContext ctx;
                 try { ctx = listener.GetContext(); }
                 catch (Exception) { return; }
+                if (files.TryGetValue(ctx.Request.Url.AbsolutePath, out string file))
+                {
+                    byte[] picture = File.ReadAllBytes(file);
+                    ctx.Response.ContentType = "image/png";
+                    ctx.Response.OutputStream.Write(picture, 0, picture.Length);
+                    ctx.Response.Close();
+                    continue;
+                }
                 JsonData reply;
                 try
                 {
@@ -91,7 +104,8 @@ namespace GameServer
                         Path = ctx.Request.Url.AbsolutePath,
                         Body = string.IsNullOrWhiteSpace(text) ? new JsonData() : JsonMapper.ToObject(text),
                         UserId = ctx.Request.Headers["userId"] ?? "",
-                        Token = ctx.Request.Headers["token"] ?? ""
+                        Token = ctx.Request.Headers["token"] ?? "",
+                        Host = ctx.Request.Url.Authority
                     };
                     reply = Handle(req);
                 }

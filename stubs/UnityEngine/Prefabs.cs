@@ -2,7 +2,8 @@
 // blank object whose children are made as the code looks them up by path or index. Where a screen
 // lists what its prefab holds before anything made it, the game ships that content as a text file
 // in its Resources folder (src/Resources/<path>.txt, copied beside the program): one line per
-// object, its path (it may hold spaces), then the components it holds and optionally size=W,H; '#' starts a comment.
+// object, its path (it may hold spaces), then the components it holds and optionally size=W,H and
+// the fields its inspector sets on the component before them (name.name=value); '#' starts a comment.
 using System;
 using System.IO;
 using System.Reflection;
@@ -32,10 +33,11 @@ namespace UnityEngine
                 string line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
                 string[] parts = line.Split(' ');
-                // A path may hold spaces: its words run up to the first component name or size=.
+                // A path may hold spaces: its words run up to the first component name, size= or field.
                 int n = 1;
-                while (n < parts.Length && !parts[n].StartsWith("size=") && FindComponentType(parts[n]) == null) n++;
+                while (n < parts.Length && !parts[n].Contains("=") && FindComponentType(parts[n]) == null) n++;
                 Transform t = prefab.transform.Find(string.Join(" ", parts, 0, n));
+                object component = null;
                 for (int i = n; i < parts.Length; i++)
                 {
                     if (parts[i].StartsWith("size="))
@@ -43,10 +45,20 @@ namespace UnityEngine
                         string[] wh = parts[i].Substring(5).Split(',');
                         ((RectTransform)t).sizeDelta = new Vector2(float.Parse(wh[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(wh[1], System.Globalization.CultureInfo.InvariantCulture));
                     }
-                    else t.gameObject.AddComponent(ComponentType(parts[i]));
+                    else if (parts[i].Contains("=")) SetField(component, parts[i]);
+                    else component = t.gameObject.AddComponent(ComponentType(parts[i]));
                 }
             }
             return prefab;
+        }
+
+        /// <summary>Sets a string field, "prefabSource.prefabName=value" following the fields' path.</summary>
+        static void SetField(object target, string assignment)
+        {
+            int eq = assignment.IndexOf('=');
+            string[] names = assignment.Substring(0, eq).Split('.');
+            for (int i = 0; i < names.Length - 1; i++) target = target.GetType().GetField(names[i]).GetValue(target);
+            target.GetType().GetField(names[names.Length - 1]).SetValue(target, assignment.Substring(eq + 1));
         }
 
         static Type ComponentType(string name)
