@@ -2,7 +2,9 @@
 // data/training.json, each account's plan, days done, star coins and stake kept here) and the
 // statistics of the tool games (saveOrUpdateGameStatistics; getGameStatisticsByTypeLevel without a
 // level lists every level of the type, as the Schulte grid's level list reads it). Star coins are
-// earned by playing; nothing here is sold for real money.
+// earned by playing and spent in the star store (data/training.json's planShops: coupons of
+// data/share_coupons.json for the card pack, each with its price and purchase limit); nothing here
+// is sold for real money.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -34,6 +36,8 @@ namespace GameServer
             Route("/app/plan/getPlanInvest", GetPlanInvest);
             Route("/app/plan/savePlanInvest", SavePlanInvest);
             Route("/app/plan/receivePlanInvest", ReceivePlanInvest);
+            Route("/app/plan/getPlanShop", GetPlanShop);
+            Route("/app/plan/buyPlanShop", BuyPlanShop);
             Route("/app/game/saveOrUpdateGameStatistics", SaveGameStatistics);
             if (routes.TryGetValue("/app/game/getGameStatisticsByTypeLevel", out Func<Request, JsonData> one))
                 Route("/app/game/getGameStatisticsByTypeLevel", req => req.Str("level").Length > 0 ? one(req) : TypeStatistics(req));
@@ -143,6 +147,8 @@ namespace GameServer
             /// <summary>Star coins staked (0: none) and paid back on a later day, and its day.</summary>
             public int Invested, InvestReturn;
             public string InvestDay = "";
+            /// <summary>planShopId → goods of the star store bought.</summary>
+            public readonly Dictionary<string, int> Bought = new Dictionary<string, int>();
         }
 
         class PlanProgress
@@ -157,6 +163,7 @@ namespace GameServer
 
         List<TrainingPlan> trainingPlans;
         int investValue, investReturn;
+        JsonData planShops;
         readonly Dictionary<string, TrainingState> trainingStates = new Dictionary<string, TrainingState>();
 
         List<TrainingPlan> Plans()
@@ -165,6 +172,7 @@ namespace GameServer
             JsonData data = Data("training.json");
             investValue = (int)data["planRules"]["investValue"];
             investReturn = (int)data["planRules"]["investReturn"];
+            planShops = data["planShops"];
             trainingPlans = new List<TrainingPlan>();
             JsonData plans = data["plans"];
             for (int i = 0; i < plans.Count; i++)
@@ -526,6 +534,52 @@ namespace GameServer
                 }
                 reply["balance"] = BalanceJson(t);
                 return reply;
+            });
+        }
+
+        // ---- the star store ----
+
+        /// <summary>→ {planShops:[{planShopId, name, couponId, unLockWay (price in star coins),
+        /// unLockWayShow (the price before the discount), time (purchase limit, 0: none), buyTime
+        /// (bought), recommend}]}.</summary>
+        JsonData GetPlanShop(Request req)
+        {
+            return ForTraining(req, (a, t) =>
+            {
+                JsonData list = EmptyList();
+                for (int i = 0; i < planShops.Count; i++)
+                {
+                    JsonData item = JsonMapper.ToObject(planShops[i].ToJson());
+                    t.Bought.TryGetValue(item["planShopId"].ToString(), out int bought);
+                    item["buyTime"] = bought;
+                    list.Add(item);
+                }
+                JsonData reply = Status("success");
+                reply["planShops"] = list;
+                return reply;
+            });
+        }
+
+        /// <summary>{planShopId} → status: the good bought for its star coins, its coupon put into
+        /// the card pack; withdrawamountmorethanwalletamount when the account holds fewer star coins,
+        /// limit_error once it was bought as often as its limit allows, param_error for an unknown
+        /// good.</summary>
+        JsonData BuyPlanShop(Request req)
+        {
+            return ForTraining(req, (a, t) =>
+            {
+                JsonData good = null;
+                for (int i = 0; i < planShops.Count; i++)
+                    if (planShops[i]["planShopId"].ToString() == req.Str("planShopId")) good = planShops[i];
+                if (good == null) return Status("param_error");
+                string id = good["planShopId"].ToString();
+                t.Bought.TryGetValue(id, out int bought);
+                if ((int)good["time"] > 0 && bought >= (int)good["time"]) return Status("limit_error");
+                if (t.Balance < (int)good["unLockWay"]) return Status(StatusNoMoney);
+                t.Balance -= (int)good["unLockWay"];
+                t.Bought[id] = bought + 1;
+                AddCardCoupon(a, (int)good["couponId"]);
+                return Status("success");
             });
         }
     }

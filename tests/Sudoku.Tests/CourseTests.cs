@@ -222,6 +222,30 @@ namespace Sudoku.Tests
             Game.DeleteData(dir);
         }
 
+        /// <summary>A lesson's end shares it: Bar/Share opens the share page with the section's
+        /// name (its buttons share only on a phone), and return goes back to the lesson's end.</summary>
+        [Fact]
+        public void ALessonsEndOpensItsSharePage()
+        {
+            using (Game game = new Game())
+            {
+                const string Share = "Normal/ShareCourse_Panel(Clone)/";
+                OpenChapter(game, 0);
+                game.Run("click " + Select + "Begin_Button");
+                for (int i = 0; i < 5; i++) game.Run("click " + Tips + "Down_Button");
+                game.Run("click " + Finish + "Bar/Share");
+                var page = game.Run("show");
+                Assert.Contains(Share + "ShareBG/Name Text \"数独入门\"", page);
+                Assert.DoesNotContain(page, l => l.StartsWith(Finish));
+                game.Run("click " + Share + "AllButton/weixin");
+                game.Run("click " + Share + "Titel/return_Button");
+                var back = game.Run("show");
+                Assert.Contains(Finish + "Bar/Share Button", back);
+                Assert.DoesNotContain(back, l => l.StartsWith(Share));
+                NoExceptions(game);
+            }
+        }
+
         /// <summary>With AI voice on (settings), a step is spoken: the voice button comes back once
         /// the speech is over, and tapping it speaks the step again.</summary>
         [Fact]

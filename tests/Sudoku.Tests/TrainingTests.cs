@@ -273,6 +273,51 @@ namespace Sudoku.Tests
             }
         }
 
+        /// <summary>The camp's 星币商城 lists the star-coin goods with their limits; with the 3 star
+        /// coins of a puzzle won, the 20钻石券 is bought (its coupon goes to the card pack) and then
+        /// refused at its limit of 1, and the 50钻石券 (8) is refused for too few star coins.</summary>
+        [Fact]
+        public void TheStarStoreSellsGoodsForStarCoinsWithinTheirLimits()
+        {
+            string url = Game.NoServer();
+            using (GameServer.Server server = Server(url))
+            {
+                string token = Guest(server, "star-store");
+                Call(server, token, "/app/plan/updatePlanUser", "{\"planId\":\"1\"}");
+                Call(server, token, "/app/plan/savePlanTaskInfoUser", "{\"planTaskInfoId\":\"1011\",\"value\":3}");
+                With("SUDOKU_DEVICE_ID", "star-store", () =>
+                {
+                    using (Game game = new Game(url))
+                    {
+                        const string Store = "Normal/StarStorePanel(Clone)/";
+                        const string Goods = Store + "GoodsView/Viewport/Content/StarGoods(Clone)";
+                        game.Run("click " + Home + "Game/BarButton/TrainingBtn");
+                        game.Run("click " + Camp + "Panel2/inputcode");
+                        var store = game.Run("show");
+                        Assert.Contains(Store + "Titel/Name Text \"星币商城\"", store);
+                        Assert.Contains(Goods + "/Name Text \"20钻石券\"", store);
+                        Assert.Contains(Goods + "#2/Name Text \"50钻石券\"", store);
+                        Assert.Contains(Goods + "#2/xiangou/xiangou_0 Text \"限购\\n0/2\"", store);
+
+                        game.Run("click " + Goods + "/Buy");
+                        var bought = game.Run("show");
+                        Assert.Contains(Tip + "\"购买成功\"", bought);
+                        Assert.Contains(Goods + "/xiangou/xiangou_0 Text \"限购\\n1/1\"", bought);
+                        game.Run("click " + Goods + "/Buy");
+                        Assert.Contains(Tip + "\"该商品已到达购买上限\"", game.Run("show"));
+                        game.Run("click " + Goods + "#2/Buy");
+                        Assert.Contains(Tip + "\"星币不足\"", game.Run("show"));
+
+                        game.Run("click " + Store + "RetBtn");
+                        Assert.Contains(Camp + "Panel2/Balance Text \"0\"", game.Run("show"));
+                        NoExceptions(game);
+                    }
+                });
+                Assert.Equal("limit_error", Call(server, token, "/app/plan/buyPlanShop", "{\"planShopId\":\"1\"}")["status"].ToString());
+                Assert.Equal(1, server.CardPackOf(server.AccountOf("yk:star-store")).Single().CouponId);
+            }
+        }
+
         /// <summary>The server stand-in's training rules: a day not yet open refuses its puzzles;
         /// a puzzle keeps its best stars and pays only the stars it gains; the day is done with all
         /// its puzzles, and the next day opens on the next day of the server's clock; the stake
