@@ -252,7 +252,7 @@ namespace GameServer
         }
 
         /// <summary>The library's state; a day's challenge or an hourly round that has begun holds
-        /// the other players' finishes of data/challenge.json from the start.</summary>
+        /// the other players' finishes of data/challenge.json from the start, none stamped later than now.</summary>
         ChallengeState ChallengeStateOf(ChallengeGame g)
         {
             if (challengeStates.TryGetValue(g.LibraryId, out ChallengeState s)) return s;
@@ -273,7 +273,7 @@ namespace GameServer
                         IconPath = p["iconPath"].ToString(),
                         Time = time,
                         ReplayInfo = ChallengeMadeReplay(g, time, i),
-                        CreateDate = new DateTimeOffset(g.Start).ToUnixTimeMilliseconds() + time * 1000L
+                        CreateDate = Math.Min(new DateTimeOffset(g.Start).ToUnixTimeMilliseconds() + time * 1000L, NowMs())
                     };
                     log.ReplayId = "rp-" + log.LogId;
                     s.Opened.Add(log.UserId);
