@@ -5,11 +5,12 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// 变型数独棋盘 (9×9): what the killer, greater-than and consecutive boards share, written after
-/// Sudoku_Checkerboard_Parity and _Diagonal: cell taps and their highlights, digits and notes with
-/// undo and the save after every step, the mistake check, the hint and the win sweep. Each variant
-/// builds its marks over the cells (BuildOverlay) and adds its own rule (BreaksVariantRule) to the
-/// row, column and box rule.
+/// 变型数独棋盘: what the killer, greater-than and consecutive boards (9×9) and the boards of any
+/// size (Sudoku_Checkerboard_Sized) share, written after Sudoku_Checkerboard_Parity and _Diagonal:
+/// cell taps and their highlights, digits and notes with undo and the save after every step, the
+/// mistake check, the hint and the win sweep, and the killer cages, the greater-than signs and the
+/// consecutive marks with their rules. Each variant builds its marks over the cells (BuildOverlay)
+/// and adds its own rule (BreaksVariantRule) to the row, column and box rule.
 /// </summary>
 public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
 {
@@ -20,18 +21,30 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
     /// </summary>
     protected List<int> wrongCells = new List<int>();
 
-    void Awake()
+    /// <summary>
+    /// 边长: cells a row (4, 6 or 9); digits run 1..Size.
+    /// </summary>
+    protected virtual int Size { get { return 9; } }
+    /// <summary>
+    /// 宫: rows and columns of a box.
+    /// </summary>
+    protected virtual int BoxRows { get { return 3; } }
+    protected virtual int BoxCols { get { return 3; } }
+
+    protected int Cells { get { return Size * Size; } }
+
+    protected virtual void Awake()
     {
         Sudoku_Checkerboard_Dwon = UnityHelper.Find(transform, "Sudoku_Checkerboard_Down");
         Sudoku_Checkerboard_Pause = UnityHelper.Find(transform, "Sudoku_Checkerboard_Pause");
         Black_Panel = UnityHelper.Find(transform, "Black_Panel").GetComponent<Image>();
         yingyong = UnityHelper.Find(Black_Panel.transform, "Tips_Kuang/Tips_ButtonDown").GetComponent<Button>();
         Tips_Kuang = UnityHelper.Find(transform, "Tips_Kuang");
-        // Both grids hold 81 cells in row-major order: the child index is the cell id (row * 9 +
-        // column).
+        // Both grids hold the cells in row-major order: the child index is the cell id
+        // (row * Size + column).
         Transform cells = UnityHelper.Find(Sudoku_Checkerboard_Dwon, "Sudoku_Num");
         Transform tips = UnityHelper.Find(Black_Panel.transform, "Sudoku_Checkerboard_Up/Sudoku_Num");
-        for (int i = 0; i < 81; i++)
+        for (int i = 0; i < Cells; i++)
         {
             grid_Button[i] = cells.GetChild(i).GetComponent<Grid_Button>();
             grid_Button[i].id = i;
@@ -95,17 +108,208 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
     }
 
     /// <summary>
-    /// 同行同列同宫: whether another cell of cell's row, column or box holds digit.
+    /// 同区域: whether two cells share a box (the silk road jigsaw uses its own regions).
     /// </summary>
-    protected bool ClashesInUnits(int cell, int digit)
+    protected virtual bool SameRegion(int a, int b)
     {
-        for (int i = 0; i < 81; i++)
+        return a / Size / BoxRows == b / Size / BoxRows && a % Size / BoxCols == b % Size / BoxCols;
+    }
+
+    /// <summary>
+    /// 同行同列同区域: whether a digit in one cell rules it out in the other.
+    /// </summary>
+    protected virtual bool SeesCell(int a, int b)
+    {
+        return a / Size == b / Size || a % Size == b % Size || SameRegion(a, b);
+    }
+
+    /// <summary>
+    /// 是否违规: the rule check of a digit entered with automatic checking off: another cell that
+    /// sees cell holds digit, or the variant's rule is broken.
+    /// </summary>
+    public bool BreaksRule(int cell, int digit)
+    {
+        for (int i = 0; i < Cells; i++)
         {
-            if (i == cell || SudokuNowList[i] != digit)
+            if (i != cell && SudokuNowList[i] == digit && SeesCell(i, cell))
+            {
+                return true;
+            }
+        }
+        return BreaksVariantRule(cell, digit);
+    }
+
+    #region 标记
+    /// <summary>
+    /// 围栏: per cell its four cage edges (left, top, right, bottom) and the sum label.
+    /// </summary>
+    public Grid_Killer_Button[] grid_Button_kill;
+    /// <summary>
+    /// 不等号: per cell its four signs (0 left, 1 top, 2 right, 3 bottom); a sign on a side means
+    /// the cell is greater than its neighbour there.
+    /// </summary>
+    public Grid_Greaterthan_Button[] grid_Button_Greaterthan;
+    /// <summary>
+    /// 连续标记: per cell Line[0] on its border with the cell to its right, Line[1] below.
+    /// </summary>
+    public Grid_Continue_Button[] grid_Button_Continue;
+    /// <summary>
+    /// 有标记的格子 / 有符号的格子: the cells the panel marked (it fills them).
+    /// </summary>
+    public List<Grid_Continue_Button> ContinueList = new List<Grid_Continue_Button>();
+    public List<Grid_Greaterthan_Button> FuHaoList = new List<Grid_Greaterthan_Button>();
+
+    /// <summary>
+    /// 笼: the cells of each cage drawn, its sum, and each cell's cage (-1: none).
+    /// </summary>
+    readonly List<List<int>> cages = new List<List<int>>();
+    readonly List<int> cageSums = new List<int>();
+    protected int[] cageOf;
+    /// <summary>
+    /// Set when a puzzle is laid out: the next Contour starts the cages of a new puzzle.
+    /// </summary>
+    bool cagesLaidOut = true;
+
+    /// <summary>
+    /// What each side's sign reads: the neighbour there is the smaller.
+    /// </summary>
+    static readonly string[] Signs = { "<", "∧", ">", "∨" };
+
+    /// <summary>
+    /// Each cell's child 2 holds the four sign Texts, as Sudoku_Checkerboard_Analyse reads them.
+    /// All start hidden.
+    /// </summary>
+    protected void BuildSigns()
+    {
+        grid_Button_Greaterthan = new Grid_Greaterthan_Button[Cells];
+        for (int i = 0; i < Cells; i++)
+        {
+            grid_Button_Greaterthan[i] = new Grid_Greaterthan_Button();
+            grid_Button_Greaterthan[i].id = i;
+            for (int j = 0; j < 4; j++)
+            {
+                Text sign = grid_Button[i].transform.GetChild(2).GetChild(j).GetComponent<Text>();
+                sign.text = Signs[j];
+                sign.color = Color_Table.GetColor(Color_Table.GREATER_THAN);
+                sign.gameObject.SetActive(false);
+                grid_Button_Greaterthan[i].Greaterthan[j] = sign;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Each cell's child 3 holds the four edge images, child 4 the sum's image with its Text, as
+    /// Sudoku_Checkerboard_Analyse reads them. All start hidden.
+    /// </summary>
+    protected void BuildCages()
+    {
+        grid_Button_kill = new Grid_Killer_Button[Cells];
+        cageOf = new int[Cells];
+        for (int i = 0; i < Cells; i++)
+        {
+            grid_Button_kill[i] = new Grid_Killer_Button();
+            for (int x = 0; x < 4; x++)
+            {
+                grid_Button_kill[i].Line[x] = grid_Button[i].transform.GetChild(3).GetChild(x).GetComponent<Image>();
+                grid_Button_kill[i].LineM[x] = grid_Button_kill[i].Line[x].material;
+                grid_Button_kill[i].Line[x].gameObject.SetActive(false);
+            }
+            grid_Button_kill[i].LeftNumObj = grid_Button[i].transform.GetChild(4).GetComponent<Image>();
+            grid_Button_kill[i].LeftNum = grid_Button_kill[i].LeftNumObj.transform.GetChild(0).GetComponent<Text>();
+            grid_Button_kill[i].LeftNumObj.gameObject.SetActive(false);
+            cageOf[i] = -1;
+        }
+    }
+
+    /// <summary>
+    /// Each cell's given child holds the two consecutive marks; a mark with a Text shows a bar
+    /// across its border. All start hidden.
+    /// </summary>
+    protected void BuildMarks(int child)
+    {
+        grid_Button_Continue = new Grid_Continue_Button[Cells];
+        for (int i = 0; i < Cells; i++)
+        {
+            grid_Button_Continue[i] = new Grid_Continue_Button();
+            grid_Button_Continue[i].id = i;
+            for (int j = 0; j < 2; j++)
+            {
+                GameObject mark = grid_Button[i].transform.GetChild(child).GetChild(j).gameObject;
+                Text bar = mark.GetComponent<Text>();
+                if (bar != null)
+                {
+                    bar.text = j == 0 ? "|" : "—";
+                    bar.color = Color_Table.GetColor(Color_Table.CONTINUE_LINE);
+                }
+                mark.SetActive(false);
+                grid_Button_Continue[i].Line[j] = mark;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The neighbour of cell on side (0 left, 1 top, 2 right, 3 bottom), -1 at the edge.
+    /// </summary>
+    protected int Neighbour(int cell, int side)
+    {
+        switch (side)
+        {
+            case 0: return cell % Size == 0 ? -1 : cell - 1;
+            case 1: return cell < Size ? -1 : cell - Size;
+            case 2: return cell % Size == Size - 1 ? -1 : cell + 1;
+            default: return cell >= Cells - Size ? -1 : cell + Size;
+        }
+    }
+
+    /// <summary>
+    /// 笼规则: the digit repeats in its cage, or the cage's digits pass its sum, or the full cage
+    /// misses it.
+    /// </summary>
+    protected bool BreaksCage(int cell, int digit)
+    {
+        int cage = cageOf[cell];
+        if (cage < 0)
+        {
+            return false;
+        }
+        int sum = digit;
+        bool full = true;
+        foreach (int other in cages[cage])
+        {
+            if (other == cell)
             {
                 continue;
             }
-            if (i / 9 == cell / 9 || i % 9 == cell % 9 || (i / 27 == cell / 27 && i % 9 / 3 == cell % 9 / 3))
+            if (SudokuNowList[other] == digit)
+            {
+                return true;
+            }
+            if (SudokuNowList[other] == 0)
+            {
+                full = false;
+            }
+            sum += SudokuNowList[other];
+        }
+        return sum > cageSums[cage] || (full && sum != cageSums[cage]);
+    }
+
+    /// <summary>
+    /// 不等号规则: a sign between digit and a filled neighbour that the two digits don't keep.
+    /// </summary>
+    protected bool BreaksSigns(int cell, int digit)
+    {
+        for (int side = 0; side < 4; side++)
+        {
+            int other = Neighbour(cell, side);
+            if (other < 0 || SudokuNowList[other] == 0)
+            {
+                continue;
+            }
+            if (grid_Button_Greaterthan[cell].Greaterthan[side].gameObject.activeSelf && digit <= SudokuNowList[other])
+            {
+                return true;
+            }
+            if (grid_Button_Greaterthan[other].Greaterthan[(side + 2) % 4].gameObject.activeSelf && SudokuNowList[other] <= digit)
             {
                 return true;
             }
@@ -114,12 +318,94 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
     }
 
     /// <summary>
-    /// 是否违规: the rule check of a digit entered with automatic checking off.
+    /// 连续规则: a marked border between digit and a filled neighbour whose digits don't differ by
+    /// one.
     /// </summary>
-    public bool BreaksRule(int cell, int digit)
+    protected bool BreaksMarks(int cell, int digit)
     {
-        return ClashesInUnits(cell, digit) || BreaksVariantRule(cell, digit);
+        int right = Neighbour(cell, 2), below = Neighbour(cell, 3), left = Neighbour(cell, 0), above = Neighbour(cell, 1);
+        return (right >= 0 && NotConsecutive(grid_Button_Continue[cell].Line[0], digit, right))
+            || (below >= 0 && NotConsecutive(grid_Button_Continue[cell].Line[1], digit, below))
+            || (left >= 0 && NotConsecutive(grid_Button_Continue[left].Line[0], digit, left))
+            || (above >= 0 && NotConsecutive(grid_Button_Continue[above].Line[1], digit, above));
     }
+
+    bool NotConsecutive(GameObject mark, int digit, int other)
+    {
+        return mark.activeSelf && SudokuNowList[other] != 0 && Mathf.Abs(SudokuNowList[other] - digit) != 1;
+    }
+
+    /// <summary>
+    /// 画笼: draws one cage (t: row * Size + column cells, sorted in place) and shows LNum on its
+    /// first cell that has a left and a top edge, the way Sudoku_Checkerboard_Analyse draws them;
+    /// the cage is kept for the rule.
+    /// </summary>
+    public void Contour(List<int> t, int LNum)
+    {
+        if (cagesLaidOut)
+        {
+            cagesLaidOut = false;
+            cages.Clear();
+            cageSums.Clear();
+            for (int i = 0; i < Cells; i++)
+            {
+                cageOf[i] = -1;
+            }
+        }
+        t.Sort();
+        Color color = Color_Table.GetColor(Color_Table.KILLER);
+        bool isF = false;
+        int f_myid = 0;
+        for (int i = 0; i < t.Count; i++)
+        {
+            int LinCount = 0;
+            if (t.IndexOf(t[i] - 1) == -1 || t[i] % Size == 0)
+            {
+                ShowEdge(t[i], 0, color);
+                LinCount++;
+            }
+            if (t.IndexOf(t[i] - Size) == -1)
+            {
+                ShowEdge(t[i], 1, color);
+                LinCount++;
+            }
+            if (t.IndexOf(t[i] + 1) == -1 || t[i] % Size == Size - 1)
+            {
+                ShowEdge(t[i], 2, color);
+            }
+            if (t.IndexOf(t[i] + Size) == -1)
+            {
+                ShowEdge(t[i], 3, color);
+            }
+            // The sum goes on the first cell with both a left and a top edge; a later such cell in
+            // the same or a lower column takes it over.
+            if (LinCount >= 2 && (!isF || t[i] % Size <= f_myid % Size))
+            {
+                if (isF)
+                {
+                    grid_Button_kill[f_myid].LeftNumObj.gameObject.SetActive(false);
+                }
+                isF = true;
+                f_myid = t[i];
+                grid_Button_kill[t[i]].LeftNumObj.gameObject.SetActive(true);
+                grid_Button_kill[t[i]].LeftNum.text = LNum.ToString();
+                grid_Button_kill[t[i]].LeftNum.color = color;
+            }
+        }
+        for (int i = 0; i < t.Count; i++)
+        {
+            cageOf[t[i]] = cages.Count;
+        }
+        cages.Add(new List<int>(t));
+        cageSums.Add(LNum);
+    }
+
+    void ShowEdge(int cell, int side, Color color)
+    {
+        grid_Button_kill[cell].Line[side].gameObject.SetActive(true);
+        grid_Button_kill[cell].Line[side].color = color;
+    }
+    #endregion
 
     /// <summary>
     /// 点击数独小格子: selects the cell and draws its highlights (row, column and box, the same
@@ -128,12 +414,12 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
     public new void onTouchGridButton(int wharButton)
     {
         now_Select = wharButton;
-        for (int i = 0; i < 81; i++)
+        for (int i = 0; i < Cells; i++)
         {
-            grid_Button[i].MyImage.color = Color_Table.GetColor(Color_Table.DEFAULT);
+            grid_Button[i].MyImage.color = Tint(i, Color_Table.DEFAULT);
             if (Global_Data.Instance.isCandidateColor && !grid_Button[i].isAnswer && grid_Button[i].isCandidate)
             {
-                for (int k = 0; k < 9; k++)
+                for (int k = 0; k < Size; k++)
                 {
                     if (grid_Button[i].Candidate_Num[k].color.a != 0)
                     {
@@ -151,17 +437,16 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
             return;
         }
 
-        // Row, column and box start of the selected cell; the mistake check, the candidate wipe
-        // and the unit flash read them.
-        Last_green_A = wharButton / 9;
-        Last_green_B = wharButton % 9;
-        xStart = Last_green_A / 3 * 3;
-        yStart = Last_green_B / 3 * 3;
+        // Row, column and box start of the selected cell, kept as the base keeps them.
+        Last_green_A = wharButton / Size;
+        Last_green_B = wharButton % Size;
+        xStart = Last_green_A / BoxRows * BoxRows;
+        yStart = Last_green_B / BoxCols * BoxCols;
         if (Global_Data.Instance.user_model || Global_Data.Instance.isShowColor)
         {
-            for (int i = 0; i < 81; i++)
+            for (int i = 0; i < Cells; i++)
             {
-                if (i / 9 == Last_green_A || i % 9 == Last_green_B || (i / 9 / 3 * 3 == xStart && i % 9 / 3 * 3 == yStart))
+                if (i / Size == Last_green_A || i % Size == Last_green_B || SameRegion(i, wharButton))
                 {
                     Paint(i, Color_Table.PITCH_ON_NEXT);
                 }
@@ -169,7 +454,7 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
         }
         if (Global_Data.Instance.user_model || Global_Data.Instance.isIdenticalNum)
         {
-            for (int i = 0; i < 81; i++)
+            for (int i = 0; i < Cells; i++)
             {
                 if (i == wharButton || grid_Button[i].Num.text == "" || grid_Button[i].Num.text != grid_Button[wharButton].Num.text)
                 {
@@ -179,8 +464,8 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
                 {
                     Paint(i, Color_Table.PITCH_ALIKE);
                 }
-                // The same digit in the selected cell's row, column or box is a clash.
-                if (i / 9 == Last_green_A || i % 9 == Last_green_B || (i / 9 / 3 * 3 == xStart && i % 9 / 3 * 3 == yStart))
+                // The same digit where the selected cell sees it is a clash.
+                if (SeesCell(i, wharButton))
                 {
                     Paint(i, Color_Table.PITCH_ERROR);
                 }
@@ -193,24 +478,32 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
     }
 
     /// <summary>
+    /// A cell's colour (the parity boards darken their shaded cells).
+    /// </summary>
+    protected virtual Color Tint(int cell, string color)
+    {
+        return Color_Table.GetColor(color);
+    }
+
+    /// <summary>
     /// A flashing cell takes the colour when its flash ends (Finalcolor); the others at once.
     /// </summary>
     void Paint(int cell, string color)
     {
         if (grid_Button[cell].colorAniLock)
         {
-            grid_Button[cell].Finalcolor = Color_Table.GetColor(color);
+            grid_Button[cell].Finalcolor = Tint(cell, color);
         }
         else
         {
-            grid_Button[cell].MyImage.color = Color_Table.GetColor(color);
+            grid_Button[cell].MyImage.color = Tint(cell, color);
         }
     }
 
     /// <summary>
     /// 保存: the moves and the board into record_Answer and the saved game.
     /// </summary>
-    void SaveStep()
+    protected void SaveStep()
     {
         if (nowAswer == null)
         {
@@ -225,11 +518,11 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
     /// <summary>
     /// 数独写数字
     /// </summary>
-    /// <param name="what">0 擦除, 1-9 数字</param>
+    /// <param name="what">0 擦除, 1-Size 数字</param>
     /// <param name="isCandidate">是否为候选数</param>
     public new void WriteGrid(int what, bool isCandidate = false)
     {
-        if (now_Select < 0 || grid_Button[now_Select].isAnswer)
+        if (now_Select < 0 || grid_Button[now_Select].isAnswer || what > Size)
         {
             return;
         }
@@ -256,7 +549,7 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
         {
             // A note that clashes is refused while automatic note checking is on; taking a shown
             // note away never is.
-            if (!grid_Button[now_Select].CandidateShow[what - 1] && Global_Data.Instance.isAutoCandidateError && isInputCandidateError(what.ToString()))
+            if (!grid_Button[now_Select].CandidateShow[what - 1] && Global_Data.Instance.isAutoCandidateError && isInputCandidateError(what))
             {
                 EventCenter.Broadcast(eEventType.UPDATE_KEYBOARD_POINT);
                 return;
@@ -300,7 +593,7 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
                 grid_Button[now_Select].Num.color = Color_Table.GetColor(Color_Table.TEXT_CORRECT);
                 if (!CheckWin())
                 {
-                    if (System.Array.IndexOf(SudokuNowList, 0) < 0)
+                    if (System.Array.IndexOf(SudokuNowList, 0, 0, Cells) < 0)
                     {
                         UIManager.instance.ShowTips("系统检测某单元存在相同数字，无法提交", 0, 0, 0, true);
                     }
@@ -328,6 +621,21 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
     }
 
     /// <summary>
+    /// 是否胜利: every cell holds its answer.
+    /// </summary>
+    public new bool WhetherVictory()
+    {
+        for (int i = 0; i < Cells; i++)
+        {
+            if (SudokuNowList[i] == 0 || SudokuNowList[i] != SudokuAnswerList[i])
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    /// <summary>
     /// 是否通关: when the board is full and right, the win sweep starts; each row flashes 0.1 s
     /// after the one above, and the last cell's flash ends it (isFullAndWinAniFinish).
     /// </summary>
@@ -339,14 +647,14 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
             return false;
         }
         MusicManager.instance.playEffect("finish");
-        for (int i = 0; i < 81; i++)
+        for (int i = 0; i < Cells; i++)
         {
             int ii = i;
             grid_Button[ii].colorAniLock = true;
-            grid_Button[ii].MyImage.DOColor(Color_Table.GetColor(Color_Table.FINISH_COLOR), 0.2f).SetLoops(2, LoopType.Yoyo).SetDelay(i / 9 * 0.1f).OnComplete(() =>
+            grid_Button[ii].MyImage.DOColor(Color_Table.GetColor(Color_Table.FINISH_COLOR), 0.2f).SetLoops(2, LoopType.Yoyo).SetDelay(i / Size * 0.1f).OnComplete(() =>
             {
                 grid_Button[ii].colorAniLock = false;
-                if (ii == 80)
+                if (ii == Cells - 1)
                 {
                     isFullAndWinAniFinish = true;
                 }
@@ -362,7 +670,7 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
     public new string GetFinal_Data()
     {
         string r_str = "";
-        for (int i = 0; i < 81; i++)
+        for (int i = 0; i < Cells; i++)
         {
             if (grid_Button[i].isAnswer || (string.IsNullOrEmpty(grid_Button[i].Num.text) && !grid_Button[i].isCandidate))
             {
@@ -426,11 +734,17 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
         List<int> box = new List<int>();
         List<int> row = new List<int>();
         List<int> column = new List<int>();
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < Cells; i++)
         {
-            box.Add((xStart + i / 3) * 9 + yStart + i % 3);
-            row.Add(now_Select / 9 * 9 + i);
-            column.Add(now_Select % 9 + i * 9);
+            if (SameRegion(i, now_Select))
+            {
+                box.Add(i);
+            }
+        }
+        for (int i = 0; i < Size; i++)
+        {
+            row.Add(now_Select / Size * Size + i);
+            column.Add(now_Select % Size + i * Size);
         }
         FlashIfComplete(box);
         FlashIfComplete(row);
@@ -468,20 +782,15 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
     }
 
     /// <summary>
-    /// 候选数输入错误: a note clashes when its digit stands in the cell's row, column or box (those
-    /// cells shake) or breaks the variant's rule.
+    /// 候选数输入错误: a note clashes when its digit stands where the cell sees it (those cells
+    /// shake) or breaks the variant's rule.
     /// </summary>
-    public bool isInputCandidateError(string Num)
+    public bool isInputCandidateError(int num)
     {
         bool flag = false;
-        int num = int.Parse(Num);
-        for (int i = 0; i < 81; i++)
+        for (int i = 0; i < Cells; i++)
         {
-            if (i == now_Select || SudokuNowList[i] != num)
-            {
-                continue;
-            }
-            if (i / 9 == now_Select / 9 || i % 9 == now_Select % 9 || (i / 9 / 3 * 3 == xStart && i % 9 / 3 * 3 == yStart))
+            if (i != now_Select && SudokuNowList[i] == num && SeesCell(i, now_Select))
             {
                 flag = true;
                 grid_Button[i].Shake_Effect();
@@ -491,19 +800,15 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
     }
 
     /// <summary>
-    /// 自动擦除候选数: the placed digit's note goes from the other cells of its box, row and column,
-    /// each touched cell's state first joining the undo step; with automatic wiping off the note
-    /// stays, in the clash colour.
+    /// 自动擦除候选数: the placed digit's note goes from the cells that see it, each touched cell's
+    /// state first joining the undo step; with automatic wiping off the note stays, in the clash
+    /// colour.
     /// </summary>
     public void AutoWipeCandidateLogic(int what, ref List<Recall_Date> rd_List)
     {
-        for (int pos = 0; pos < 81; pos++)
+        for (int pos = 0; pos < Cells; pos++)
         {
-            if (pos == now_Select || !grid_Button[pos].CandidateShow[what - 1])
-            {
-                continue;
-            }
-            if (pos / 9 != Last_green_A && pos % 9 != Last_green_B && !(pos / 9 / 3 * 3 == xStart && pos % 9 / 3 * 3 == yStart))
+            if (pos == now_Select || !grid_Button[pos].CandidateShow[what - 1] || !SeesCell(pos, now_Select))
             {
                 continue;
             }
@@ -530,10 +835,11 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
     {
         isFullAndWin = false;
         isFullAndWinAniFinish = false;
+        cagesLaidOut = true;
         wrongCells.Clear();
         Black_Panel.gameObject.SetActive(false);
         OnNewPuzzle();
-        for (int i = 0; i < 81; i++)
+        for (int i = 0; i < Cells; i++)
         {
             DOTween.Kill(grid_Button[i].MyImage);
             grid_Button[i].colorAniLock = false;
@@ -550,7 +856,7 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
             }
             SudokuNowList[i] = SudokuNumerList[i];
         }
-        int now = System.Array.IndexOf(SudokuNowList, 0);
+        int now = System.Array.IndexOf(SudokuNowList, 0, 0, Cells);
         onTouchGridButton(now < 0 ? 0 : now);
         AutoKeyBoard(false);
     }
@@ -697,7 +1003,7 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
         if (!Global_Data.Instance.isErrorRestrict)
         {
             wrongCells.Clear();
-            for (int i = 0; i < 81; i++)
+            for (int i = 0; i < Cells; i++)
             {
                 if (SudokuNowList[i] != 0 && SudokuNowList[i] != SudokuAnswerList[i])
                 {
@@ -707,7 +1013,7 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
             if (wrongCells.Count > 0)
             {
                 Black_Panel.gameObject.SetActive(true);
-                for (int i = 0; i < 81; i++)
+                for (int i = 0; i < Cells; i++)
                 {
                     grid_Tips[i].Clear();
                 }
@@ -728,7 +1034,7 @@ public abstract class Sudoku_Checkerboard_Variant : Sudoku_Checkerboard
         }
         else
         {
-            for (int i = 0; i < 81; i++)
+            for (int i = 0; i < Cells; i++)
             {
                 if (SudokuNowList[i] == 0 || grid_Button[i].isError)
                 {
