@@ -141,8 +141,7 @@ namespace GameServer
         {
             string token = "token" + (++nextToken) + "_" + a.UserId;
             tokens[token] = a.UserId;
-            JsonData reply = Status("success");
-            reply["token"] = token;
+            JsonData reply = Success("token", token);
             reply["user"] = a.ToJson();
             reply["user"]["guideType"] = HomeStateOf(a).GuideType;
             return reply;
@@ -210,8 +209,7 @@ namespace GameServer
             VerifyCode c = new VerifyCode { Code = codeRandom.Next(0, 1000000).ToString("D6"), Sent = now };
             codes[key] = c;
             Console.WriteLine("game server: verification code for " + phone + ": " + c.Code);
-            JsonData reply = Status("success");
-            reply["getInterval"] = CodeIntervalMs;
+            JsonData reply = Success("getInterval", CodeIntervalMs);
             reply["verifiorDate"] = now;
             return reply;
         }
@@ -280,9 +278,7 @@ namespace GameServer
             }
             if (other == null) a.Identities.Add(identity);
             a.LoginType = type;
-            JsonData reply = Status("success");
-            reply["user"] = a.ToJson();
-            return reply;
+            return Success("user", a.ToJson());
         }
 
         /// <summary>{loginType} → the caller's identities of that type are taken off; the account
@@ -302,13 +298,14 @@ namespace GameServer
             return Status("success");
         }
 
-        /// <summary>{popularizeNum} → {status, type, receiveInfo}: a friend's invitation code
+        /// <summary>{popularizeNum (a code, or the query that names it: Share.cs InvitationCode)} →
+        /// {status, type, receiveInfo}: a friend's invitation code
         /// (type "invite_user": both get InviteReward diamonds) or a redemption code (type "coupon").</summary>
         JsonData ReceivePopularizeNum(Request req)
         {
             return ForCaller(req, (a, s) =>
             {
-                string code = req.Str("popularizeNum").Trim().ToUpperInvariant();
+                string code = InvitationCode(req.Str("popularizeNum")).Trim().ToUpperInvariant();
                 JsonData reply;
                 Account inviter = null;
                 foreach (Account o in accounts.Values)

@@ -3,8 +3,8 @@
 // (/app/challenge/...: the categories, each hour's rounds, the game logs, the rankings, the points
 // lists) and the replays of both with their likes, reports and comments. Puzzles, star tiers,
 // categories and the other players come from data/challenge.json. The challenge puzzles and
-// replays are served by /app/game/getGame and /app/game/getGameReplayByLogId too: this part answers
-// those for its own libraries and logs and hands every other request on to Game.cs. The other
+// replays are served by /app/game/getGame and /app/game/getGameReplayByLogId too: Game.cs asks this
+// part first (GetChallengeGame, GetChallengeReplayByLogId) and answers the others itself. The other
 // players of the data have finished every day's challenge and every hourly round that has begun.
 using System;
 using System.Collections.Generic;
@@ -106,12 +106,6 @@ namespace GameServer
             Route("/app/challenge/addAppraise", AddAppraise);
             Route("/app/challenge/saveGameReplayDiscuss", SaveGameReplayDiscuss);
             Route("/app/challenge/getGameReplayDiscuss", GetGameReplayDiscuss);
-
-            // Game.cs (registered before this part) answers these for the classic puzzles and logs.
-            routes.TryGetValue("/app/game/getGame", out Func<Request, JsonData> classicGame);
-            routes.TryGetValue("/app/game/getGameReplayByLogId", out Func<Request, JsonData> classicReplay);
-            Route("/app/game/getGame", req => GetChallengeGame(req) ?? (classicGame != null ? classicGame(req) : Status("no_game")));
-            Route("/app/game/getGameReplayByLogId", req => GetChallengeReplayByLogId(req) ?? (classicReplay != null ? classicReplay(req) : Status("no_log")));
         }
 
         // ---- for tests ----
@@ -391,9 +385,10 @@ namespace GameServer
             return DateTime.TryParseExact(text, new[] { "yyyy-M-d", "yyyy-MM-dd" }, ChallengeCulture, DateTimeStyles.None, out day);
         }
 
-        /// <summary>Records the caller's first finish of a library (later ones change nothing but
-        /// the answer); null when the time or the record is missing.</summary>
-        ChallengeLog ChallengeFinish(Account a, ChallengeState s, Request req)
+        /// <summary>Records the caller's first finish of a library, counted toward the daily
+        /// target (later ones change nothing but the answer); null when the time or the record is
+        /// missing.</summary>
+        ChallengeLog ChallengeFinish(Account a, ChallengeState s, Request req, int dailyTarget)
         {
             ChallengeLog old = s.Logs.Find(l => l.UserId == a.UserId);
             if (old != null) return old;
@@ -414,10 +409,23 @@ namespace GameServer
             log.ReplayId = "rp-" + log.LogId;
             s.Opened.Add(a.UserId);
             s.Logs.Add(log);
+            AddDailyProgress(a, dailyTarget, 1);
             return log;
         }
 
-        // ---- the classic routes, for the challenge libraries ----
+        /// <summary>Runs a route on the challenge of the request's libraryId (of that type, 0: of
+        /// any) for the logged-in caller; no_game for another.</summary>
+        JsonData OnChallenge(Request req, int type, Func<Account, ChallengeGame, ChallengeState, JsonData> handler)
+        {
+            return ForCaller(req, (a, h) =>
+            {
+                ChallengeGame g = ChallengeGameById(req.Str("libraryId"));
+                if (g == null || (type != 0 && g.Type != type)) return Status("no_game");
+                return handler(a, g, ChallengeStateOf(g));
+            });
+        }
+
+        // ---- the classic routes (Game.cs), for the challenge libraries ----
 
         /// <summary>{isRandom 0, libraryId} of a challenge → {gameInfo: {libraryId, type, gameType,
         /// level, order, sudokuInfo, sudokuAnswer}}; null for anything else (Game.cs answers).</summary>
@@ -426,12 +434,7 @@ namespace GameServer
             if (Int(req, "isRandom", 0) != 0) return null;
             ChallengeGame g = ChallengeGameById(req.Str("libraryId"));
             if (g == null) return null;
-            return ForCaller(req, (a, h) =>
-            {
-                JsonData reply = Status("success");
-                reply["gameInfo"] = ChallengeGameJson(g);
-                return reply;
-            });
+            return ForCaller(req, (a, h) => Success("gameInfo", ChallengeGameJson(g)));
         }
 
         /// <summary>{logId} of a challenge finish → {replay: {logId, replayId, libraryId,
@@ -442,12 +445,7 @@ namespace GameServer
             if (log == null || log.LogId != req.Str("logId")) return null;
             string libraryId = challengeStates.First(p => p.Value == s).Key;
             ChallengeGame g = ChallengeGameById(libraryId);
-            return ForCaller(req, (a, h) =>
-            {
-                JsonData reply = Status("success");
-                reply["replay"] = ChallengeReplayJson(g, log);
-                return reply;
-            });
+            return ForCaller(req, (a, h) => Success("replay", ChallengeReplayJson(g, log)));
         }
 
         // ---- daily ----
@@ -501,9 +499,7 @@ namespace GameServer
                         list.Add(item);
                     }
                 }
-                JsonData reply = Status("success");
-                reply["monthLibrary"] = list;
-                return reply;
+                return Success("monthLibrary", list);
             });
         }
 
@@ -511,11 +507,8 @@ namespace GameServer
         /// fastestUserId, name]}} of a day's challenge.</summary>
         JsonData GetDailyGameStatistics(Request req)
         {
-            return ForCaller(req, (a, h) =>
+            return OnChallenge(req, 0, (a, g, s) =>
             {
-                ChallengeGame g = ChallengeGameById(req.Str("libraryId"));
-                if (g == null) return Status("no_game");
-                ChallengeState s = ChallengeStateOf(g);
                 JsonData st = new JsonData();
                 st["openUserNum"] = s.Opened.Count;
                 st["finishUserNum"] = s.Logs.Count;
@@ -526,9 +519,7 @@ namespace GameServer
                     st["fastestUserId"] = best.UserId;
                     st["name"] = best.Name;
                 }
-                JsonData reply = Status("success");
-                reply["statistics"] = st;
-                return reply;
+                return Success("statistics", st);
             });
         }
 
@@ -543,19 +534,14 @@ namespace GameServer
                 ChallengeGame g = DailyGameOf(day);
                 if (g == null) return Status("no_game");
                 ChallengeState s = ChallengeStateOf(g);
-                int status = Int(req, "status", 2);
-                if (status != 1)
+                if (Int(req, "status", 2) != 1)
                 {
                     s.Opened.Add(a.UserId);
                     return Status("success");
                 }
-                bool first = !s.Logs.Exists(l => l.UserId == a.UserId);
-                ChallengeLog log = ChallengeFinish(a, s, req);
+                ChallengeLog log = ChallengeFinish(a, s, req, ChallengeRules.DailyTargetDaily);
                 if (log == null) return Status("param_error");
-                if (first) AddDailyProgress(a, ChallengeRules.DailyTargetDaily, 1);
-                JsonData reply = Status("success");
-                reply["logId"] = log.LogId;
-                return reply;
+                return Success("logId", log.LogId);
             });
         }
 
@@ -600,8 +586,7 @@ namespace GameServer
                     if (received.TryGetValue(order, out long date)) t["receiveDate"] = date;
                     list.Add(t);
                 }
-                JsonData reply = Status("success");
-                reply["number"] = ChallengeStarsOf(a, month);
+                JsonData reply = Success("number", ChallengeStarsOf(a, month));
                 reply["award"] = list;
                 return reply;
             });
@@ -627,9 +612,7 @@ namespace GameServer
                 if (ChallengeStarsOf(a, month) < (int)tier["rewardNumber"]) return Status("not_reach");
                 received[order] = NowMs();
                 AddDiamonds(a, (int)tier["reward"]);
-                JsonData reply = Status("success");
-                reply["reward"] = (int)tier["reward"];
-                return reply;
+                return Success("reward", (int)tier["reward"]);
             });
         }
 
@@ -650,9 +633,7 @@ namespace GameServer
                     c["name"] = cats[i]["name"].ToString();
                     list.Add(c);
                 }
-                JsonData reply = Status("success");
-                reply["gameTypeList"] = list;
-                return reply;
+                return Success("gameTypeList", list);
             });
         }
 
@@ -696,9 +677,7 @@ namespace GameServer
                     }
                     list.Add(c);
                 }
-                JsonData reply = Status("success");
-                reply["challenges"] = list;
-                return reply;
+                return Success("challenges", list);
             });
         }
 
@@ -708,22 +687,16 @@ namespace GameServer
         /// the hour)]}. A finish counts toward today's "参加整点挑战" target.</summary>
         JsonData SaveChallengeGameLog(Request req)
         {
-            return ForCaller(req, (a, h) =>
+            return OnChallenge(req, 7, (a, g, s) =>
             {
-                ChallengeGame g = ChallengeGameById(req.Str("libraryId"));
-                if (g == null || g.Type != 7) return Status("no_game");
-                ChallengeState s = ChallengeStateOf(g);
                 if (Int(req, "status", 2) != 1)
                 {
                     s.Opened.Add(a.UserId);
                     return Status("success");
                 }
-                bool first = !s.Logs.Exists(l => l.UserId == a.UserId);
-                ChallengeLog log = ChallengeFinish(a, s, req);
+                ChallengeLog log = ChallengeFinish(a, s, req, ChallengeRules.DailyTargetHourly);
                 if (log == null) return Status("param_error");
-                if (first) AddDailyProgress(a, ChallengeRules.DailyTargetHourly, 1);
-                JsonData reply = Status("success");
-                reply["logId"] = log.LogId;
+                JsonData reply = Success("logId", log.LogId);
                 reply["myTimeOrder"] = ChallengeRanked(s, 2).IndexOf(log) + 1;
                 reply["endDate"] = new DateTimeOffset(g.Start.AddHours(1)).ToUnixTimeMilliseconds();
                 int fast = ChallengeInTime(g, s).IndexOf(log);
@@ -755,11 +728,8 @@ namespace GameServer
         /// myAppraise}}.</summary>
         JsonData GetChallengeStatisticsByLibraryId(Request req)
         {
-            return ForCaller(req, (a, h) =>
+            return OnChallenge(req, 7, (a, g, s) =>
             {
-                ChallengeGame g = ChallengeGameById(req.Str("libraryId"));
-                if (g == null || g.Type != 7) return Status("no_game");
-                ChallengeState s = ChallengeStateOf(g);
                 List<ChallengeLog> ranked = ChallengeRanked(s, Int(req, "statisticsType", 1));
                 JsonData st = new JsonData();
                 st["order"] = g.Order;
@@ -783,9 +753,7 @@ namespace GameServer
                     st["myOrder"] = ranked.IndexOf(mine) + 1;
                     st["myAppraise"] = ChallengeAppraiseJson(s, a.UserId, null);
                 }
-                JsonData reply = Status("success");
-                reply["statistics"] = st;
-                return reply;
+                return Success("statistics", st);
             });
         }
 
@@ -794,11 +762,8 @@ namespace GameServer
         /// replayId, libraryId, replayInfo, time}}; replay is empty when there is no such game.</summary>
         JsonData GetGameReplayByLibraryId(Request req)
         {
-            return ForCaller(req, (a, h) =>
+            return OnChallenge(req, 0, (a, g, s) =>
             {
-                ChallengeGame g = ChallengeGameById(req.Str("libraryId"));
-                if (g == null) return Status("no_game");
-                ChallengeState s = ChallengeStateOf(g);
                 string tag = req.Str("tagUserId");
                 ChallengeLog log = req.Body != null && req.Body.IsObject && req.Body.ContainsKey("tagUserId")
                     ? s.Logs.Find(l => l.UserId == tag)
@@ -822,11 +787,8 @@ namespace GameServer
         /// a view is counted, a like set or taken back, a report made once (had_report after).</summary>
         JsonData AddAppraise(Request req)
         {
-            return ForCaller(req, (a, h) =>
+            return OnChallenge(req, 0, (a, g, s) =>
             {
-                ChallengeGame g = ChallengeGameById(req.Str("libraryId"));
-                if (g == null) return Status("no_game");
-                ChallengeState s = ChallengeStateOf(g);
                 string tag = req.Str("tagUserId");
                 if (!s.Logs.Exists(l => l.UserId == tag)) return Status("no_log");
                 ChallengeAppraise ap = ChallengeAppraiseOf(s, tag);
@@ -884,9 +846,7 @@ namespace GameServer
                 {
                     foreach (ChallengeDiscuss d in all.Where(x => x.Time >= begin && x.Time <= end).OrderBy(x => x.Time)) list.Add(ChallengeDiscussJson(d));
                 }
-                JsonData reply = Status("success");
-                reply["discuss"] = list;
-                return reply;
+                return Success("discuss", list);
             });
         }
 
@@ -950,8 +910,7 @@ namespace GameServer
                     row["point"] = ranked[i].Value;
                     list.Add(row);
                 }
-                JsonData reply = Status("success");
-                reply["logOrder"] = list;
+                JsonData reply = Success("logOrder", list);
                 int mine = ranked.FindIndex(p => p.Key == a.UserId);
                 JsonData me = new JsonData();
                 me["order"] = mine >= 0 ? mine + 1 : ranked.Count + 1;

@@ -145,13 +145,6 @@ namespace GameServer
             return ForCaller(req, (a, home) => handler(a, CourseStateOf(a)));
         }
 
-        static JsonData Success(string key, JsonData value)
-        {
-            JsonData reply = Status("success");
-            reply[key] = value;
-            return reply;
-        }
-
         // ---- chapters and sections ----
 
         /// <summary>{isShop?} → {chapters:[{chapterId, name, level, courseId, order, status, lockType,

@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using LitJson;
 
 namespace GameServer
@@ -115,11 +116,18 @@ namespace GameServer
         {
             if (classicPuzzles != null) return classicPuzzles;
             classicPuzzles = new List<ClassicPuzzle>();
-            JsonData list = Data("classic.json")["puzzles"];
+            AddPuzzles(Data("classic.json")["puzzles"]);
+            return classicPuzzles;
+        }
+
+        /// <summary>Adds a data file's puzzles ({libraryId, type, level, sudokuInfo, sudokuAnswer})
+        /// to the puzzle list.</summary>
+        void AddPuzzles(JsonData list)
+        {
             for (int i = 0; i < list.Count; i++)
             {
                 JsonData p = list[i];
-                classicPuzzles.Add(new ClassicPuzzle
+                Puzzles().Add(new ClassicPuzzle
                 {
                     LibraryId = p["libraryId"].ToString(),
                     Type = (int)p["type"],
@@ -128,7 +136,6 @@ namespace GameServer
                     Answer = p["sudokuAnswer"].ToString()
                 });
             }
-            return classicPuzzles;
         }
 
         /// <summary>The puzzles of a type and level, in list order.</summary>
@@ -165,18 +172,6 @@ namespace GameServer
             return handler(a, GameStateOf(a));
         }
 
-        static int IntOf(Request req, string key, int fallback)
-        {
-            return int.TryParse(req.Str(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : fallback;
-        }
-
-        static JsonData NewList()
-        {
-            JsonData list = new JsonData();
-            list.SetJsonType(JsonType.Array);
-            return list;
-        }
-
         /// <summary>The account's fastest won game of the puzzle, or null.</summary>
         ClassicLog FastestLog(Account a, string libraryId)
         {
@@ -197,9 +192,7 @@ namespace GameServer
             info["level"] = p.Level;
             info["sudokuInfo"] = p.Info;
             info["sudokuAnswer"] = p.Answer;
-            JsonData reply = Status("success");
-            reply["gameInfo"] = info;
-            return reply;
+            return Success("gameInfo", info);
         }
 
         static JsonData LogJson(ClassicLog log, bool withReplay)
@@ -223,8 +216,8 @@ namespace GameServer
         {
             return ForPlayer(req, (a, s) =>
             {
-                int type = IntOf(req, "type", 2);
-                JsonData list = NewList();
+                int type = Int(req, "type", 2);
+                JsonData list = EmptyList();
                 for (int level = 1; level <= 6; level++)
                 {
                     List<ClassicPuzzle> puzzles = PuzzlesOf(type, level);
@@ -236,49 +229,57 @@ namespace GameServer
                     item["myNum"] = mine;
                     list.Add(item);
                 }
-                JsonData reply = Status("success");
-                reply["levelLibrary"] = list;
-                return reply;
+                return Success("levelLibrary", list);
             });
         }
 
         /// <summary>{type, level, checkRemark} → {suoukuLibrary: [{libraryId, level, order
         /// [, logId]}]}: the level's list in order, logId (the fastest win's) on the ones the
-        /// account has won.</summary>
+        /// account has won. With getGameInfo 1 (磁力方, SmallBoard.cs) each has its sudokuInfo and
+        /// sudokuAnswer too, and libraryIds "id,id" names the puzzles listed, in the order named
+        /// (an unknown id left out). The type "7_1" (火星猪练习册) is served as PigExercisesType.</summary>
         JsonData GetSudokuLibraryUserInfo(Request req)
         {
             return ForPlayer(req, (a, s) =>
             {
-                List<ClassicPuzzle> puzzles = PuzzlesOf(IntOf(req, "type", 2), IntOf(req, "level", 1));
-                JsonData list = NewList();
-                for (int i = 0; i < puzzles.Count; i++)
+                bool games = req.Str("getGameInfo") == "1";
+                int type = req.Str("type") == "7_1" ? PigExercisesType : Int(req, "type", 2);
+                List<ClassicPuzzle> level = PuzzlesOf(type, Int(req, "level", 1));
+                List<ClassicPuzzle> puzzles = level;
+                if (games && req.Str("libraryIds") != "")
+                    puzzles = req.Str("libraryIds").Split(',').Select(id => PuzzleById(id.Trim())).Where(p => p != null).ToList();
+                JsonData list = EmptyList();
+                foreach (ClassicPuzzle p in puzzles)
                 {
                     JsonData item = new JsonData();
-                    item["libraryId"] = puzzles[i].LibraryId;
-                    item["level"] = puzzles[i].Level;
-                    item["order"] = i + 1;
-                    ClassicLog log = FastestLog(a, puzzles[i].LibraryId);
+                    item["libraryId"] = p.LibraryId;
+                    item["level"] = p.Level;
+                    item["order"] = level.IndexOf(p) + 1;
+                    if (games)
+                    {
+                        item["sudokuInfo"] = p.Info;
+                        item["sudokuAnswer"] = p.Answer;
+                    }
+                    ClassicLog log = FastestLog(a, p.LibraryId);
                     if (log != null) item["logId"] = log.LogId;
                     list.Add(item);
                 }
-                JsonData reply = Status("success");
-                reply["suoukuLibrary"] = list;
-                return reply;
+                return Success("suoukuLibrary", list);
             });
         }
 
         /// <summary>{isRandom 1, type, level} → {gameInfo: {libraryId, type, level, sudokuInfo,
         /// sudokuAnswer}}, the level's random puzzles in turn; {isRandom 0, libraryId [, isNext 1]}
         /// → that puzzle, or the one after it in its list (no_next after the last). An unknown
-        /// puzzle answers no_game.</summary>
+        /// puzzle answers no_game. A challenge's puzzle is Challenge.cs's.</summary>
         JsonData GetGame(Request req)
         {
-            return ForPlayer(req, (a, s) =>
+            return GetChallengeGame(req) ?? ForPlayer(req, (a, s) =>
             {
-                if (IntOf(req, "isRandom", 0) == 1)
+                if (Int(req, "isRandom", 0) == 1)
                 {
-                    int level = IntOf(req, "level", 1);
-                    List<ClassicPuzzle> pool = PuzzlesOf(IntOf(req, "type", 1), level);
+                    int level = Int(req, "level", 1);
+                    List<ClassicPuzzle> pool = PuzzlesOf(Int(req, "type", 1), level);
                     if (pool.Count == 0) return Status("no_game");
                     s.RandomServed.TryGetValue(level, out int served);
                     s.RandomServed[level] = served + 1;
@@ -286,7 +287,7 @@ namespace GameServer
                 }
                 ClassicPuzzle p = PuzzleById(req.Str("libraryId"));
                 if (p == null) return Status("no_game");
-                if (IntOf(req, "isNext", 0) == 1)
+                if (Int(req, "isNext", 0) == 1)
                 {
                     List<ClassicPuzzle> list = PuzzlesOf(p.Type, p.Level);
                     int next = list.IndexOf(p) + 1;
@@ -309,7 +310,7 @@ namespace GameServer
             {
                 ClassicPuzzle p = PuzzleById(req.Str("libraryId"));
                 if (p == null) return Status("no_game");
-                int time = Math.Max(1, IntOf(req, "time", 1));
+                int time = Math.Max(1, Int(req, "time", 1));
                 bool firstWin = FastestLog(a, p.LibraryId) == null;
                 ClassicLog log = new ClassicLog
                 {
@@ -317,8 +318,8 @@ namespace GameServer
                     UserId = a.UserId,
                     Puzzle = p,
                     Time = time,
-                    CheckNum = Math.Max(0, IntOf(req, "checkNum", 0)),
-                    RemindNum = Math.Max(0, IntOf(req, "remindNum", 0)),
+                    CheckNum = Math.Max(0, Int(req, "checkNum", 0)),
+                    RemindNum = Math.Max(0, Int(req, "remindNum", 0)),
                     ReplayInfo = req.Str("replayInfo"),
                     CreateDate = DateTimeOffset.Now.ToUnixTimeMilliseconds()
                 };
@@ -332,8 +333,7 @@ namespace GameServer
                 if (log.Receive > 0) AddDiamonds(a, log.Receive);
                 if (p.Type != 0) AddGameStatistics(a, p.Type, p.Level, time, log.CheckNum, log.RemindNum);
                 AddDailyProgress(a, 3, 1);
-                JsonData reply = Status("success");
-                reply["logId"] = log.LogId;
+                JsonData reply = Success("logId", log.LogId);
                 if (log.Receive > 0) reply["receive"] = log.Receive;
                 return reply;
             });
@@ -353,16 +353,15 @@ namespace GameServer
         }
 
         /// <summary>{logId} → {replay: {logId, libraryId, replayInfo, time}} of one of the
-        /// account's own games; no_log for another's or an unknown one.</summary>
+        /// account's own games; no_log for another's or an unknown one. A challenge finish's is
+        /// Challenge.cs's.</summary>
         JsonData GetGameReplayByLogId(Request req)
         {
-            return ForPlayer(req, (a, s) =>
+            return GetChallengeReplayByLogId(req) ?? ForPlayer(req, (a, s) =>
             {
                 ClassicLog log = gameLogs.Find(l => l.LogId == req.Str("logId") && l.UserId == a.UserId);
                 if (log == null) return Status("no_log");
-                JsonData reply = Status("success");
-                reply["replay"] = LogJson(log, true);
-                return reply;
+                return Success("replay", LogJson(log, true));
             });
         }
 
@@ -377,9 +376,7 @@ namespace GameServer
                 if (log == null || log.Puzzle.Type != 1 || log.Receive <= 0 || log.Doubled) return Status("had_receive");
                 log.Doubled = true;
                 AddDiamonds(a, log.Receive);
-                JsonData reply = Status("success");
-                reply["receive"] = log.Receive;
-                return reply;
+                return Success("receive", log.Receive);
             });
         }
 
@@ -400,7 +397,7 @@ namespace GameServer
         {
             return ForPlayer(req, (a, s) =>
             {
-                if (IntOf(req, "isFree", 1) == 0 && !AddDiamonds(a, -HomeRules.PriceRemind)) return Status("money_error");
+                if (Int(req, "isFree", 1) == 0 && !AddDiamonds(a, -HomeRules.PriceRemind)) return Status("money_error");
                 s.RemindUsed++;
                 AddDailyProgress(a, 5, 1);
                 return Status("success");
@@ -425,8 +422,7 @@ namespace GameServer
             {
                 string type = req.Str("type");
                 if (type != "cd" && type != "vr") return Status("param_error");
-                JsonData reply = Status("success");
-                reply["type"] = type;
+                JsonData reply = Success("type", type);
                 reply["lastNum"] = type == "cd" ? GameRules.FreeOneKeyPerDay - s.OneKeyUsed : GameRules.FreeReplayViewsPerDay - s.ReplayViewsUsed;
                 reply["value"] = type == "cd" ? GameRules.PriceOneKey : 0;
                 return reply;
@@ -442,7 +438,7 @@ namespace GameServer
             {
                 string type = req.Str("type");
                 if (type != "cd" && type != "vr") return Status("param_error");
-                if (IntOf(req, "isFree", 1) == 1)
+                if (Int(req, "isFree", 1) == 1)
                 {
                     if (type == "cd")
                     {
@@ -459,8 +455,7 @@ namespace GameServer
                 {
                     return Status(type != "cd" ? "param_error" : "money_error");
                 }
-                JsonData reply = Status("success");
-                reply["type"] = type;
+                JsonData reply = Success("type", type);
                 reply["lastNum"] = type == "cd" ? GameRules.FreeOneKeyPerDay - s.OneKeyUsed : GameRules.FreeReplayViewsPerDay - s.ReplayViewsUsed;
                 return reply;
             });

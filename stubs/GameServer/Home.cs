@@ -1,8 +1,8 @@
 // Stand-in for the game's server: what the home screen asks for after a login (/app/user/...,
-// /app/award/..., /app/coupon/..., /app/daily/..., the home banners, game-type unlocks, statistics,
-// the course lists while no course data is served) and what the game's controllers call. Each
-// account's state lives here, keyed by Account.UserId: diamonds, settings, guide steps, theme,
-// unlocked game types, medals, statistics, game logs, daily targets and the rewarded-ad allowance.
+// /app/award/..., /app/coupon/..., /app/daily/..., the home banners, game-type unlocks, statistics)
+// and what the game's controllers call. Each account's state lives here, keyed by Account.UserId:
+// diamonds, settings, guide steps, theme, unlocked game types, medals, statistics, game logs,
+// daily targets and the rewarded-ad allowance.
 // It grants no VIP and sells nothing for real money.
 using System;
 using System.Collections.Generic;
@@ -131,7 +131,6 @@ namespace GameServer
             Route("/app/user/getInstallation", GetInstallation);
             Route("/app/user/saveOrUpdateInstallation", SaveInstallation);
             Route("/app/user/saveOrUpdateInstallationPlus", SaveInstallationPlus);
-            Route("/app/user/getRechargeList", GetRechargeList);
             Route("/app/user/investUserMoneyIAP", InvestUserMoneyIAP);
             Route("/app/commodity/getCommodityBanner", GetCommodityBanner);
             Route("/app/award/checkNoviceReward", CheckNoviceReward);
@@ -182,18 +181,6 @@ namespace GameServer
             Account a = Caller(req);
             if (a == null) return Status("tokenexpire");
             return handler(a, HomeStateOf(a));
-        }
-
-        static JsonData EmptyList()
-        {
-            JsonData list = new JsonData();
-            list.SetJsonType(JsonType.Array);
-            return list;
-        }
-
-        static int Int(Request req, string key, int fallback)
-        {
-            return int.TryParse(req.Str(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : fallback;
         }
 
         // ---- for the other parts of the stand-in ----
@@ -303,9 +290,7 @@ namespace GameServer
                 }
                 if (req.Str("loadCouponCount") == "1") user["couponCount"] = 0;
                 if (req.Str("loadUserTheme") == "1") user["themeId"] = s.ThemeId;
-                JsonData reply = Status("success");
-                reply["user"] = user;
-                return reply;
+                return Success("user", user);
             });
         }
 
@@ -322,11 +307,7 @@ namespace GameServer
                     if (name.Length == 0 || System.Text.Encoding.UTF8.GetByteCount(name) > 24) return Status("param_error");
                     if (name != a.Name)
                     {
-                        if (s.Renamed)
-                        {
-                            if (s.Diamonds < HomeRules.PriceRename) return Status("no_money");
-                            s.Diamonds -= HomeRules.PriceRename;
-                        }
+                        if (s.Renamed && !AddDiamonds(a, -HomeRules.PriceRename)) return Status("no_money");
                         s.Renamed = true;
                         a.Name = name;
                     }
@@ -346,9 +327,7 @@ namespace GameServer
                 JsonData money = new JsonData();
                 money["userId"] = a.UserId;
                 money["userMoney"] = s.Diamonds;
-                JsonData reply = Status("success");
-                reply["money"] = money;
-                return reply;
+                return Success("money", money);
             });
         }
 
@@ -360,9 +339,7 @@ namespace GameServer
                 JsonData scoring = new JsonData();
                 scoring["userId"] = a.UserId;
                 scoring["createdate"] = s.CreateDate;
-                JsonData reply = Status("success");
-                reply["userScoring"] = scoring;
-                return reply;
+                return Success("userScoring", scoring);
             });
         }
 
@@ -375,9 +352,7 @@ namespace GameServer
                 item["type"] = type;
                 list.Add(item);
             }
-            JsonData reply = Status("success");
-            reply["guideSchedules"] = list;
-            return reply;
+            return Success("guideSchedules", list);
         }
 
         /// <summary>→ {guideSchedules:[{type}]}, the guide steps done.</summary>
@@ -436,8 +411,7 @@ namespace GameServer
                     string type = SettingTypes[i, 0];
                     list.Add(Installation(type, s.Settings[type], "1", SettingTypes[i, 2], SettingTypes[i, 3]));
                 }
-                JsonData reply = Status("success");
-                reply["CONSUME_TYPE_RENAME"] = HomeRules.PriceRename;
+                JsonData reply = Success("CONSUME_TYPE_RENAME", HomeRules.PriceRename);
                 reply["CONSUME_TYPE_REMIND"] = HomeRules.PriceRemind;
                 reply["CONSUME_TYPE_TRY_SUDOKU"] = HomeRules.PriceTrySudoku;
                 reply["CONSUME_TYPE_SHIELD_BANNER_AD"] = HomeRules.PriceShieldBannerAd;
@@ -474,17 +448,6 @@ namespace GameServer
                 SetSettings(s, req.Str("types").Split(','), req.Str("values").Split(',')) ? Status("success") : Status("param_error"));
         }
 
-        /// <summary>{platform} → {rechargeList:[]}: nothing is sold for real money here.</summary>
-        JsonData GetRechargeList(Request req)
-        {
-            return ForCaller(req, (a, s) =>
-            {
-                JsonData reply = Status("success");
-                reply["rechargeList"] = EmptyList();
-                return reply;
-            });
-        }
-
         /// <summary>{productId, receipt} → refused: no store receipt is accepted here.</summary>
         JsonData InvestUserMoneyIAP(Request req)
         {
@@ -493,26 +456,35 @@ namespace GameServer
 
         // ---- home screen ----
 
-        /// <summary>{type:"home"} → {commodityBanners:[]}: no banners.</summary>
+        /// <summary>{type:"home"} → {commodityBanners:[{commodityBannerId, name, path [, bugPath,
+        /// actionType]}]}: the banners of the external offer page (Share.cs), the silk road
+        /// contest (SmallBoard.cs) and the territory war (War.cs); none for another type.</summary>
         JsonData GetCommodityBanner(Request req)
         {
             return ForCaller(req, (a, s) =>
             {
-                JsonData reply = Status("success");
-                reply["commodityBanners"] = EmptyList();
-                return reply;
+                JsonData list = EmptyList();
+                if (req.Str("type") != "home") return Success("commodityBanners", list);
+                list.Add(Banner(OfferBannerId, "积分商城", "offer.png"));
+                // the silk road's bugPath is the contest page the game recognises (it opens
+                // SilkRoadPanel, the page is never loaded)
+                JsonData silkRoad = Banner(SilkRoadBannerId, "丝路数独大赛", "silkroad.png");
+                silkRoad["bugPath"] = "http://www.roadcup.example/";
+                silkRoad["actionType"] = "url";
+                list.Add(silkRoad);
+                // 13 opens War_Panel
+                list.Add(Banner(13, "领地争夺战", "war.png"));
+                return Success("commodityBanners", list);
             });
         }
 
-        /// <summary>An empty list under key (the course data comes with the course routes).</summary>
-        JsonData Listing(Request req, string key)
+        JsonData Banner(int commodityBannerId, string name, string picture)
         {
-            return ForCaller(req, (a, s) =>
-            {
-                JsonData reply = Status("success");
-                reply[key] = EmptyList();
-                return reply;
-            });
+            JsonData banner = new JsonData();
+            banner["commodityBannerId"] = commodityBannerId;
+            banner["name"] = name;
+            banner["path"] = BaseUrl + "/banner/" + picture;
+            return banner;
         }
 
         /// <summary>{type:"NOVICE_COURSE"} → status: had_receive (claimed), had_finsih (course done,
@@ -541,9 +513,7 @@ namespace GameServer
                 int receive = type == "NOVICE_COURSE" ? HomeRules.NoviceCourseReward : HomeRules.OneOffReward;
                 s.NoviceRewards.Add(type);
                 s.Diamonds += receive;
-                JsonData reply = Status("success");
-                reply["receive"] = receive;
-                return reply;
+                return Success("receive", receive);
             });
         }
 
@@ -563,9 +533,7 @@ namespace GameServer
                     m["medalSumNum"] = Holders((int)m["medalId"]);
                     list.Add(m);
                 }
-                JsonData reply = Status("success");
-                reply["medals"] = list;
-                return reply;
+                return Success("medals", list);
             });
         }
 
@@ -581,9 +549,7 @@ namespace GameServer
             JsonData gameType = new JsonData();
             gameType["type"] = type;
             gameType["unLock"] = s.UnlockedGameTypes.Contains(type) ? 1 : 0;
-            JsonData reply = Status("success");
-            reply["gameType"] = gameType;
-            return reply;
+            return Success("gameType", gameType);
         }
 
         /// <summary>{type} → {gameType:{type, unLock 0/1}}.</summary>
@@ -605,15 +571,16 @@ namespace GameServer
         }
 
         /// <summary>{type, level} → {statistics:{type, level, finishNum, checkNum, remindNum,
-        /// fastestTime, allTime}} (times in s); statistics null while nothing was won there.</summary>
+        /// fastestTime, allTime}} (times in s); statistics null while nothing was won there.
+        /// Without a level, every level of the type (TypeStatistics, Training.cs).</summary>
         JsonData GetGameStatistics(Request req)
         {
+            if (req.Str("level").Length == 0) return TypeStatistics(req);
             return ForCaller(req, (a, s) =>
             {
                 int type = Int(req, "type", 1);
                 int level = Int(req, "level", 1);
-                JsonData reply = Status("success");
-                reply["statistics"] = null;
+                JsonData reply = Success("statistics", null);
                 if (s.Statistics.TryGetValue(type + ":" + level, out GameStatistics g) && g.FinishNum > 0)
                 {
                     JsonData st = new JsonData();
@@ -660,9 +627,7 @@ namespace GameServer
                     if (s.DailyReceived.TryGetValue(id, out long when)) item["receiveDate"] = when;
                     list.Add(item);
                 }
-                JsonData reply = Status("success");
-                reply["award"] = list;
-                return reply;
+                return Success("award", list);
             });
         }
 
@@ -679,9 +644,7 @@ namespace GameServer
                 if (done < d.RewardNumber) return Status("no_finsih");
                 s.DailyReceived[d.Id] = NowMs();
                 s.Diamonds += d.Reward;
-                JsonData reply = Status("success");
-                reply["receive"] = d.Reward;
-                return reply;
+                return Success("receive", d.Reward);
             });
         }
 
@@ -691,8 +654,7 @@ namespace GameServer
         {
             return ForCaller(req, (a, s) =>
             {
-                JsonData reply = Status("success");
-                reply["lastNum"] = HomeRules.AdViewsPerDay - s.AdViews;
+                JsonData reply = Success("lastNum", HomeRules.AdViewsPerDay - s.AdViews);
                 reply["receive"] = HomeRules.AdReward;
                 reply["lastTime"] = s.AdLastTime;
                 reply["subTime"] = HomeRules.AdCooldownMs;
@@ -712,9 +674,7 @@ namespace GameServer
                 s.AdViews++;
                 s.AdLastTime = now;
                 s.Diamonds += HomeRules.AdReward;
-                JsonData reply = Status("success");
-                reply["receive"] = HomeRules.AdReward;
-                return reply;
+                return Success("receive", HomeRules.AdReward);
             });
         }
     }

@@ -58,20 +58,7 @@ namespace GameServer
                 p.Physical += puzzleRecover;
                 return PhysicalReply(p);
             }));
-            Route(P + "getMapBattleRewardList", req => OnPuzzleMap(req, (a, m, p) =>
-            {
-                JsonData list = EmptyList();
-                foreach (JsonData r in m.Rewards)
-                {
-                    JsonData item = new JsonData();
-                    item["rankTxt"] = r["rankTxt"];
-                    item["desc"] = r["desc"];
-                    list.Add(item);
-                }
-                JsonData reply = Status("success");
-                reply["rewardList"] = list;
-                return reply;
-            }));
+            Route(P + "getMapBattleRewardList", req => OnPuzzleMap(req, MapBattleRewardList));
             Route(P + "getMapBattleRanking", req => OnPuzzleMap(req, MapBattleRanking));
             Route(P + "recieveMapBattleReward", req => OnPuzzleMap(req, RecieveMapBattleReward));
             Route(P + "selectMapBattleAnswer", req => OnPuzzleMap(req, (a, m, p) => SelectMapBattleAnswer(req, m, p)));
@@ -149,14 +136,7 @@ namespace GameServer
                 foreach (PuzzleMap m in puzzleMaps.Skip((page - 1) * count).Take(count))
                 {
                     bool photo = HasPhoto(m, PuzzlePlayerOf(a, m));
-                    JsonData item = new JsonData();
-                    item["mapId"] = m.MapId;
-                    item["name"] = m.Name;
-                    item["row"] = m.Row;
-                    item["col"] = m.Col;
-                    item["startTime"] = m.Start;
-                    item["endTime"] = m.End;
-                    item["isFinished"] = IsFinished(m) ? 1 : 0;
+                    JsonData item = MapJson(m);
                     item["puzzleMapUrl"] = item["puzzlePhotoUrl"] = "http://" + req.Host + "/files/" + m.Source["picture"];
                     for (int i = 1; i <= 4; i++) item["question" + i] = m.Source["question" + i];
                     if (photo) item["answer"] = m.Source["answer"];
@@ -164,9 +144,7 @@ namespace GameServer
                     item["userMapInfo"]["isReceivePhoto"] = photo ? 1 : 0;
                     list.Add(item);
                 }
-                JsonData reply = Status("success");
-                reply["mapList"] = list;
-                return reply;
+                return Success("mapList", list);
             });
         }
 
@@ -192,9 +170,7 @@ namespace GameServer
             if (!IsFinished(m)) return Status("no_finish");
             if (!HasPhoto(m, p) && !AddDiamonds(a, -photoPrice)) return Status("withdrawamountmorethanwalletamount");
             p.Photo = true;
-            JsonData reply = Status("success");
-            reply["answer"] = m.Source["answer"];
-            return reply;
+            return Success("answer", m.Source["answer"]);
         }
     }
 }

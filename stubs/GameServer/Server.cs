@@ -4,6 +4,7 @@
 // files of its data that a part registers (files).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -127,6 +128,27 @@ namespace GameServer
             JsonData d = new JsonData();
             d["status"] = status;
             return d;
+        }
+
+        /// <summary>{status "success", key: value}.</summary>
+        static JsonData Success(string key, JsonData value)
+        {
+            JsonData reply = Status("success");
+            reply[key] = value;
+            return reply;
+        }
+
+        static JsonData EmptyList()
+        {
+            JsonData list = new JsonData();
+            list.SetJsonType(JsonType.Array);
+            return list;
+        }
+
+        /// <summary>The request's number under key, or fallback.</summary>
+        static int Int(Request req, string key, int fallback)
+        {
+            return int.TryParse(req.Str(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : fallback;
         }
 
         /// <summary>A data file beside the server, parsed.</summary>

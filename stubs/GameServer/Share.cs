@@ -3,8 +3,8 @@
 // ready once enough friends entered this player's code (data/share_coupons.json: couponId, name,
 // rewardType, var1 = friends needed, info, diamonds); a ready coupon goes to the card pack, where
 // claiming it gives its diamonds. The scan screen posts the download address's query
-// ("code=XXXX") to the invitation-code route: the code is taken from it. The home carousel lists
-// the banner of the external offer page.
+// ("code=XXXX") to the invitation-code route (Accounts.cs): the code is taken from it. The home
+// carousel (Home.cs) lists the banner of the external offer page.
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -42,24 +42,6 @@ namespace GameServer
             Route("/app/coupon/receivePopularizeNumSrc", ReceivePopularizeNumSrc);
             Route("/app/coupon/getCouponUser", GetCouponUser);
             Route("/app/coupon/receiveCouponUser", ReceiveCouponUser);
-            // 扫码: the query of the download address, "code=XXXX", names the code
-            if (routes.TryGetValue("/app/coupon/receivePopularizeNum", out Func<Request, JsonData> receive))
-                Route("/app/coupon/receivePopularizeNum", req => receive(InvitationQuery(req)));
-            // 首页轮播: the external offer page's banner (commodityBannerId 9) joins the home list
-            if (routes.TryGetValue("/app/commodity/getCommodityBanner", out Func<Request, JsonData> banners))
-                Route("/app/commodity/getCommodityBanner", req => WithOfferBanner(req, banners(req)));
-        }
-
-        /// <summary>The home carousel's list with the offer page's banner added.</summary>
-        JsonData WithOfferBanner(Request req, JsonData reply)
-        {
-            if (req.Str("type") != "home" || !reply.ContainsKey("commodityBanners")) return reply;
-            JsonData banner = new JsonData();
-            banner["commodityBannerId"] = OfferBannerId;
-            banner["name"] = "积分商城";
-            banner["path"] = BaseUrl + "/banner/offer.png";
-            reply["commodityBanners"].Add(banner);
-            return reply;
         }
 
         // ---- for tests and the other parts of the stand-in ----
@@ -105,21 +87,18 @@ namespace GameServer
 
         // ---- routes ----
 
-        /// <summary>A request whose popularizeNum "a=1&amp;code=XXXX" becomes "XXXX"; others as they are.</summary>
-        static Request InvitationQuery(Request req)
+        /// <summary>The code a popularizeNum names: 扫码 posts the query of the download address,
+        /// "a=1&amp;code=XXXX", which names "XXXX"; a plain code is itself.</summary>
+        static string InvitationCode(string num)
         {
-            string num = req.Str("popularizeNum");
-            if (num.IndexOf('=') < 0) return req;
+            if (num.IndexOf('=') < 0) return num;
             string code = "";
             foreach (string pair in num.Split('&'))
             {
                 string[] kv = pair.Split('=');
                 if (kv.Length == 2 && kv[0].Trim() == "code") code = Uri.UnescapeDataString(kv[1]);
             }
-            JsonData body = new JsonData();
-            foreach (string key in req.Body.Keys) body[key] = req.Body[key];
-            body["popularizeNum"] = code;
-            return new Request { Path = req.Path, Body = body, UserId = req.UserId, Token = req.Token };
+            return code;
         }
 
         JsonData ShareCoupon(int couponId)
@@ -163,8 +142,7 @@ namespace GameServer
                 }
                 JsonData installation = new JsonData();
                 installation["var"] = "";
-                JsonData reply = Status("success");
-                reply["installation"] = installation;
+                JsonData reply = Success("installation", installation);
                 reply["popularizeNum"] = a.InviteCode;
                 reply["number"] = InvitedCount(a);
                 reply["coupons"] = coupons;
@@ -210,8 +188,7 @@ namespace GameServer
                 }
                 JsonData installation = new JsonData();
                 installation["var"] = "";
-                JsonData reply = Status("success");
-                reply["installation"] = installation;
+                JsonData reply = Success("installation", installation);
                 reply["couponUsers"] = list;
                 return reply;
             });
@@ -230,9 +207,7 @@ namespace GameServer
                 int diamonds = c != null && c.ContainsKey("diamonds") ? (int)c["diamonds"] : 0;
                 owned.ReceiveDate = NowMs();
                 AddDiamonds(a, diamonds);
-                JsonData reply = Status("success");
-                reply["receiveInfo"] = diamonds > 0 ? "领取成功，钻石+" + diamonds : "领取成功";
-                return reply;
+                return Success("receiveInfo", diamonds > 0 ? "领取成功，钻石+" + diamonds : "领取成功");
             });
         }
     }

@@ -25,7 +25,7 @@ namespace GameServer
             public bool Free;
         }
 
-        List<SpecialType> specialTypes;
+        readonly List<SpecialType> specialTypes = new List<SpecialType>();
         /// <summary>Type → how many accounts bought it (the card's "N人已购买").</summary>
         readonly Dictionary<int, int> specialBuyers = new Dictionary<int, int>();
 
@@ -34,15 +34,15 @@ namespace GameServer
             Route("/app/game/getGameTypeUnlockInfo", GetGameTypeUnlockInfo);
             Route("/app/game/saveGameTypeUnlock", SaveGameTypeUnlock);
             Route("/app/game/trySudokuGame", TrySudokuGame);
-            LoadSpecial();
+            LoadSpecial("special.json");
         }
 
-        /// <summary>Reads data/special.json: the variants, and their puzzles into the puzzle list
-        /// of Game.cs (same fields as data/classic.json, type the variant's server code).</summary>
-        void LoadSpecial()
+        /// <summary>Reads a data file of variants (data/special.json, smallboard.json): the
+        /// variants, and their puzzles into the puzzle list of Game.cs (same fields as
+        /// data/classic.json, type the variant's server code); returns the file.</summary>
+        JsonData LoadSpecial(string file)
         {
-            JsonData data = Data("special.json");
-            specialTypes = new List<SpecialType>();
+            JsonData data = Data(file);
             JsonData types = data["types"];
             for (int i = 0; i < types.Count; i++)
             {
@@ -58,19 +58,8 @@ namespace GameServer
                     Free = (bool)t["free"]
                 });
             }
-            JsonData puzzles = data["puzzles"];
-            for (int i = 0; i < puzzles.Count; i++)
-            {
-                JsonData p = puzzles[i];
-                Puzzles().Add(new ClassicPuzzle
-                {
-                    LibraryId = p["libraryId"].ToString(),
-                    Type = (int)p["type"],
-                    Level = (int)p["level"],
-                    Info = p["sudokuInfo"].ToString(),
-                    Answer = p["sudokuAnswer"].ToString()
-                });
-            }
+            AddPuzzles(data["puzzles"]);
+            return data;
         }
 
         SpecialType SpecialTypeOf(string type)
@@ -113,9 +102,7 @@ namespace GameServer
                     item["unLock"] = IsSpecialUnlocked(a, t) ? 1 : 0;
                     list.Add(item);
                 }
-                JsonData reply = Status("success");
-                reply["gameType"] = list;
-                return reply;
+                return Success("gameType", list);
             });
         }
 

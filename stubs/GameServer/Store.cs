@@ -2,11 +2,10 @@
 // getShopPackUser, buyShopPackUser) and the skins (主题, getThemeList, addUserTheme,
 // updateUserTheme) are sold for the account's diamonds; a pack unlocks its special variants
 // (Special.cs) or course chapters (Course.cs). The coin packs and membership plans of the
-// recharge list (/app/user/getRechargeList of Home.cs) come from data/store.json and are listed
+// recharge list (/app/user/getRechargeList) come from data/store.json and are listed
 // only: they are paid in the billing stand-in, which answers unpaid, and Home.cs's
 // investUserMoneyIAP accepts no receipt. Nothing here grants VIP or a real-money purchase.
 // /app/daily/getRewardsSumDaily sums the diamonds earned today (the diamond screen).
-using System;
 using System.Collections.Generic;
 using LitJson;
 
@@ -28,9 +27,7 @@ namespace GameServer
             Route("/app/coupon/addUserTheme", AddUserTheme);
             Route("/app/coupon/updateUserTheme", UpdateUserTheme);
             Route("/app/daily/getRewardsSumDaily", GetRewardsSumDaily);
-            // 充值列表: Home.cs's reply with the coin packs and plans of data/store.json
-            if (routes.TryGetValue("/app/user/getRechargeList", out Func<Request, JsonData> recharge))
-                Route("/app/user/getRechargeList", req => WithRechargeList(recharge(req)));
+            Route("/app/user/getRechargeList", GetRechargeList);
         }
 
         JsonData Store()
@@ -54,12 +51,11 @@ namespace GameServer
 
         // ---- recharge ----
 
-        JsonData WithRechargeList(JsonData reply)
+        /// <summary>{platform} → {rechargeList}: the coin packs and plans of data/store.json
+        /// (充值列表), listed only.</summary>
+        JsonData GetRechargeList(Request req)
         {
-            if (!reply.ContainsKey("rechargeList")) return reply;
-            JsonData list = Store()["recharge"];
-            for (int i = 0; i < list.Count; i++) reply["rechargeList"].Add(list[i]);
-            return reply;
+            return ForCaller(req, (a, s) => Success("rechargeList", Store()["recharge"]));
         }
 
         // ---- value packs ----
@@ -107,8 +103,7 @@ namespace GameServer
                     item["unLock"] = IsUnlocked(CourseStateOf(a), c) ? 1 : 0;
                     chapters.Add(item);
                 }
-                JsonData reply = Status("success");
-                reply["shopPacks"] = packs;
+                JsonData reply = Success("shopPacks", packs);
                 reply["gameTypes"] = types;
                 reply["chapters"] = chapters;
                 return reply;
@@ -162,8 +157,7 @@ namespace GameServer
                     item["isUsing"] = s.ThemeId == id ? 1 : 0;
                     mine.Add(item);
                 }
-                JsonData reply = Status("success");
-                reply["themeList"] = Store()["themes"];
+                JsonData reply = Success("themeList", Store()["themes"]);
                 reply["userThemeList"] = mine;
                 return reply;
             });
@@ -226,8 +220,7 @@ namespace GameServer
                     dailySum += d.Reward;
                     if (s.DailyReceived.ContainsKey(d.Id)) dailyGot += d.Reward;
                 }
-                JsonData reply = Status("success");
-                reply["rewardsDaily"] = GetSum(dailyGot, dailySum);
+                JsonData reply = Success("rewardsDaily", GetSum(dailyGot, dailySum));
                 reply["rewardsExercise"] = GetSum(0, 0);
                 reply["rewardsAdmob"] = GetSum(s.AdViews * HomeRules.AdReward, HomeRules.AdViewsPerDay * HomeRules.AdReward);
                 reply["awardsLevel"] = GetSum(0, 0);

@@ -22,9 +22,6 @@ namespace GameServer
         partial void RegisterTrainingRoutes()
         {
             LoadTrainingPuzzles();
-            // 火星猪练习册: the type "7_1" is served as PigExercisesType
-            if (routes.TryGetValue("/app/game/getSudokuLibraryUserInfo", out Func<Request, JsonData> levels))
-                Route("/app/game/getSudokuLibraryUserInfo", req => levels(req.Str("type") == "7_1" ? WithType(req, PigExercisesType) : req));
             Route("/app/plan/getPlan", GetPlan);
             Route("/app/plan/getPlanDoing", GetPlanDoing);
             Route("/app/plan/getPlanFinsh", GetPlanFinish);
@@ -39,8 +36,6 @@ namespace GameServer
             Route("/app/plan/getPlanShop", GetPlanShop);
             Route("/app/plan/buyPlanShop", BuyPlanShop);
             Route("/app/game/saveOrUpdateGameStatistics", SaveGameStatistics);
-            if (routes.TryGetValue("/app/game/getGameStatisticsByTypeLevel", out Func<Request, JsonData> one))
-                Route("/app/game/getGameStatisticsByTypeLevel", req => req.Str("level").Length > 0 ? one(req) : TypeStatistics(req));
         }
 
         /// <summary>Reads data/training.json's puzzles into the puzzle list of Game.cs: the pig
@@ -49,30 +44,8 @@ namespace GameServer
         void LoadTrainingPuzzles()
         {
             JsonData data = Data("training.json");
-            foreach (string key in new[] { "pigPuzzles", "trainingPuzzles" })
-            {
-                JsonData list = data[key];
-                for (int i = 0; i < list.Count; i++)
-                {
-                    JsonData p = list[i];
-                    Puzzles().Add(new ClassicPuzzle
-                    {
-                        LibraryId = p["libraryId"].ToString(),
-                        Type = (int)p["type"],
-                        Level = (int)p["level"],
-                        Info = p["sudokuInfo"].ToString(),
-                        Answer = p["sudokuAnswer"].ToString()
-                    });
-                }
-            }
-        }
-
-        /// <summary>The request with its type replaced.</summary>
-        static Request WithType(Request req, int type)
-        {
-            JsonData body = JsonMapper.ToObject(req.Body.ToJson());
-            body["type"] = type;
-            return new Request { Path = req.Path, Body = body, UserId = req.UserId, Token = req.Token };
+            AddPuzzles(data["pigPuzzles"]);
+            AddPuzzles(data["trainingPuzzles"]);
         }
 
         /// <summary>{type, level, time (s)} → status: a won game of a tool (the Schulte grid is
@@ -90,8 +63,9 @@ namespace GameServer
             });
         }
 
-        /// <summary>{type} → {statistics:[{type, level, finishNum, fastestTime, allTime}]}: every
-        /// level of the type that was won, by level.</summary>
+        /// <summary>{type} (no level: Home.cs's getGameStatisticsByTypeLevel comes here) →
+        /// {statistics:[{type, level, finishNum, fastestTime, allTime}]}: every level of the type
+        /// that was won, by level.</summary>
         JsonData TypeStatistics(Request req)
         {
             return ForCaller(req, (a, s) =>
@@ -110,9 +84,7 @@ namespace GameServer
                     st["allTime"] = e.Value.AllTime;
                     list.Add(st);
                 }
-                JsonData reply = Status("success");
-                reply["statistics"] = list;
-                return reply;
+                return Success("statistics", list);
             });
         }
 
@@ -279,8 +251,7 @@ namespace GameServer
 
         JsonData PlanDoingJson(TrainingState t, TrainingPlan plan)
         {
-            JsonData reply = Status("success");
-            reply["canDo"] = t.Doing == plan.PlanId && t.StartDate <= PlanNowMs() ? "1" : "0";
+            JsonData reply = Success("canDo", t.Doing == plan.PlanId && t.StartDate <= PlanNowMs() ? "1" : "0");
             reply["tasks"] = TasksJson(t, plan);
             JsonData doing = new JsonData();
             doing["planId"] = plan.PlanId;
@@ -307,8 +278,7 @@ namespace GameServer
                     if (t.Plans.ContainsKey(plan.PlanId)) item["number"] = t.Plans[plan.PlanId].Done.Count;
                     list.Add(item);
                 }
-                JsonData reply = Status("success");
-                reply["plans"] = list;
+                JsonData reply = Success("plans", list);
                 JsonData doing = new JsonData();
                 doing["planId"] = t.Doing > 0 ? t.Doing.ToString(CultureInfo.InvariantCulture) : "";
                 doing["startDate"] = t.StartDate > 0 ? t.StartDate : PlanNowMs();
@@ -325,8 +295,7 @@ namespace GameServer
             {
                 TrainingPlan plan = Plans().FirstOrDefault(x => x.PlanId == t.Doing);
                 if (plan != null) return PlanDoingJson(t, plan);
-                JsonData reply = Status("success");
-                reply["canDo"] = "0";
+                JsonData reply = Success("canDo", "0");
                 reply["tasks"] = EmptyList();
                 return reply;
             });
@@ -418,9 +387,7 @@ namespace GameServer
                         list.Add(item);
                     }
                 }
-                JsonData reply = Status("success");
-                reply["planTaskInfos"] = list;
-                return reply;
+                return Success("planTaskInfos", list);
             });
         }
 
@@ -456,9 +423,7 @@ namespace GameServer
                 bool done = task.Puzzles == null ? p.Stars.ContainsKey(infoId)
                     : Enumerable.Range(0, task.Puzzles.Count).All(i => p.Stars.ContainsKey(task.Puzzles[i]["planTaskInfoId"].ToString()));
                 if (done && !p.Done.ContainsKey(task.PlanTaskId)) p.Done[task.PlanTaskId] = PlanNowMs();
-                JsonData reply = Status("success");
-                reply["getValue"] = StarsOf(p, task);
-                return reply;
+                return Success("getValue", StarsOf(p, task));
             });
         }
 
@@ -472,12 +437,7 @@ namespace GameServer
         /// <summary>→ {balance:{lastValue}}: the star coins.</summary>
         JsonData GetPlanBalance(Request req)
         {
-            return ForTraining(req, (a, t) =>
-            {
-                JsonData reply = Status("success");
-                reply["balance"] = BalanceJson(t);
-                return reply;
-            });
+            return ForTraining(req, (a, t) => Success("balance", BalanceJson(t)));
         }
 
         /// <summary>→ {balanceInvest:{value, addValue}} while a stake is out, else {lastValue,
@@ -554,9 +514,7 @@ namespace GameServer
                     item["buyTime"] = bought;
                     list.Add(item);
                 }
-                JsonData reply = Status("success");
-                reply["planShops"] = list;
-                return reply;
+                return Success("planShops", list);
             });
         }
 

@@ -52,12 +52,7 @@ namespace GameServer
 
         partial void RegisterMapBattleRoutes()
         {
-            Route("/app/login/getCurrentTimestamp", req =>
-            {
-                JsonData reply = Status("success");
-                reply["currentTimestamp"] = NowMs();
-                return reply;
-            });
+            Route("/app/login/getCurrentTimestamp", req => Success("currentTimestamp", NowMs()));
             Route("/app/mapbattle/getMapBattleInfoList", GetMapBattleInfoList);
             Route("/app/mapbattle/getMapBattleInfo", req => OnMap(req, (a, m, p) => MapBattleInfo(req, a, m, p)));
             Route("/app/mapbattle/getMapBattleCellInfo", req => OnMap(req, (a, m, p) => MapBattleCellInfo(req, a, m, p)));
@@ -70,37 +65,10 @@ namespace GameServer
                 p.Physical += warRecover;
                 return PhysicalReply(p);
             }));
-            Route("/app/mapbattle/getMapBattleRewardList", req => OnMap(req, (a, m, p) =>
-            {
-                JsonData list = EmptyList();
-                foreach (JsonData r in m.Rewards)
-                {
-                    JsonData item = new JsonData();
-                    item["rankTxt"] = r["rankTxt"];
-                    item["desc"] = r["desc"];
-                    list.Add(item);
-                }
-                JsonData reply = Status("success");
-                reply["rewardList"] = list;
-                return reply;
-            }));
+            Route("/app/mapbattle/getMapBattleRewardList", req => OnMap(req, MapBattleRewardList));
             Route("/app/mapbattle/getMapBattleRanking", req => OnMap(req, MapBattleRanking));
             Route("/app/mapbattle/recieveMapBattleReward", req => OnMap(req, RecieveMapBattleReward));
-            // 首页轮播: the war's banner (commodityBannerId 13, which opens War_Panel) joins the home list last
-            if (routes.TryGetValue("/app/commodity/getCommodityBanner", out Func<Request, JsonData> banners))
-                Route("/app/commodity/getCommodityBanner", req => WithWarBanner(req, banners(req)));
             LoadWar();
-        }
-
-        JsonData WithWarBanner(Request req, JsonData reply)
-        {
-            if (req.Str("type") != "home" || !reply.ContainsKey("commodityBanners")) return reply;
-            JsonData banner = new JsonData();
-            banner["commodityBannerId"] = 13;
-            banner["name"] = "领地争夺战";
-            banner["path"] = BaseUrl + "/banner/war.png";
-            reply["commodityBanners"].Add(banner);
-            return reply;
         }
 
         /// <summary>Reads data/war.json; the maps' times count from now.</summary>
@@ -181,9 +149,7 @@ namespace GameServer
 
         static JsonData PhysicalReply(WarPlayer p)
         {
-            JsonData reply = Status("success");
-            reply["physical"] = p.Physical;
-            return reply;
+            return Success("physical", p.Physical);
         }
 
         /// <summary>The map's players holding regions: (userId, name, icon, regions held), most first.</summary>
@@ -206,6 +172,21 @@ namespace GameServer
             return list;
         }
 
+        /// <summary>A map as the map lists give it: {mapId, name, row, col, startTime, endTime,
+        /// isFinished}.</summary>
+        static JsonData MapJson(WarMap m)
+        {
+            JsonData item = new JsonData();
+            item["mapId"] = m.MapId;
+            item["name"] = m.Name;
+            item["row"] = m.Row;
+            item["col"] = m.Col;
+            item["startTime"] = m.Start;
+            item["endTime"] = m.End;
+            item["isFinished"] = IsFinished(m) ? 1 : 0;
+            return item;
+        }
+
         /// <summary>{status:1, isNewMap:1} → {mapList: [{mapId, name, row, col, startTime, endTime,
         /// isFinished}]}, in the order of the data.</summary>
         JsonData GetMapBattleInfoList(Request req)
@@ -213,21 +194,8 @@ namespace GameServer
             return ForCaller(req, (a, s) =>
             {
                 JsonData list = EmptyList();
-                foreach (WarMap m in warMaps)
-                {
-                    JsonData item = new JsonData();
-                    item["mapId"] = m.MapId;
-                    item["name"] = m.Name;
-                    item["row"] = m.Row;
-                    item["col"] = m.Col;
-                    item["startTime"] = m.Start;
-                    item["endTime"] = m.End;
-                    item["isFinished"] = IsFinished(m) ? 1 : 0;
-                    list.Add(item);
-                }
-                JsonData reply = Status("success");
-                reply["mapList"] = list;
-                return reply;
+                foreach (WarMap m in warMaps) list.Add(MapJson(m));
+                return Success("mapList", list);
             });
         }
 
@@ -298,8 +266,7 @@ namespace GameServer
                 info["name"] = c.HolderName;
                 info["userId"] = c.HolderId;
             }
-            JsonData reply = Status("success");
-            reply["cellInfo"] = info;
+            JsonData reply = Success("cellInfo", info);
             bool held = c.HolderId == a.UserId;
             reply["isFinished"] = held || IsFinished(m) ? 1 : 0;
             reply["isGetReward"] = p.Chests.Contains(c.I) ? 1 : 0;
@@ -333,9 +300,7 @@ namespace GameServer
             game["sudokuInfo"] = puzzle.Info;
             game["sudokuAnswer"] = puzzle.Answer;
             game["level"] = puzzle.Level;
-            JsonData reply = Status("success");
-            reply["gameInfo"] = game;
-            return reply;
+            return Success("gameInfo", game);
         }
 
         /// <summary>{cellId, time (s), replayInfo} → cellInfo {dropType (the chest, when the
@@ -363,9 +328,7 @@ namespace GameServer
                 c.HolderTime = time;
             }
             info["dropType"] = c.HolderId == a.UserId ? c.DropType : 0;
-            JsonData reply = Status("success");
-            reply["cellInfo"] = info;
-            return reply;
+            return Success("cellInfo", info);
         }
 
         /// <summary>{cellId} → {dropType, dropValue}: the chest of a region the caller holds, once
@@ -377,10 +340,23 @@ namespace GameServer
             if (!p.Chests.Add(c.I)) return Status("had_receive");
             if (c.DropType == 1) AddDiamonds(a, c.DropValue);
             if (c.DropType == 2) p.Physical += c.DropValue;
-            JsonData reply = Status("success");
-            reply["dropType"] = c.DropType;
+            JsonData reply = Success("dropType", c.DropType);
             reply["dropValue"] = c.DropValue;
             return reply;
+        }
+
+        /// <summary>{mapId} → {rewardList: [{rankTxt, desc}]}: the map's ranking rewards.</summary>
+        static JsonData MapBattleRewardList(Account a, WarMap m, WarPlayer p)
+        {
+            JsonData list = EmptyList();
+            foreach (JsonData r in m.Rewards)
+            {
+                JsonData item = new JsonData();
+                item["rankTxt"] = r["rankTxt"];
+                item["desc"] = r["desc"];
+                list.Add(item);
+            }
+            return Success("rewardList", list);
         }
 
         /// <summary>{mapId} → {userInfo {userId}, userList [{userId, name, iconPath, cellNum}]}:
@@ -397,8 +373,7 @@ namespace GameServer
                 item["cellNum"] = r.Cells;
                 list.Add(item);
             }
-            JsonData reply = Status("success");
-            reply["userInfo"] = new JsonData();
+            JsonData reply = Success("userInfo", new JsonData());
             reply["userInfo"]["userId"] = a.UserId;
             reply["userList"] = list;
             return reply;
@@ -419,9 +394,7 @@ namespace GameServer
             if (tier == null) return Status("no_reward");
             p.Rewarded = true;
             AddDiamonds(a, (int)tier["diamonds"]);
-            JsonData reply = Status("success");
-            reply["diamonds"] = tier["diamonds"];
-            return reply;
+            return Success("diamonds", tier["diamonds"]);
         }
     }
 }
