@@ -113,7 +113,7 @@ public class ExercisesResultsPanel : BaseUI
     void Restart()
     {
         //做题完成 重新
-        UIManager.instance.ShowUI("Exercises_Panel", "Course_Select_Panel");
+        UIManager.instance.ShowUI("Exercises_Panel", Now_ExercisesIndex < 0 ? "Training_AnswerSelect_Panel" : "Course_Select_Panel");
         EventCenter.Broadcast<int>(eEventType.EXERCISES, -1);
         Debuger.Log("重新");
     }

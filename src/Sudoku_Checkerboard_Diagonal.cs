@@ -601,6 +601,7 @@ public class Sudoku_Checkerboard_Diagonal : Sudoku_Checkerboard
 
         // With isAutoInputError off, a number is wrong when it repeats in its box, row, column or
         // diagonal. With it on, the number is compared against the solution.
+        grid_Button[now_Select].isError = false;
         if (!Global_Data.Instance.isAutoInputError)
         {
             //判断行列对角线
@@ -661,9 +662,9 @@ public class Sudoku_Checkerboard_Diagonal : Sudoku_Checkerboard
                 }
             }
         }
-        else
+        if (!grid_Button[now_Select].isError)
         {
-            if (grid_Button[now_Select].Num.text != SudokuAnswerList[now_Select].ToString())
+            if (Global_Data.Instance.isAutoInputError && grid_Button[now_Select].Num.text != SudokuAnswerList[now_Select].ToString())
             {
                 grid_Button[now_Select].Num.color = Color_Table.GetColor(Color_Table.TEXT_ERROR);
                 grid_Button[now_Select].isError = true;

@@ -625,11 +625,10 @@ public class Sudoku_Checkerboard_Parity : Sudoku_Checkerboard
                
             }
         }
-        else
         {
             // With automatic checking, the digit is compared directly with the cell's solution
             // digit.
-            if (grid_Button[now_Select].Num.text != SudokuAnswerList[now_Select].ToString())
+            if (Global_Data.Instance.isAutoInputError && grid_Button[now_Select].Num.text != SudokuAnswerList[now_Select].ToString())
             {
                 grid_Button[now_Select].Num.color = Color_Table.GetColor(Color_Table.TEXT_ERROR);
                 grid_Button[now_Select].isError = true;

@@ -206,6 +206,32 @@ namespace Sudoku.Tests
             }
         }
 
+        /// <summary>With the answer check (填数纠错) off, 对角线 and 奇偶 judge each digit by the rules,
+        /// and the answers filled in still win.</summary>
+        [Theory]
+        [InlineData("diagonal")]
+        [InlineData("parity")]
+        public void WithTheAnswerCheckOffTheAnswersWin(string name)
+        {
+            Variant v = Variants[name];
+            var (info, answer) = FirstPuzzle(v.Type);
+            using (Game game = new Game())
+            {
+                OpenFirstPuzzle(game, v);
+                game.Run("click " + v.Screen + "Pause_Btn");
+                game.Run("click PopUp/Pause_PopUp(Clone)/Array_Btn/Setting");
+                game.Run("click " + Settings + "6");
+                Assert.Contains(Settings + "6 Toggle off", game.Run("show"));
+                game.Run("click Normal/Setting_Panel(Clone)/Titel/return_Button");
+                for (int i = 0; i < 81; i++)
+                {
+                    if (info[i] == '0') Enter(game, v, i, answer[i] - '0');
+                }
+                game.Run("wait 3");
+                Assert.Contains(Results + "Bar/Back Button", game.Run("show"));
+            }
+        }
+
         /// <summary>A locked variant: buying it costs more diamonds than a new player has, so the
         /// purchase stays unpaid; a puzzle is played as a trial for 10 of them, and the buy page's
         /// trial plays its eleventh 入门 puzzle.</summary>

@@ -273,6 +273,34 @@ namespace Sudoku.Tests
             }
         }
 
+        /// <summary>A training puzzle played again from its results (Restart) goes back to the
+        /// day's puzzle list, even when a lesson's page was opened before.</summary>
+        [Fact]
+        public void ATrainingPuzzlePlayedAgainReturnsToItsList()
+        {
+            using (Game game = new Game())
+            {
+                game.Run("click " + Home + "Bar/Bar/Course_Btn");
+                game.Run("click " + Home + "Coures_Progress/Coures_Button");
+                game.Run("click " + Select + "Titel/return_Button");
+                game.Run("click " + Home + "Game/BarButton/TrainingBtn");
+                game.Run("click " + Camp + "Panel1/All/0");
+                game.Run("click " + Camp + "BG3/Pop7/Yes");
+                game.Run("wait 2");
+                game.Run("click " + Camp + "Panel2/ball0");
+                game.Run("click " + Camp + "BG/Pop1/BeginBtn");
+                game.Run("click " + Quiz + "Answer_View/Viewport/Content/Answer_Btn(Clone)");
+                Solve(game, 0, 5, 40, 2, 80, 7);
+                game.Run("click " + Result + "Bar/Restart");
+                Assert.Contains(Exercise + "Error_Num Text \"错误：0 / 3\"", game.Run("show"));
+                game.Run("click " + Exercise + "Titel/return_Button");
+                var back = game.Run("show");
+                Assert.Contains(Quiz + "Titel/Name Text \"初级训练计划_第1天\"", back);
+                Assert.DoesNotContain(back, l => l.StartsWith(Select));
+                NoExceptions(game);
+            }
+        }
+
         /// <summary>The camp's 星币商城 lists the star-coin goods with their limits; with the 3 star
         /// coins of a puzzle won, the 20钻石券 is bought (its coupon goes to the card pack) and then
         /// refused at its limit of 1, and the 50钻石券 (8) is refused for too few star coins.</summary>
