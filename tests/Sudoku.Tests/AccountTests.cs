@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Xunit;
 
 namespace Sudoku.Tests
@@ -26,8 +25,7 @@ namespace Sudoku.Tests
             public Run()
             {
                 string url = Game.NoServer();
-                Server = new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "gamedata"));
-                Server.Start(int.Parse(url.Substring(url.LastIndexOf(':') + 1)));
+                Server = Game.StartServer(url);
                 Game = new Game(url);
             }
 
@@ -74,7 +72,7 @@ namespace Sudoku.Tests
                 run.LogOut();
                 run.Do("click " + Login + "Toggle");
                 Assert.True(Home(run.LogIn(Phone, "secret1")));
-                Assert.DoesNotContain(run.Game.Output, l => l.StartsWith("exception:"));
+                Game.NoExceptions(run.Game);
             }
         }
 
@@ -167,18 +165,13 @@ namespace Sudoku.Tests
             {
                 run.Do("click " + Main + "Bar/Bar/My_Btn", "click " + Invitation + "BangDingButton");
                 Assert.Contains(Tip + "\"取消登录\"", run.Do("click " + Binding + "1"));
-                Environment.SetEnvironmentVariable("SUDOKU_SIGNIN_IDENTITY", "wx-openid,wx-token,微信玩家");
-                try
+                Game.With("SUDOKU_SIGNIN_IDENTITY", "wx-openid,wx-token,微信玩家", () =>
                 {
                     var shown = run.Do("click " + Binding + "1");
                     Assert.Contains(Invitation + "BangDingButton/BangDingButton_0 Text \"已绑定微信账号\"", shown);
                     Assert.DoesNotContain(shown, l => l.StartsWith("PopUp/Binding_Panel"));
                     Assert.NotNull(run.Server.AccountOf("wx:wx-openid"));
-                }
-                finally
-                {
-                    Environment.SetEnvironmentVariable("SUDOKU_SIGNIN_IDENTITY", null);
-                }
+                });
             }
         }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using LitJson;
 using Xunit;
@@ -28,24 +27,10 @@ namespace Sudoku.Tests
         const string ReplayCells = Replay + "Sudoku_Checkerboard_Analyse/Sudoku_Checkerboard_Up/Sudoku_Num/Sudoku_Num_";
         const string Tip = "Error_Tips/Text Text ";
 
-        static GameServer.Server Server(string url)
-        {
-            GameServer.Server s = new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "gamedata"));
-            s.Start(int.Parse(url.Substring(url.LastIndexOf(':') + 1)));
-            return s;
-        }
-
         /// <summary>Fills every empty cell of the board with the answer's digit.</summary>
         static void Solve(Game game, JsonData puzzle)
         {
-            string info = puzzle["sudokuInfo"].ToString(), answer = puzzle["sudokuAnswer"].ToString();
-            for (int i = 0; i < 81; i++)
-            {
-                if (info[i] != '0') continue;
-                game.Run("click " + Cells + i);
-                game.Run("click " + Board + "Number_Button/" + answer[i]);
-            }
-            game.Run("wait 3");
+            game.Fill(Board, Cells, puzzle["sudokuInfo"].ToString(), puzzle["sudokuAnswer"].ToString(), 81);
         }
 
         /// <summary>The path of the calendar cell of a day of the month on show (the cells of the
@@ -65,7 +50,7 @@ namespace Sudoku.Tests
         public void DailyChallengeIsPlayedFromTheCalendarAndCountsTowardTheMonthsStars()
         {
             string url = Game.NoServer();
-            using (GameServer.Server server = Server(url))
+            using (GameServer.Server server = Game.StartServer(url))
             using (Game game = new Game(url))
             {
                 DateTime today = DateTime.Today;
@@ -114,7 +99,7 @@ namespace Sudoku.Tests
         public void HourlyRoundIsPlayedThenRankedAndAnotherPlayersGameReplayed()
         {
             string url = Game.NoServer();
-            using (GameServer.Server server = Server(url))
+            using (GameServer.Server server = Game.StartServer(url))
             using (Game game = new Game(url))
             {
                 game.Run("click " + Home + "My_Mail_Btn");
@@ -161,7 +146,7 @@ namespace Sudoku.Tests
         public void ReplayStepsThroughTheMovesWithItsCommentsAndStaysLockedForTheClassicLevels()
         {
             string url = Game.NoServer();
-            using (GameServer.Server server = Server(url))
+            using (GameServer.Server server = Game.StartServer(url))
             using (Game game = new Game(url))
             {
                 DateTime first = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1);
@@ -223,30 +208,14 @@ namespace Sudoku.Tests
             }
         }
 
-        /// <summary>Logs a new guest into the server stand-in; returns its token.</summary>
-        static string Login(GameServer.Server server, string device)
-        {
-            JsonData reply = server.Handle(new GameServer.Request
-            {
-                Path = "/app/login/login",
-                Body = JsonMapper.ToObject("{\"loginType\":\"yk\",\"loginUnionid\":\"" + device + "\"}")
-            });
-            return reply["token"].ToString();
-        }
-
-        static JsonData Call(GameServer.Server server, string token, string path, string body)
-        {
-            return server.Handle(new GameServer.Request { Path = path, Token = token, Body = JsonMapper.ToObject(body) });
-        }
-
         /// <summary>A star tier pays once and only with its stars, each day's challenge finished
         /// counting one star of its own month however often it is finished.</summary>
         [Fact]
         public void MonthStarTierPaysOnceAndOnlyWithItsStars()
         {
-            using (GameServer.Server server = new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "gamedata")))
+            using (GameServer.Server server = Game.NewServer())
             {
-                string token = Login(server, "stars");
+                string token = Game.Guest(server, "stars");
                 GameServer.Account me = server.AccountOf("yk:stars");
                 DateTime month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1);
                 string m = "\"month\":\"" + month.Year + "-" + month.Month + "\"";
@@ -254,19 +223,19 @@ namespace Sudoku.Tests
                 for (int day = 1; day <= 3; day++)
                 {
                     string finish = "{\"date\":\"" + month.Year + "-" + month.Month + "-" + day + "\",\"status\":1,\"time\":90,\"checkNum\":0,\"remindNum\":0,\"replayInfo\":\"5#0-0-0-0!0\"}";
-                    Assert.Equal("success", Call(server, token, "/app/daily/saveOrUpdateGameLog", finish)["status"].ToString());
-                    Assert.Equal("success", Call(server, token, "/app/daily/saveOrUpdateGameLog", finish)["status"].ToString());
-                    if (day < 3) Assert.Equal("not_reach", Call(server, token, "/app/daily/receiveReward", "{" + m + ",\"order\":1}")["status"].ToString());
+                    Assert.Equal("success", Game.Call(server, token, "/app/daily/saveOrUpdateGameLog", finish)["status"].ToString());
+                    Assert.Equal("success", Game.Call(server, token, "/app/daily/saveOrUpdateGameLog", finish)["status"].ToString());
+                    if (day < 3) Assert.Equal("not_reach", Game.Call(server, token, "/app/daily/receiveReward", "{" + m + ",\"order\":1}")["status"].ToString());
                 }
-                JsonData award = Call(server, token, "/app/daily/getMonthAward", "{" + m + "}");
+                JsonData award = Game.Call(server, token, "/app/daily/getMonthAward", "{" + m + "}");
                 Assert.Equal(3, (int)award["number"]);
                 Assert.False(award["award"][0].ContainsKey("receiveDate"));
-                Assert.Equal("success", Call(server, token, "/app/daily/receiveReward", "{" + m + ",\"order\":1}")["status"].ToString());
-                Assert.Equal("had_receive", Call(server, token, "/app/daily/receiveReward", "{" + m + ",\"order\":1}")["status"].ToString());
-                Assert.Equal("not_reach", Call(server, token, "/app/daily/receiveReward", "{" + m + ",\"order\":2}")["status"].ToString());
+                Assert.Equal("success", Game.Call(server, token, "/app/daily/receiveReward", "{" + m + ",\"order\":1}")["status"].ToString());
+                Assert.Equal("had_receive", Game.Call(server, token, "/app/daily/receiveReward", "{" + m + ",\"order\":1}")["status"].ToString());
+                Assert.Equal("not_reach", Game.Call(server, token, "/app/daily/receiveReward", "{" + m + ",\"order\":2}")["status"].ToString());
                 Assert.Equal(diamonds + 10, server.GetDiamonds(me));
-                Assert.True(Call(server, token, "/app/daily/getMonthAward", "{" + m + "}")["award"][0].ContainsKey("receiveDate"));
-                Assert.Equal(0, (int)Call(server, token, "/app/daily/getMonthAward", "{\"month\":\"" + DateTime.Today.Year + "-" + DateTime.Today.Month + "\"}")["number"]);
+                Assert.True(Game.Call(server, token, "/app/daily/getMonthAward", "{" + m + "}")["award"][0].ContainsKey("receiveDate"));
+                Assert.Equal(0, (int)Game.Call(server, token, "/app/daily/getMonthAward", "{\"month\":\"" + DateTime.Today.Year + "-" + DateTime.Today.Month + "\"}")["number"]);
             }
         }
 
@@ -276,32 +245,32 @@ namespace Sudoku.Tests
         [Fact]
         public void LateRoundFinishIsNotRankedInTimeAndAppraisalsCountOnce()
         {
-            using (GameServer.Server server = new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "gamedata")))
+            using (GameServer.Server server = Game.NewServer())
             {
-                string token = Login(server, "late");
+                string token = Game.Guest(server, "late");
                 DateTime yesterday = DateTime.Today.AddDays(-1).AddHours(10);
                 string lib = server.HourlyChallenge(yesterday, 1)["libraryId"].ToString();
-                JsonData late = Call(server, token, "/app/challenge/saveOrUpdateGameLog", "{\"libraryId\":\"" + lib + "\",\"status\":1,\"time\":60,\"replayInfo\":\"5#0-0-0-0!0\"}");
+                JsonData late = Game.Call(server, token, "/app/challenge/saveOrUpdateGameLog", "{\"libraryId\":\"" + lib + "\",\"status\":1,\"time\":60,\"replayInfo\":\"5#0-0-0-0!0\"}");
                 Assert.Equal(1, (int)late["myTimeOrder"]);
                 Assert.False(late.ContainsKey("myFastOrder"));
-                Assert.Equal(0, (int)Call(server, token, "/app/challenge/getPointsOrder", "{\"type\":7}")["myLogOrder"]["point"]);
+                Assert.Equal(0, (int)Game.Call(server, token, "/app/challenge/getPointsOrder", "{\"type\":7}")["myLogOrder"]["point"]);
 
                 string tag = "{\"libraryId\":\"" + lib + "\",\"tagUserId\":\"npc-2\",";
-                Assert.Equal("success", Call(server, token, "/app/challenge/addAppraise", tag + "\"praise\":true}")["status"].ToString());
-                Assert.Equal("success", Call(server, token, "/app/challenge/addAppraise", tag + "\"praise\":false}")["status"].ToString());
-                Assert.Equal("success", Call(server, token, "/app/challenge/addAppraise", tag + "\"report\":true}")["status"].ToString());
-                Assert.Equal("had_report", Call(server, token, "/app/challenge/addAppraise", tag + "\"report\":true}")["status"].ToString());
-                JsonData st = Call(server, token, "/app/challenge/getChallengeStatisticsByLibraryId", "{\"libraryId\":\"" + lib + "\",\"statisticsType\":1}")["statistics"];
+                Assert.Equal("success", Game.Call(server, token, "/app/challenge/addAppraise", tag + "\"praise\":true}")["status"].ToString());
+                Assert.Equal("success", Game.Call(server, token, "/app/challenge/addAppraise", tag + "\"praise\":false}")["status"].ToString());
+                Assert.Equal("success", Game.Call(server, token, "/app/challenge/addAppraise", tag + "\"report\":true}")["status"].ToString());
+                Assert.Equal("had_report", Game.Call(server, token, "/app/challenge/addAppraise", tag + "\"report\":true}")["status"].ToString());
+                JsonData st = Game.Call(server, token, "/app/challenge/getChallengeStatisticsByLibraryId", "{\"libraryId\":\"" + lib + "\",\"statisticsType\":1}")["statistics"];
                 Assert.Equal("npc-2", st["userId2"].ToString());
                 Assert.Equal(2, (int)st["appraise2"]["praiseNum"]);
                 Assert.Equal(1, (int)st["appraise2"]["reportNum"]);
                 Assert.Equal(0, (int)st["appraise2"]["appraiseLog"]["praise"]);
 
-                JsonData replay = Call(server, token, "/app/challenge/getGameReplayByLibraryId", tag + "\"statisticsType\":1}")["replay"];
+                JsonData replay = Game.Call(server, token, "/app/challenge/getGameReplayByLibraryId", tag + "\"statisticsType\":1}")["replay"];
                 string said = "{\"logId\":\"" + replay["logId"] + "\",\"replayId\":\"" + replay["replayId"] + "\",\"time\":1000,\"discuss\":";
-                Assert.Equal("param_error", Call(server, token, "/app/challenge/saveGameReplayDiscuss", said + "\"  \"}")["status"].ToString());
-                Assert.Equal("success", Call(server, token, "/app/challenge/saveGameReplayDiscuss", said + "\"妙\"}")["status"].ToString());
-                JsonData got = Call(server, token, "/app/challenge/getGameReplayDiscuss", "{\"replayId\":\"" + replay["replayId"] + "\",\"begin\":0,\"end\":4000}")["discuss"];
+                Assert.Equal("param_error", Game.Call(server, token, "/app/challenge/saveGameReplayDiscuss", said + "\"  \"}")["status"].ToString());
+                Assert.Equal("success", Game.Call(server, token, "/app/challenge/saveGameReplayDiscuss", said + "\"妙\"}")["status"].ToString());
+                JsonData got = Game.Call(server, token, "/app/challenge/getGameReplayDiscuss", "{\"replayId\":\"" + replay["replayId"] + "\",\"begin\":0,\"end\":4000}")["discuss"];
                 Assert.Equal(new[] { "妙", "开局很稳" }, Enumerable.Range(0, got.Count).Select(i => got[i]["discuss"].ToString()).ToArray());
             }
         }

@@ -1,8 +1,5 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using Xunit;
 
 namespace Sudoku.Tests
@@ -23,26 +20,13 @@ namespace Sudoku.Tests
         const string Pause = "PopUp/Pause_PopUp(Clone)/Array_Btn/";
         const string Revive = "PopUp/Resurgence_Panel(Clone)/WriteBG/";
         const string Results = "Normal/GameResults_Panel(Clone)/";
-        const string Settings = "Normal/Setting_Panel(Clone)/All_Toggle/Viewport/Content/";
 
         /// <summary>The first 入门 level of the server stand-in's data: givens and answer, row-major.</summary>
         static readonly string Info, Answer;
 
         static ClassicTests()
         {
-            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "gamedata", "classic.json"))))
-            {
-                JsonElement first = doc.RootElement.GetProperty("puzzles").EnumerateArray().First(p => p.GetProperty("libraryId").GetString() == "1");
-                Info = first.GetProperty("sudokuInfo").GetString();
-                Answer = first.GetProperty("sudokuAnswer").GetString();
-            }
-        }
-
-        static GameServer.Server Server(string url)
-        {
-            GameServer.Server s = new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "gamedata"));
-            s.Start(int.Parse(url.Substring(url.LastIndexOf(':') + 1)));
-            return s;
+            (Info, Answer) = Game.Puzzle("classic.json", "1");
         }
 
         static string Digit(int cell, int d) { return Cells + cell + "/Sudoku_Num_" + cell + "_0 Text \"" + d + "\""; }
@@ -357,22 +341,14 @@ namespace Sudoku.Tests
         public void FinishingShowsTheResultsAndTheServerKeepsTheLog()
         {
             string url = Game.NoServer();
-            using (GameServer.Server server = Server(url))
+            using (GameServer.Server server = Game.StartServer(url))
             using (Game game = new Game(url))
             {
                 OpenFirstLevel(game);
                 Enter(game, 0, 1);
                 // The answer check (填数纠错) is switched off mid-game: a finished board still wins.
-                game.Run("click " + Board + "Pause_Btn");
-                game.Run("click " + Pause + "Setting");
-                game.Run("click " + Settings + "6");
-                Assert.Contains(Settings + "6 Toggle off", game.Run("show"));
-                game.Run("click Normal/Setting_Panel(Clone)/Titel/return_Button");
-                for (int i = 0; i < 81; i++)
-                {
-                    if (Info[i] == '0') Enter(game, i, Answer[i] - '0');
-                }
-                game.Run("wait 3");
+                game.AnswerCheckOff(Board);
+                game.Fill(Board, Cells, Info, Answer, 81);
                 var results = game.Run("show");
                 Assert.DoesNotContain(results, l => l.StartsWith(Board));
                 Assert.Contains(Results + "Production/Difficulty/Date Text \"入门\"", results);
@@ -404,8 +380,8 @@ namespace Sudoku.Tests
         public void ALeftGameResumesAfterARestart()
         {
             string url = Game.NoServer();
-            string dir = Path.Combine(Path.GetTempPath(), "sudoku-test-" + Guid.NewGuid().ToString("N"));
-            using (Server(url))
+            string dir = Game.NewDir();
+            using (Game.StartServer(url))
             {
                 string clock;
                 using (Game first = new Game(url, dir))

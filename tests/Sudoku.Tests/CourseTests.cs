@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using LitJson;
 using Xunit;
@@ -31,13 +30,6 @@ namespace Sudoku.Tests
         const string Try = "PopUp/TryCourse_Panel(Clone)/BuyKuang/";
         const string Tip = "Error_Tips/Text Text ";
 
-        static GameServer.Server Server(string url)
-        {
-            GameServer.Server s = new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "gamedata"));
-            s.Start(int.Parse(url.Substring(url.LastIndexOf(':') + 1)));
-            return s;
-        }
-
         static string Digit(int cell, string d) { return Cells + cell + "/Sudoku_Num_" + cell + "_0 Text \"" + d + "\""; }
         static string Mark(int cell, int d) { return Cells + cell + "/Sudoku_Num_" + cell + "_1/Sudoku_Num_" + cell + "_1_" + (d - 1) + " Text \"" + d + "\""; }
 
@@ -49,11 +41,6 @@ namespace Sudoku.Tests
             game.Run("click " + Home + "Coures_Progress/Coures_Button");
         }
 
-        static JsonData Call(GameServer.Server server, string token, string path, string body)
-        {
-            return server.Handle(new GameServer.Request { Path = path, Token = token, Body = JsonMapper.ToObject(body) });
-        }
-
         static string Status(JsonData reply) { return reply["status"].ToString(); }
 
         /// <summary>The server stand-in's course rules: a lesson of a locked chapter without a
@@ -63,42 +50,33 @@ namespace Sudoku.Tests
         [Fact]
         public void TheServerSellsTrialsAndChaptersOnceAndKeepsOnlyOpenProgress()
         {
-            using (GameServer.Server server = new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "gamedata")))
+            using (GameServer.Server server = Game.NewServer())
             {
-                string token = server.Handle(new GameServer.Request
-                {
-                    Path = "/app/login/login",
-                    Body = JsonMapper.ToObject("{\"loginType\":\"yk\",\"loginUnionid\":\"course-rules\"}")
-                })["token"].ToString();
-                Func<string> money = () => Call(server, token, "/app/user/findUserMoneyByUserId", "{}")["money"]["userMoney"].ToString();
+                string token = Game.Guest(server, "course-rules");
+                Func<string> money = () => Game.Call(server, token, "/app/user/findUserMoneyByUserId", "{}")["money"]["userMoney"].ToString();
                 Assert.Equal("20", money());
-                Assert.Equal("nounlock", Status(Call(server, token, "/app/course/getCourseSectionStep", "{\"sectionId\":\"2002\"}")));
-                Assert.Equal("success", Status(Call(server, token, "/app/course/getCourseSectionStep", "{\"sectionId\":\"2001\"}")));
-                Assert.Equal("param_error", Status(Call(server, token, "/app/course/tryCourse", "{\"sectionId\":\"2002\"}")));
-                Assert.Equal("success", Status(Call(server, token, "/app/course/tryCourse", "{\"sectionId\":\"2001\"}")));
-                Assert.Equal("success", Status(Call(server, token, "/app/course/tryCourse", "{\"sectionId\":\"2001\"}")));
+                Assert.Equal("nounlock", Status(Game.Call(server, token, "/app/course/getCourseSectionStep", "{\"sectionId\":\"2002\"}")));
+                Assert.Equal("success", Status(Game.Call(server, token, "/app/course/getCourseSectionStep", "{\"sectionId\":\"2001\"}")));
+                Assert.Equal("param_error", Status(Game.Call(server, token, "/app/course/tryCourse", "{\"sectionId\":\"2002\"}")));
+                Assert.Equal("success", Status(Game.Call(server, token, "/app/course/tryCourse", "{\"sectionId\":\"2001\"}")));
+                Assert.Equal("success", Status(Game.Call(server, token, "/app/course/tryCourse", "{\"sectionId\":\"2001\"}")));
                 Assert.Equal("15", money());
-                Assert.Equal("nounlock", Status(Call(server, token, "/app/course/saveOrupdateCourseSectionUser", "{\"sectionId\":\"2001\",\"hadFinishCourse\":1}")));
-                Assert.Equal("withdrawamountmorethanwalletamount", Status(Call(server, token, "/app/course/saveCourseChapterUnlock", "{\"chapterId\":2}")));
+                Assert.Equal("nounlock", Status(Game.Call(server, token, "/app/course/saveOrupdateCourseSectionUser", "{\"sectionId\":\"2001\",\"hadFinishCourse\":1}")));
+                Assert.Equal("withdrawamountmorethanwalletamount", Status(Game.Call(server, token, "/app/course/saveCourseChapterUnlock", "{\"chapterId\":2}")));
                 Assert.Equal("15", money());
 
-                Assert.Equal("success", Status(Call(server, token, "/app/daily/receiveAdmobRewardDailyOwn", "{}")));
-                Assert.Equal("success", Status(Call(server, token, "/app/course/saveCourseChapterUnlock", "{\"chapterId\":2}")));
-                Assert.Equal("success", Status(Call(server, token, "/app/course/saveCourseChapterUnlock", "{\"chapterId\":2}")));
+                Assert.Equal("success", Status(Game.Call(server, token, "/app/daily/receiveAdmobRewardDailyOwn", "{}")));
+                Assert.Equal("success", Status(Game.Call(server, token, "/app/course/saveCourseChapterUnlock", "{\"chapterId\":2}")));
+                Assert.Equal("success", Status(Game.Call(server, token, "/app/course/saveCourseChapterUnlock", "{\"chapterId\":2}")));
                 Assert.Equal("5", money());
-                Call(server, token, "/app/course/saveOrupdateCourseSectionUser", "{\"sectionId\":\"2001\",\"exerciseId\":2}");
-                Call(server, token, "/app/course/saveOrupdateCourseSectionUser", "{\"sectionId\":\"2001\",\"exerciseId\":1}");
-                JsonData user = Call(server, token, "/app/course/getCourseSectionExercise", "{\"sectionId\":\"2001\"}")["sectionUser"];
+                Game.Call(server, token, "/app/course/saveOrupdateCourseSectionUser", "{\"sectionId\":\"2001\",\"exerciseId\":2}");
+                Game.Call(server, token, "/app/course/saveOrupdateCourseSectionUser", "{\"sectionId\":\"2001\",\"exerciseId\":1}");
+                JsonData user = Game.Call(server, token, "/app/course/getCourseSectionExercise", "{\"sectionId\":\"2001\"}")["sectionUser"];
                 Assert.Equal("2", user["exerciseId"].ToString());
-                JsonData chapter = Call(server, token, "/app/course/getCourseChapter", "{}")["chapters"][1];
+                JsonData chapter = Game.Call(server, token, "/app/course/getCourseChapter", "{}")["chapters"][1];
                 Assert.Equal("1", chapter["unLock"].ToString());
                 Assert.Equal("2", chapter["finishExerciseNum"].ToString());
             }
-        }
-
-        static void NoExceptions(Game game)
-        {
-            Assert.DoesNotContain(game.Output, l => l.StartsWith("exception:"));
         }
 
         /// <summary>The course tab lists both chapters; the free one opens its sections, each with
@@ -149,7 +127,7 @@ namespace Sudoku.Tests
                 Assert.Contains(Tip + "\"购买成功\"", bought);
                 Assert.Contains(Select + "Titel/Name Text \"进阶篇\"", bought);
                 Assert.Contains(Sections + "2/2_1 Text \"X-Wing\"", bought);
-                NoExceptions(game);
+                Game.NoExceptions(game);
             }
         }
 
@@ -161,8 +139,8 @@ namespace Sudoku.Tests
         public void ALessonStepByStepEndsAndStaysDoneAfterARestart()
         {
             string url = Game.NoServer();
-            string dir = Path.Combine(Path.GetTempPath(), "sudoku-test-" + Guid.NewGuid().ToString("N"));
-            using (Server(url))
+            string dir = Game.NewDir();
+            using (Game.StartServer(url))
             {
                 using (Game game = new Game(url, dir))
                 {
@@ -207,7 +185,7 @@ namespace Sudoku.Tests
                     Assert.Contains(Tips + "Title Text \"候选数\"", single);
                     Assert.Contains(Mark(10, 8), single);
                     Assert.Single(single, l => l.StartsWith(Cells + "10/Sudoku_Num_10_1/"));
-                    NoExceptions(game);
+                    Game.NoExceptions(game);
                     game.Run("quit");
                 }
                 using (Game again = new Game(url, dir))
@@ -216,7 +194,7 @@ namespace Sudoku.Tests
                     Assert.Contains(again.Run("show"), l => l.StartsWith(Progress) && l.EndsWith("Coures_Finish/num Text \"1/3\""));
                     again.Run("click " + Home + "Coures_Progress/Coures_Button");
                     Assert.Contains(Select + "Begin_Button/Begin_Button_0 Text \"再次学习\"", again.Run("show"));
-                    NoExceptions(again);
+                    Game.NoExceptions(again);
                 }
             }
             Game.DeleteData(dir);
@@ -242,7 +220,7 @@ namespace Sudoku.Tests
                 var back = game.Run("show");
                 Assert.Contains(Finish + "Bar/Share Button", back);
                 Assert.DoesNotContain(back, l => l.StartsWith(Share));
-                NoExceptions(game);
+                Game.NoExceptions(game);
             }
         }
 
@@ -264,7 +242,7 @@ namespace Sudoku.Tests
                 Assert.Contains(Tips + "voice_button Button", game.Run("show"));
                 game.Run("click " + Tips + "voice_button");
                 Assert.DoesNotContain(game.Run("show"), l => l.StartsWith(Tips + "voice_button"));
-                NoExceptions(game);
+                Game.NoExceptions(game);
             }
         }
 
@@ -307,7 +285,7 @@ namespace Sudoku.Tests
                 game.Run("click " + Ads + "advertisement1/CouresAdvertising_Button(Clone)_0");
                 game.Run("click " + Try + "1/Moive");
                 Assert.Contains(Lesson + "Titel/Name Text \"区块摒除法\"", game.Run("show"));
-                NoExceptions(game);
+                Game.NoExceptions(game);
             }
         }
     }

@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
+using System.Text.Json;
+using LitJson;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -31,7 +33,7 @@ namespace Sudoku.Tests
         public Game(string serverUrl = null, string dataDir = null)
         {
             ownData = dataDir == null;
-            DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "sudoku-test-" + Guid.NewGuid().ToString("N"));
+            DataDir = dataDir ?? NewDir();
             Directory.CreateDirectory(DataDir);
             Environment.SetEnvironmentVariable("SUDOKU_PERSISTENT_PATH", DataDir);
             Environment.SetEnvironmentVariable("SUDOKU_SERVER_URL", serverUrl);
@@ -51,6 +53,88 @@ namespace Sudoku.Tests
             int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
             return "http://127.0.0.1:" + port;
+        }
+
+        /// <summary>A new data folder's path (not made yet), for a game restarted on it.</summary>
+        public static string NewDir()
+        {
+            return Path.Combine(Path.GetTempPath(), "sudoku-test-" + Guid.NewGuid().ToString("N"));
+        }
+
+        /// <summary>A server stand-in on the test's data (gamedata/), not listening.</summary>
+        public static GameServer.Server NewServer()
+        {
+            return new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "gamedata"));
+        }
+
+        /// <summary>A server stand-in listening on the port of url.</summary>
+        public static GameServer.Server StartServer(string url)
+        {
+            GameServer.Server s = NewServer();
+            s.Start(int.Parse(url.Substring(url.LastIndexOf(':') + 1)));
+            return s;
+        }
+
+        /// <summary>A request straight to the server stand-in.</summary>
+        public static JsonData Call(GameServer.Server server, string token, string path, string body)
+        {
+            return server.Handle(new GameServer.Request { Path = path, Token = token, Body = JsonMapper.ToObject(body) });
+        }
+
+        /// <summary>Logs the guest of a device into the server stand-in; returns its token.</summary>
+        public static string Guest(GameServer.Server server, string device)
+        {
+            return Call(server, null, "/app/login/login", "{\"loginType\":\"yk\",\"loginUnionid\":\"" + device + "\"}")["token"].ToString();
+        }
+
+        /// <summary>Runs with a setting of the stand-ins set, and puts it back after.</summary>
+        public static void With(string name, string value, Action action)
+        {
+            string old = Environment.GetEnvironmentVariable(name);
+            Environment.SetEnvironmentVariable(name, value);
+            try { action(); }
+            finally { Environment.SetEnvironmentVariable(name, old); }
+        }
+
+        /// <summary>A puzzle of the server stand-in's gamedata/file: its givens (with any marks
+        /// after them) and answer.</summary>
+        public static (string Info, string Answer) Puzzle(string file, string libraryId)
+        {
+            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "gamedata", file))))
+            {
+                JsonElement p = doc.RootElement.GetProperty("puzzles").EnumerateArray().First(x => x.GetProperty("libraryId").GetString() == libraryId);
+                return (p.GetProperty("sudokuInfo").GetString(), p.GetProperty("sudokuAnswer").GetString());
+            }
+        }
+
+        /// <summary>The game printed no exception.</summary>
+        public static void NoExceptions(Game game)
+        {
+            Assert.DoesNotContain(game.Output, l => l.StartsWith("exception:"));
+        }
+
+        /// <summary>Fills each empty cell of the board's first count cells with the answer's digit
+        /// (the cell, then screen's number button) and waits for the board's end.</summary>
+        public void Fill(string screen, string cells, string info, string answer, int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                if (info[i] != '0') continue;
+                Run("click " + cells + i);
+                Run("click " + screen + "Number_Button/" + answer[i]);
+            }
+            Run("wait 3");
+        }
+
+        /// <summary>Switches the answer check (填数纠错) off from the board's pause menu and goes back to the board.</summary>
+        public void AnswerCheckOff(string screen)
+        {
+            const string Settings = "Normal/Setting_Panel(Clone)/All_Toggle/Viewport/Content/";
+            Run("click " + screen + "Pause_Btn");
+            Run("click PopUp/Pause_PopUp(Clone)/Array_Btn/Setting");
+            Run("click " + Settings + "6");
+            Assert.Contains(Settings + "6 Toggle off", Run("show"));
+            Run("click Normal/Setting_Panel(Clone)/Titel/return_Button");
         }
 
         /// <summary>Runs one player command and returns what it printed.</summary>

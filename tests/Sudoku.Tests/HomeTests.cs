@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -11,13 +10,6 @@ namespace Sudoku.Tests
         const string Title = "Normal/Main_Panel(Clone)/Titel/Name Text ";
         const string NickName = "Normal/Main_Panel(Clone)/Mine/MyLayout/Panel/MineLayout/NickName Text ";
 
-        static GameServer.Server Server(string url)
-        {
-            GameServer.Server s = new GameServer.Server(Path.Combine(System.AppContext.BaseDirectory, "gamedata"));
-            s.Start(int.Parse(url.Substring(url.LastIndexOf(':') + 1)));
-            return s;
-        }
-
         /// <summary>The first start found no server, so the login screen stayed; the guest button,
         /// once the agreement is ticked, asks for confirmation and logs in.</summary>
         [Fact]
@@ -25,7 +17,7 @@ namespace Sudoku.Tests
         {
             string url = Game.NoServer();
             using (Game game = new Game(url))
-            using (Server(url))
+            using (Game.StartServer(url))
             {
                 game.Run("click " + Login + "YKBtn");
                 Assert.Contains(game.Run("show"), l => l.StartsWith(Login + "LoginBtn"));
@@ -54,7 +46,7 @@ namespace Sudoku.Tests
                     game.Run("click " + Bar + tabs[i]);
                     Assert.Contains(Title + "\"" + names[i] + "\"", game.Run("show"));
                 }
-                Assert.DoesNotContain(game.Output, l => l.StartsWith("exception:"));
+                Game.NoExceptions(game);
             }
         }
 
@@ -63,11 +55,11 @@ namespace Sudoku.Tests
         public void RestartGoesInWithTheSavedLogin()
         {
             string url = Game.NoServer();
-            using (Server(url))
+            using (Game.StartServer(url))
             {
                 string dir;
                 string name;
-                using (Game first = new Game(url, Path.Combine(Path.GetTempPath(), "sudoku-test-" + System.Guid.NewGuid().ToString("N"))))
+                using (Game first = new Game(url, Game.NewDir()))
                 {
                     dir = first.DataDir;
                     name = first.Run("show").Single(l => l.StartsWith(NickName));

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -17,18 +16,6 @@ namespace Sudoku.Tests
         const string Settings = "Normal/Setting_Panel(Clone)/All_Toggle/Viewport/Content/";
         const string Tip = "Error_Tips/Text Text ";
 
-        static GameServer.Server Server(string url)
-        {
-            GameServer.Server s = new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "gamedata"));
-            s.Start(int.Parse(url.Substring(url.LastIndexOf(':') + 1)));
-            return s;
-        }
-
-        static string NewDir()
-        {
-            return Path.Combine(Path.GetTempPath(), "sudoku-test-" + Guid.NewGuid().ToString("N"));
-        }
-
         /// <summary>Boots a game on its own server as the guest of a device the test names, so the
         /// test can give that account games played.</summary>
         static Game GuestOf(string url, string device)
@@ -44,8 +31,8 @@ namespace Sudoku.Tests
         public void NickNameAndAvatarChangeAndStayAfterARestart()
         {
             string url = Game.NoServer();
-            string dir = NewDir();
-            using (Server(url))
+            string dir = Game.NewDir();
+            using (Game.StartServer(url))
             {
                 using (Game game = new Game(url, dir))
                 {
@@ -86,8 +73,8 @@ namespace Sudoku.Tests
         {
             string[] ids = { "0", "1", "2", "3", "4", "5", "6", "10", "11", "7", "8", "12", "13", "9" };
             string url = Game.NoServer();
-            string dir = NewDir();
-            using (Server(url))
+            string dir = Game.NewDir();
+            using (Game.StartServer(url))
             {
                 Dictionary<string, bool> before;
                 using (Game game = new Game(url, dir))
@@ -123,7 +110,7 @@ namespace Sudoku.Tests
         public void StatisticsShowTheGamesOfTheLevel()
         {
             string url = Game.NoServer();
-            using (GameServer.Server server = Server(url))
+            using (GameServer.Server server = Game.StartServer(url))
             using (Game game = GuestOf(url, "profile-statistics"))
             {
                 GameServer.Account a = server.AccountOf("yk:profile-statistics");
@@ -157,7 +144,7 @@ namespace Sudoku.Tests
         public void ADueMedalIsClaimedOnItsDetailPage()
         {
             string url = Game.NoServer();
-            using (GameServer.Server server = Server(url))
+            using (GameServer.Server server = Game.StartServer(url))
             using (Game game = GuestOf(url, "profile-badges"))
             {
                 server.AddGameStatistics(server.AccountOf("yk:profile-badges"), 1, 1, 100, 0, 0);
@@ -235,8 +222,8 @@ namespace Sudoku.Tests
         {
             const string Dialog = "MustUpdate/WriteBG/";
             string url = Game.NoServer();
-            string dir = NewDir();
-            using (GameServer.Server server = Server(url))
+            string dir = Game.NewDir();
+            using (GameServer.Server server = Game.StartServer(url))
             {
                 server.PublishVersion("1.4.0", "1.0.0", "新版本");
                 using (Game game = new Game(url, dir))

@@ -1,7 +1,3 @@
-using System;
-using System.IO;
-using System.Linq;
-using System.Text.Json;
 using Xunit;
 
 namespace Sudoku.Tests
@@ -36,18 +32,8 @@ namespace Sudoku.Tests
         /// <summary>Plays a 4×4 puzzle of data/smallboard.json to its end.</summary>
         static void Play(Game game, string libraryId)
         {
-            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "gamedata", "smallboard.json"))))
-            {
-                JsonElement p = doc.RootElement.GetProperty("puzzles").EnumerateArray().First(x => x.GetProperty("libraryId").GetString() == libraryId);
-                string info = p.GetProperty("sudokuInfo").GetString(), answer = p.GetProperty("sudokuAnswer").GetString();
-                for (int i = 0; i < 16; i++)
-                {
-                    if (info[i] != '0') continue;
-                    game.Run("click " + Board + "Sudoku_Checkerboard_Four/Sudoku_Checkerboard_Down/Sudoku_Num/Sudoku_Num_" + i);
-                    game.Run("click " + Board + "Number_Button/" + answer[i]);
-                }
-            }
-            game.Run("wait 3");
+            var (info, answer) = Game.Puzzle("smallboard.json", libraryId);
+            game.Fill(Board, Board + "Sudoku_Checkerboard_Four/Sudoku_Checkerboard_Down/Sudoku_Num/Sudoku_Num_", info, answer, 16);
         }
 
         /// <summary>A cell's information, its challenge for 1 action point, its 四宫 puzzle played to

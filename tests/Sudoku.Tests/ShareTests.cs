@@ -8,7 +8,6 @@ using System.Runtime.InteropServices;
 using System.Runtime.Loader;
 using System.Security.Cryptography;
 using System.Text;
-using System.Text.Json;
 using Xunit;
 
 namespace Sudoku.Tests
@@ -26,22 +25,6 @@ namespace Sudoku.Tests
         const string Results = "Normal/GameResults_Panel(Clone)/";
         const string Tip = "Error_Tips/Text Text ";
         const string Download = "https://sudoku.example/app/config/getDownloadPage?code=";
-
-        static GameServer.Server Server(string url)
-        {
-            GameServer.Server s = new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "gamedata"));
-            s.Start(int.Parse(url.Substring(url.LastIndexOf(':') + 1)));
-            return s;
-        }
-
-        /// <summary>Runs with a setting of the stand-ins set, and puts it back after.</summary>
-        static void With(string name, string value, Action action)
-        {
-            string old = Environment.GetEnvironmentVariable(name);
-            Environment.SetEnvironmentVariable(name, value);
-            try { action(); }
-            finally { Environment.SetEnvironmentVariable(name, old); }
-        }
 
         /// <summary>Runs wait commands until a line of `show` passes the test (at most 20 s of game time).</summary>
         static List<string> WaitFor(Game game, Func<string, bool> test)
@@ -61,15 +44,9 @@ namespace Sudoku.Tests
         [Fact]
         public void SharingAResultShowsItsCardAndKeepsItsPicture()
         {
-            string info, answer;
-            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "gamedata", "classic.json"))))
-            {
-                JsonElement first = doc.RootElement.GetProperty("puzzles").EnumerateArray().First(p => p.GetProperty("libraryId").GetString() == "1");
-                info = first.GetProperty("sudokuInfo").GetString();
-                answer = first.GetProperty("sudokuAnswer").GetString();
-            }
-            string streaming = Path.Combine(Path.GetTempPath(), "sudoku-test-" + Guid.NewGuid().ToString("N"));
-            With("SUDOKU_STREAMING_PATH", streaming, () =>
+            var (info, answer) = Game.Puzzle("classic.json", "1");
+            string streaming = Game.NewDir();
+            Game.With("SUDOKU_STREAMING_PATH", streaming, () =>
             {
                 using (Game game = new Game())
                 {
@@ -77,13 +54,7 @@ namespace Sudoku.Tests
                     game.Run("click " + Home + "Game/Button_Layout/Answer_Btn");
                     game.Run("click Normal/Answer_Select_Panel(Clone)/Level_Page/Scroll View/Viewport/Content/Content_0");
                     game.Run("click Normal/Answer_Table_Panel(Clone)/Panel/Scroll View/Viewport/Content/Answer_Btn(Clone)");
-                    for (int i = 0; i < 81; i++)
-                    {
-                        if (info[i] != '0') continue;
-                        game.Run("click " + Cells + i);
-                        game.Run("click " + Board + "Number_Button/" + answer[i]);
-                    }
-                    game.Run("wait 3");
+                    game.Fill(Board, Cells, info, answer, 81);
                     string time = game.Run("show").Single(l => l.StartsWith(Results + "Production/Time/Date Text"));
 
                     game.Run("click " + Results + "Bar/Share");
@@ -100,7 +71,7 @@ namespace Sudoku.Tests
                     Assert.DoesNotContain(tapped, l => l.Contains("分享"));
                     game.Run("click " + Share + "Titel/return_Button");
                     Assert.DoesNotContain(game.Run("show"), l => l.StartsWith(Share));
-                    Assert.DoesNotContain(game.Output, l => l.StartsWith("exception:"));
+                    Game.NoExceptions(game);
                 }
             });
             Game.DeleteData(streaming);
@@ -115,11 +86,11 @@ namespace Sudoku.Tests
         {
             string url = Game.NoServer();
             string picture = Path.Combine(Path.GetTempPath(), "sudoku-qr-" + Guid.NewGuid().ToString("N") + ".png");
-            using (GameServer.Server server = Server(url))
+            using (GameServer.Server server = Game.StartServer(url))
             {
                 GameServer.Account inviter = null;
-                string inviterData = Path.Combine(Path.GetTempPath(), "sudoku-test-" + Guid.NewGuid().ToString("N"));
-                With("SUDOKU_DEVICE_ID", "share-inviter", () =>
+                string inviterData = Game.NewDir();
+                Game.With("SUDOKU_DEVICE_ID", "share-inviter", () =>
                 {
                     using (Game game = new Game(url, inviterData))
                     {
@@ -143,7 +114,7 @@ namespace Sudoku.Tests
                     }
                 });
 
-                With("SUDOKU_CAMERA_PICTURE", picture, () =>
+                Game.With("SUDOKU_CAMERA_PICTURE", picture, () =>
                 {
                     using (Game friend = new Game(url))
                     {
@@ -156,7 +127,7 @@ namespace Sudoku.Tests
 
                 // The inviter's screen now counts the friend: the first reward goes to the card
                 // pack, and the group reward asks for QQ (none here), then copies the group number.
-                With("SUDOKU_DEVICE_ID", "share-inviter", () =>
+                Game.With("SUDOKU_DEVICE_ID", "share-inviter", () =>
                 {
                     using (Game game = new Game(url, inviterData))
                     {
@@ -190,7 +161,7 @@ namespace Sudoku.Tests
             Color32Picture.Of("{\"libraryId\":\"1\"}").Save(puzzle);
             using (Game game = new Game())
             {
-                With("SUDOKU_CAMERA_PICTURE", blank, () =>
+                Game.With("SUDOKU_CAMERA_PICTURE", blank, () =>
                 {
                     game.Run("click " + Home + "Titel/Sao");
                     game.Run("wait 3");
@@ -199,14 +170,14 @@ namespace Sudoku.Tests
                     Assert.DoesNotContain(scanning, l => l.StartsWith(Scan + "BG2/kuang/Info Text") || l.StartsWith(Board));
                     game.Run("click " + Scan + "Titel/return_Button");
                 });
-                With("SUDOKU_CAMERA_PICTURE", pig, () =>
+                Game.With("SUDOKU_CAMERA_PICTURE", pig, () =>
                 {
                     game.Run("click " + Home + "Titel/Sao");
                     var unlocked = WaitFor(game, l => l.StartsWith(Tip + "\"火星猪专区已解锁！\""));
                     Assert.Contains(Tip + "\"火星猪专区已解锁！\"", unlocked);
                     Assert.DoesNotContain(unlocked, l => l.StartsWith(Scan));
                 });
-                With("SUDOKU_CAMERA_PICTURE", puzzle, () =>
+                Game.With("SUDOKU_CAMERA_PICTURE", puzzle, () =>
                 {
                     game.Run("click " + Home + "Titel/Sao");
                     var board = WaitFor(game, l => l.StartsWith(Board));

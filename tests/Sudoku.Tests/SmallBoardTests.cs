@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -21,16 +19,6 @@ namespace Sudoku.Tests
         const string Levels = Table + "Panel/Scroll View/Viewport/Content/Answer_Btn(Clone)";
         const string Try = "PopUp/TrySpecial_Panel(Clone)/BuyKuang/1/";
         const string Results = "Normal/GameResults_Panel(Clone)/";
-
-        /// <summary>A puzzle of data/smallboard.json: its givens (with the marks after them) and answer.</summary>
-        static (string Info, string Answer) Puzzle(string libraryId)
-        {
-            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "gamedata", "smallboard.json"))))
-            {
-                JsonElement p = doc.RootElement.GetProperty("puzzles").EnumerateArray().First(x => x.GetProperty("libraryId").GetString() == libraryId);
-                return (p.GetProperty("sudokuInfo").GetString(), p.GetProperty("sudokuAnswer").GetString());
-            }
-        }
 
         /// <summary>A board screen: its cells and number buttons.</summary>
         sealed class Board
@@ -69,11 +57,13 @@ namespace Sudoku.Tests
                 Assert.Contains(Screen + "Error_Num Text \"错误：1 / 3\"", marked);
                 game.Run("click " + Screen + "Array_Button/Button_Revocation");
                 Assert.True(Empty(game.Run("show"), cell));
-                for (int i = 0; i < cells; i++)
-                {
-                    if (info[i] == '0') Enter(game, i, answer[i] - '0');
-                }
-                game.Run("wait 3");
+                Finish(game, info, answer, difficulty);
+            }
+
+            /// <summary>The answers filled in win: the board closes and the results show.</summary>
+            public void Finish(Game game, string info, string answer, string difficulty)
+            {
+                game.Fill(Screen, Cells, info, answer, Size * Size);
                 var results = game.Run("show");
                 Assert.DoesNotContain(results, l => l.StartsWith(Screen));
                 Assert.Contains(Results + "Production/Difficulty/Date Text \"" + difficulty + "\"", results);
@@ -97,7 +87,7 @@ namespace Sudoku.Tests
                 game.Run("click Normal/SpecialPanel(Clone)/StarView/Viewport/Content/Final/" + (size == 4 ? "FourBtn" : "SixBtn"));
                 for (int v = 0; v < types.Length; v++)
                 {
-                    var (info, answer) = Puzzle((size == 4 ? "F" : "S") + types[v] + "-1");
+                    var (info, answer) = Game.Puzzle("smallboard.json", (size == 4 ? "F" : "S") + types[v] + "-1");
                     game.Run("click " + Cards + (v == 0 ? "" : "#" + (v + 1)));
                     game.Run("click " + Select + "Level_Page/Scroll View/Viewport/Content/Level_Btn_1");
                     game.Run("click " + Levels);
@@ -133,15 +123,6 @@ namespace Sudoku.Tests
                 }
             }
         }
-        /// <summary>Fills the empty cells of a puzzle with its answers.</summary>
-        static void Fill(Game game, Board b, string info, string answer)
-        {
-            for (int i = 0; i < b.Size * b.Size; i++)
-            {
-                if (info[i] == '0') b.Enter(game, i, answer[i] - '0');
-            }
-            game.Run("wait 3");
-        }
 
         /// <summary>蓝天: from the special page's 蓝天 entry, the 六宫 card (free), its 1星 level and
         /// its second puzzle, played to the end on the 6×6 board.</summary>
@@ -149,7 +130,7 @@ namespace Sudoku.Tests
         public void ABlueSkyPuzzleIsPlayedToTheEnd()
         {
             Board b = new Board("SixPanel", "Sudoku_Checkerboard_Six", 6);
-            var (info, answer) = Puzzle("BS11-2");
+            var (info, answer) = Game.Puzzle("smallboard.json", "BS11-2");
             using (Game game = new Game())
             {
                 game.Run("click " + Home + "Special_Soduko_Btn");
@@ -168,10 +149,7 @@ namespace Sudoku.Tests
                 Assert.Contains(b.Screen + "Titel/Name Text \"一星：02\"", board);
                 int given = info.IndexOf(info.First(c => c != '0'));
                 Assert.Contains(b.Digit(given, info[given] - '0'), board);
-                Fill(game, b, info, answer);
-                var results = game.Run("show");
-                Assert.DoesNotContain(results, l => l.StartsWith(b.Screen));
-                Assert.Contains(Results + "Production/Difficulty/Date Text \"一星\"", results);
+                b.Finish(game, info, answer, "一星");
             }
         }
 
@@ -182,7 +160,7 @@ namespace Sudoku.Tests
         public void ACiLiFangPuzzleIsChosenFromItsPagesAndPlayed()
         {
             Board b = new Board("FourPanel", "Sudoku_Checkerboard_Four", 4);
-            var (info, answer) = Puzzle("CLF29-29");
+            var (info, answer) = Game.Puzzle("smallboard.json", "CLF29-29");
             const string List = "Normal/CiLiFang_Answer_Panel(Clone)/";
             const string Slots = List + "AllView/Viewport/Content/Content_0/Content_0_";
             using (Game game = new Game())
@@ -202,10 +180,7 @@ namespace Sudoku.Tests
                 game.Run("click " + Slots + "0");
                 var board = game.Run("show");
                 Assert.Contains(b.Screen + "Titel/Name Text \"入门：29\"", board);
-                Fill(game, b, info, answer);
-                var results = game.Run("show");
-                Assert.DoesNotContain(results, l => l.StartsWith(b.Screen));
-                Assert.Contains(Results + "Production/Difficulty/Date Text \"入门\"", results);
+                b.Finish(game, info, answer, "入门");
             }
         }
 
@@ -215,7 +190,7 @@ namespace Sudoku.Tests
         public void ASilkRoadVariantIsReachedFromItsBannerAndPlayed()
         {
             Board b = new Board("SilkRoadAnswerPanel", "Sudoku_Checkerboard_SilkRoad", 9);
-            var (info, answer) = Puzzle("SR41-1");
+            var (info, answer) = Game.Puzzle("smallboard.json", "SR41-1");
             const string Cards = "Normal/SilkRoadPanel(Clone)/Scroll View/Viewport/Content/Content_0/Content_0_";
             using (Game game = new Game())
             {
@@ -230,10 +205,7 @@ namespace Sudoku.Tests
                 Assert.Contains(Table + "Titel/Name Text \"丝路锯齿\"", game.Run("show"));
                 game.Run("click " + Levels);
                 Assert.Contains(b.Screen + "Titel/Name Text \"入门：01\"", game.Run("show"));
-                Fill(game, b, info, answer);
-                var results = game.Run("show");
-                Assert.DoesNotContain(results, l => l.StartsWith(b.Screen));
-                Assert.Contains(Results + "Production/Difficulty/Date Text \"入门\"", results);
+                b.Finish(game, info, answer, "入门");
             }
         }
         /// <summary>A digit for cell that is not its answer, whose button is still on (fewer than
@@ -263,8 +235,7 @@ namespace Sudoku.Tests
         {
             Board b = new Board("SilkRoadAnswerPanel", "Sudoku_Checkerboard_SilkRoad", 9);
             const string Cards = "Normal/SilkRoadPanel(Clone)/Scroll View/Viewport/Content/Content_0/Content_0_";
-            const string Settings = "Normal/Setting_Panel(Clone)/All_Toggle/Viewport/Content/";
-            var (jc, jcAnswer) = Puzzle("SR41-1");
+            var (jc, jcAnswer) = Game.Puzzle("smallboard.json", "SR41-1");
             List<List<int>> regions = jc.Split(';').Skip(1).Select(r => r.Split(',').Select(x => (x[0] - '0') * 9 + x[1] - '0').ToList()).ToList();
             Func<int, List<int>> region = c => regions.First(r => r.Contains(c));
             Func<int, int, bool> box = (x, y) => x / 27 == y / 27 && x % 9 / 3 == y % 9 / 3;
@@ -275,7 +246,7 @@ namespace Sudoku.Tests
             var inBox = Enumerable.Range(0, 81).Where(c => jc[c] == '0' && c != inRegion.c)
                 .Select(c => (c, Pick(jc, jcAnswer, c, d => !region(c).Any(o => jc[o] - '0' == d) && Enumerable.Range(0, 81).Any(o => box(o, c) && jc[o] - '0' == d))))
                 .First(x => x.Item2 > 0);
-            var (nc, ncAnswer) = Puzzle("SR44-1");
+            var (nc, ncAnswer) = Game.Puzzle("smallboard.json", "SR44-1");
             Func<int, IEnumerable<int>> sides = c => new[] { c % 9 > 0 ? c - 1 : -1, c % 9 < 8 ? c + 1 : -1, c - 9, c + 9 }.Where(o => o >= 0 && o < 81);
             var next = Enumerable.Range(0, 81).Where(c => nc[c] == '0')
                 .Select(c => (c, Pick(nc, ncAnswer, c, d => sides(c).Any(o => nc[o] != '0' && Math.Abs(nc[o] - '0' - d) == 1) && !Enumerable.Range(0, 81).Any(o => box(o, c) && nc[o] - '0' == d))))
@@ -285,11 +256,7 @@ namespace Sudoku.Tests
                 game.Run("click " + Home + "Game/HomepageView/Viewport/Content/New Game Object#2");
                 game.Run("click " + Cards + "1");
                 game.Run("click " + Levels);
-                game.Run("click " + b.Screen + "Pause_Btn");
-                game.Run("click PopUp/Pause_PopUp(Clone)/Array_Btn/Setting");
-                game.Run("click " + Settings + "6");
-                Assert.Contains(Settings + "6 Toggle off", game.Run("show"));
-                game.Run("click Normal/Setting_Panel(Clone)/Titel/return_Button");
+                game.AnswerCheckOff(b.Screen);
 
                 b.Enter(game, inRegion.c, inRegion.Item2);
                 var shown = game.Run("show");

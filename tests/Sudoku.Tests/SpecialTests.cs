@@ -24,7 +24,6 @@ namespace Sudoku.Tests
         const string Try = "PopUp/TrySpecial_Panel(Clone)/BuyKuang/1/";
         const string Buy = "PopUp/SpecialBuyPanel(Clone)/WriteBG/";
         const string Results = "Normal/GameResults_Panel(Clone)/";
-        const string Settings = "Normal/Setting_Panel(Clone)/All_Toggle/Viewport/Content/";
 
         /// <summary>A variant: its card among the 九宫 ones, its screen and board, its server type.</summary>
         sealed class Variant
@@ -53,13 +52,6 @@ namespace Sudoku.Tests
                 JsonElement p = doc.RootElement.GetProperty("puzzles").EnumerateArray().First(x => x.GetProperty("type").GetInt32() == type && x.GetProperty("level").GetInt32() == 1);
                 return (p.GetProperty("sudokuInfo").GetString(), p.GetProperty("sudokuAnswer").GetString());
             }
-        }
-
-        static GameServer.Server Server(string url)
-        {
-            GameServer.Server s = new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "gamedata"));
-            s.Start(int.Parse(url.Substring(url.LastIndexOf(':') + 1)));
-            return s;
         }
 
         static string Digit(Variant v, int cell, int d) { return v.Cells + cell + "/Sudoku_Num_" + cell + "_0 Text \"" + d + "\""; }
@@ -144,11 +136,7 @@ namespace Sudoku.Tests
                 game.Run("click " + v.Screen + "Array_Button/Button_Revocation");
                 Assert.True(Empty(v, game.Run("show"), cell));
 
-                for (int i = 0; i < 81; i++)
-                {
-                    if (info[i] == '0') Enter(game, v, i, answer[i] - '0');
-                }
-                game.Run("wait 3");
+                game.Fill(v.Screen, v.Cells, info, answer, 81);
                 var results = game.Run("show");
                 Assert.DoesNotContain(results, l => l.StartsWith(v.Screen));
                 Assert.Contains(Results + "Production/Difficulty/Date Text \"入门\"", results);
@@ -190,11 +178,7 @@ namespace Sudoku.Tests
                         else
                         {
                             OpenFirstPuzzle(game, v);
-                            game.Run("click " + v.Screen + "Pause_Btn");
-                            game.Run("click PopUp/Pause_PopUp(Clone)/Array_Btn/Setting");
-                            game.Run("click " + Settings + "6");
-                            Assert.Contains(Settings + "6 Toggle off", game.Run("show"));
-                            game.Run("click Normal/Setting_Panel(Clone)/Titel/return_Button");
+                            game.AnswerCheckOff(v.Screen);
                         }
                         open = name;
                     }
@@ -218,16 +202,8 @@ namespace Sudoku.Tests
             using (Game game = new Game())
             {
                 OpenFirstPuzzle(game, v);
-                game.Run("click " + v.Screen + "Pause_Btn");
-                game.Run("click PopUp/Pause_PopUp(Clone)/Array_Btn/Setting");
-                game.Run("click " + Settings + "6");
-                Assert.Contains(Settings + "6 Toggle off", game.Run("show"));
-                game.Run("click Normal/Setting_Panel(Clone)/Titel/return_Button");
-                for (int i = 0; i < 81; i++)
-                {
-                    if (info[i] == '0') Enter(game, v, i, answer[i] - '0');
-                }
-                game.Run("wait 3");
+                game.AnswerCheckOff(v.Screen);
+                game.Fill(v.Screen, v.Cells, info, answer, 81);
                 Assert.Contains(Results + "Bar/Back Button", game.Run("show"));
             }
         }
@@ -283,8 +259,8 @@ namespace Sudoku.Tests
             int[] open = Enumerable.Range(0, 81).Where(i => info[i] == '0').Take(2).ToArray();
             int wrong = WrongDigit(info, answer, open[1]);
             string url = Game.NoServer();
-            string dir = Path.Combine(Path.GetTempPath(), "sudoku-test-" + Guid.NewGuid().ToString("N"));
-            using (Server(url))
+            string dir = Game.NewDir();
+            using (Game.StartServer(url))
             {
                 using (Game first = new Game(url, dir))
                 {

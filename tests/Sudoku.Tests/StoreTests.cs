@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -42,13 +41,6 @@ namespace Sudoku.Tests
         static FieldInfo Billing(Game game, string name)
         {
             return Static(game, "Stubs", "IOSBridge", name);
-        }
-
-        static GameServer.Server Server()
-        {
-            GameServer.Server s = new GameServer.Server(System.IO.Path.Combine(AppContext.BaseDirectory, "gamedata"));
-            s.Start(0);
-            return s;
         }
 
         /// <summary>The mall's course, special and value-pack areas list their goods; the recharge
@@ -173,7 +165,7 @@ namespace Sudoku.Tests
         [Fact]
         public void AChosenSkinIsUsedAndKeptAfterARestart()
         {
-            using (GameServer.Server server = Server())
+            using (GameServer.Server server = Game.StartServer(Game.NoServer()))
             {
                 string data;
                 using (Game game = new Game(server.BaseUrl))
@@ -217,11 +209,10 @@ namespace Sudoku.Tests
         [Fact]
         public void MembershipPagesStayUnpaidAndTheCardPackClaims()
         {
-            using (GameServer.Server server = Server())
+            using (GameServer.Server server = Game.StartServer(Game.NoServer()))
             {
                 string device = "store-cards";
-                Environment.SetEnvironmentVariable("SUDOKU_DEVICE_ID", device);
-                try
+                Game.With("SUDOKU_DEVICE_ID", device, () =>
                 {
                     using (Game game = new Game(server.BaseUrl))
                     {
@@ -248,8 +239,7 @@ namespace Sudoku.Tests
                         game.Run("click Normal/CardPanel(Clone)/Titel/return_Button");
                         Assert.Contains(Money + "\"40\"", game.Run("show"));
                     }
-                }
-                finally { Environment.SetEnvironmentVariable("SUDOKU_DEVICE_ID", null); }
+                });
             }
         }
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using LitJson;
 using System.Text.RegularExpressions;
@@ -22,37 +21,6 @@ namespace Sudoku.Tests
         const string Pig = "Normal/Pig_select_Panel(Clone)/";
         const string Play = "Normal/Answer_Panel(Clone)/";
         const string PlayCells = Play + "Sudoku_Checkerboard/Sudoku_Checkerboard_Down/Sudoku_Num/Sudoku_Num_";
-
-        static GameServer.Server Server(string url)
-        {
-            GameServer.Server s = new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "gamedata"));
-            s.Start(int.Parse(url.Substring(url.LastIndexOf(':') + 1)));
-            return s;
-        }
-
-        static JsonData Call(GameServer.Server server, string token, string path, string body)
-        {
-            return server.Handle(new GameServer.Request { Path = path, Token = token, Body = JsonMapper.ToObject(body) });
-        }
-
-        /// <summary>The guest account of the device, logged in on the server.</summary>
-        static string Guest(GameServer.Server server, string device)
-        {
-            return Call(server, null, "/app/login/login", "{\"loginType\":\"yk\",\"loginUnionid\":\"" + device + "\"}")["token"].ToString();
-        }
-
-        static void With(string name, string value, Action action)
-        {
-            string old = Environment.GetEnvironmentVariable(name);
-            Environment.SetEnvironmentVariable(name, value);
-            try { action(); }
-            finally { Environment.SetEnvironmentVariable(name, old); }
-        }
-
-        static void NoExceptions(Game game)
-        {
-            Assert.DoesNotContain(game.Output, l => l.StartsWith("exception:"));
-        }
 
         /// <summary>The numbers a shown grid holds: number → the cell's path.</summary>
         static Dictionary<int, string> Numbers(List<string> shown, string cells)
@@ -101,7 +69,7 @@ namespace Sudoku.Tests
                 Assert.Contains(SchulteSelect + "ButtonList/ButtonList_0/Fast Text \"00:10\"", stats);
                 Assert.Contains(SchulteSelect + "ButtonList/ButtonList_0/Pingjun Text \"00:10\"", stats);
                 Assert.Contains(SchulteSelect + "ButtonList/ButtonList_1/Num Text \"0\"", stats);
-                NoExceptions(game);
+                Game.NoExceptions(game);
             }
         }
 
@@ -112,10 +80,10 @@ namespace Sudoku.Tests
         public void PigCardsListBothTabsAndOpenAPuzzle()
         {
             string url = Game.NoServer();
-            using (GameServer.Server server = Server(url))
+            using (GameServer.Server server = Game.StartServer(url))
             {
-                Assert.Equal("success", Call(server, Guest(server, "pig-player"), "/app/game/other/saveGameTypeUnlock", "{\"type\":\"7\"}")["status"].ToString());
-                With("SUDOKU_DEVICE_ID", "pig-player", () =>
+                Assert.Equal("success", Game.Call(server, Game.Guest(server, "pig-player"), "/app/game/other/saveGameTypeUnlock", "{\"type\":\"7\"}")["status"].ToString());
+                Game.With("SUDOKU_DEVICE_ID", "pig-player", () =>
                 {
                     using (Game game = new Game(url))
                     {
@@ -142,7 +110,7 @@ namespace Sudoku.Tests
                         game.Run("click " + Pig + "PatternSelect/CustomsPass_Btn");
                         game.Run("click " + Cards);
                         Assert.Contains(Play + "Titel/Name Text \"火星猪小卡片：01\"", game.Run("show"));
-                        NoExceptions(game);
+                        Game.NoExceptions(game);
                     }
                 });
             }
@@ -183,13 +151,7 @@ namespace Sudoku.Tests
                 Assert.Contains(Exercise + "Titel/Name Text \"数独入门习题1\"", first);
                 Assert.Contains(Write + "1/Sudoku_Num_1_0 Text \"3\"", first);
                 Assert.DoesNotContain(first, l => l.StartsWith(Write + "0/Sudoku_Num_0_0 Text"));
-                game.Run("click " + Write + "0");
-                game.Run("click " + Exercise + "Number_Button/7");
-                game.Run("click " + Write + "9");
-                game.Run("click " + Exercise + "Number_Button/9");
-                game.Run("click " + Write + "18");
-                game.Run("click " + Exercise + "Number_Button/1");
-                game.Run("wait 3");
+                Solve(game, 0, 7, 9, 9, 18, 1);
                 var won = game.Run("show");
                 Assert.Contains(Result + "Production/Difficulty/Date Text \"入门\"", won);
                 Assert.Contains(Result + "Bar/Next Button", won);
@@ -205,7 +167,7 @@ namespace Sudoku.Tests
                 Assert.Contains(Select + "Section_Toggle_View/Viewport/Content/1 Toggle on", game.Run("show"));
                 game.Run("click " + Select + "Section_Toggle_View/Viewport/Content/0");
                 Assert.Contains(Select + "PatternSelect/Exercise_Btn/Exercise_Btn_0 Text \"习题(2/2)\"", game.Run("show"));
-                NoExceptions(game);
+                Game.NoExceptions(game);
             }
         }
 
@@ -269,7 +231,7 @@ namespace Sudoku.Tests
                 Assert.Contains(Tip + "\"分享成功\"", staked);
                 Assert.Contains(Camp + "Panel2/Balance Text \"1\"", staked);
                 Assert.DoesNotContain(Camp + "BG2/Pop3/Yes Button", staked);
-                NoExceptions(game);
+                Game.NoExceptions(game);
             }
         }
 
@@ -297,7 +259,7 @@ namespace Sudoku.Tests
                 var back = game.Run("show");
                 Assert.Contains(Quiz + "Titel/Name Text \"初级训练计划_第1天\"", back);
                 Assert.DoesNotContain(back, l => l.StartsWith(Select));
-                NoExceptions(game);
+                Game.NoExceptions(game);
             }
         }
 
@@ -308,12 +270,12 @@ namespace Sudoku.Tests
         public void TheStarStoreSellsGoodsForStarCoinsWithinTheirLimits()
         {
             string url = Game.NoServer();
-            using (GameServer.Server server = Server(url))
+            using (GameServer.Server server = Game.StartServer(url))
             {
-                string token = Guest(server, "star-store");
-                Call(server, token, "/app/plan/updatePlanUser", "{\"planId\":\"1\"}");
-                Call(server, token, "/app/plan/savePlanTaskInfoUser", "{\"planTaskInfoId\":\"1011\",\"value\":3}");
-                With("SUDOKU_DEVICE_ID", "star-store", () =>
+                string token = Game.Guest(server, "star-store");
+                Game.Call(server, token, "/app/plan/updatePlanUser", "{\"planId\":\"1\"}");
+                Game.Call(server, token, "/app/plan/savePlanTaskInfoUser", "{\"planTaskInfoId\":\"1011\",\"value\":3}");
+                Game.With("SUDOKU_DEVICE_ID", "star-store", () =>
                 {
                     using (Game game = new Game(url))
                     {
@@ -338,10 +300,10 @@ namespace Sudoku.Tests
 
                         game.Run("click " + Store + "RetBtn");
                         Assert.Contains(Camp + "Panel2/Balance Text \"0\"", game.Run("show"));
-                        NoExceptions(game);
+                        Game.NoExceptions(game);
                     }
                 });
-                Assert.Equal("limit_error", Call(server, token, "/app/plan/buyPlanShop", "{\"planShopId\":\"1\"}")["status"].ToString());
+                Assert.Equal("limit_error", Game.Call(server, token, "/app/plan/buyPlanShop", "{\"planShopId\":\"1\"}")["status"].ToString());
                 Assert.Equal(1, server.CardPackOf(server.AccountOf("yk:star-store")).Single().CouponId);
             }
         }
@@ -353,10 +315,10 @@ namespace Sudoku.Tests
         [Fact]
         public void TheServerOpensDaysInTurnAndPaysTheStakeOnALaterDay()
         {
-            using (GameServer.Server server = new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "gamedata")))
+            using (GameServer.Server server = Game.NewServer())
             {
-                string token = Guest(server, "training-rules");
-                Func<string, string, JsonData> call = (path, body) => Call(server, token, path, body);
+                string token = Game.Guest(server, "training-rules");
+                Func<string, string, JsonData> call = (path, body) => Game.Call(server, token, path, body);
                 Func<string> balance = () => call("/app/plan/getPlanBalance", "{}")["balance"]["lastValue"].ToString();
                 Assert.Equal("success", call("/app/plan/updatePlanUser", "{\"planId\":\"1\"}")["status"].ToString());
                 Assert.Equal("nounlock", call("/app/plan/getPlanTaskInfoUser", "{\"planTaskId\":\"102\"}")["status"].ToString());

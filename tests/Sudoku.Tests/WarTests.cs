@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
-using System.Linq;
 using LitJson;
 using Xunit;
 
@@ -42,16 +40,8 @@ namespace Sudoku.Tests
         /// <summary>Plays a 4×4 puzzle of data/smallboard.json to its end.</summary>
         static List<string> PlayFour(Game game, string libraryId)
         {
-            JsonData puzzles = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "gamedata", "smallboard.json")))["puzzles"];
-            JsonData p = Enumerable.Range(0, puzzles.Count).Select(i => puzzles[i]).First(x => x["libraryId"].ToString() == libraryId);
-            string info = p["sudokuInfo"].ToString(), answer = p["sudokuAnswer"].ToString();
-            for (int i = 0; i < 16; i++)
-            {
-                if (info[i] != '0') continue;
-                game.Run("click " + Four + "Sudoku_Checkerboard_Four/Sudoku_Checkerboard_Down/Sudoku_Num/Sudoku_Num_" + i);
-                game.Run("click " + Four + "Number_Button/" + answer[i]);
-            }
-            game.Run("wait 3");
+            var (info, answer) = Game.Puzzle("smallboard.json", libraryId);
+            game.Fill(Four, Four + "Sudoku_Checkerboard_Four/Sudoku_Checkerboard_Down/Sudoku_Num/Sudoku_Num_", info, answer, 16);
             return game.Run("show");
         }
 
@@ -157,11 +147,6 @@ namespace Sudoku.Tests
             }
         }
 
-        static JsonData Call(GameServer.Server server, string token, string path, string body)
-        {
-            return server.Handle(new GameServer.Request { Path = path, Token = token, Body = JsonMapper.ToObject(body) });
-        }
-
         static string Status(JsonData reply) { return reply["status"].ToString(); }
 
         /// <summary>A challenge spends the points its type says and only those held, once a cell;
@@ -170,14 +155,10 @@ namespace Sudoku.Tests
         [Fact]
         public void TheServerCountsPointsHoldersAndRewardsOnce()
         {
-            using (GameServer.Server server = new GameServer.Server(Path.Combine(AppContext.BaseDirectory, "gamedata")))
+            using (GameServer.Server server = Game.NewServer())
             {
-                string token = server.Handle(new GameServer.Request
-                {
-                    Path = "/app/login/login",
-                    Body = JsonMapper.ToObject("{\"loginType\":\"yk\",\"loginUnionid\":\"war-rules\"}")
-                })["token"].ToString();
-                Func<string, string, JsonData> call = (path, body) => Call(server, token, "/app/mapbattle/" + path, body);
+                string token = Game.Guest(server, "war-rules");
+                Func<string, string, JsonData> call = (path, body) => Game.Call(server, token, "/app/mapbattle/" + path, body);
                 Assert.Equal("success", Status(call("challengeMapBattleCell", "{\"mapId\":\"1\",\"cellId\":\"104\",\"type\":1}")));
                 Assert.Equal("physical_not_enough", Status(call("challengeMapBattleCell", "{\"mapId\":\"1\",\"cellId\":\"105\",\"type\":1}")));
                 Assert.Equal("1", call("getUserPhysical", "{\"mapId\":\"1\"}")["physical"].ToString());
