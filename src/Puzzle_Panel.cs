@@ -750,7 +750,6 @@ public class Puzzle_Panel : BaseUI
         //地图数据监听
         EventCenter.AddListener<string, string>(eEventType.ON_PUZZLE_UPDATE, OnWarUpdate);
 
-        EventCenter.AddListener<int>(eEventType.CHANGE_WARMAP, OnWarMapUpdate);
     }
 
 
@@ -1094,11 +1093,13 @@ public class Puzzle_Panel : BaseUI
     {
         ADManager.Instance.LoadAD();
         // PuzzleGrid sits outside this panel and is found by name, so it is shown and hidden along
-        // with the panel.
+        // with the panel. The map-list choice is heard only while shown: the war's list sends it too.
         MyGrid.gameObject.SetActive(true);
+        EventCenter.AddListener<int>(eEventType.CHANGE_WARMAP, OnWarMapUpdate);
     }
     public void OnDisable()
     {
+        EventCenter.RemoveListener<int>(eEventType.CHANGE_WARMAP, OnWarMapUpdate);
         if (MyGrid != null)
         {
             MyGrid.gameObject.SetActive(false);

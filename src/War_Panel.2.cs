@@ -422,7 +422,6 @@ public class War_Panel : UIFrameWork.BaseUI
             EventCenter.Broadcast<int>(eEventType.ON_WARMAPLIST_UPDATE, 0);
         });
         EventCenter.AddListener<string, string>(eEventType.ON_WAR_UPDATE, OnWarUpdate);
-        EventCenter.AddListener<int>(eEventType.CHANGE_WARMAP, OnWarMapUpdate);
     }
 
     /// <summary>
@@ -721,16 +720,18 @@ public class War_Panel : UIFrameWork.BaseUI
 
     /// <summary>
     /// The Grid holding the tilemaps is found outside this panel, so it is shown and hidden along
-    /// with the panel.
+    /// with the panel. The map-list choice is heard only while shown: the puzzle's list sends it too.
     /// </summary>
     private void OnEnable()
     {
         ADManager.Instance.LoadAD();
         MyGrid.gameObject.SetActive(true);
+        EventCenter.AddListener<int>(eEventType.CHANGE_WARMAP, OnWarMapUpdate);
     }
 
     public void OnDisable()
     {
+        EventCenter.RemoveListener<int>(eEventType.CHANGE_WARMAP, OnWarMapUpdate);
         if (MyGrid != null)
         {
             MyGrid.gameObject.SetActive(false);

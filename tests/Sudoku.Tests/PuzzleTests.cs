@@ -22,6 +22,7 @@ namespace Sudoku.Tests
         const string Ranking = List + "Ranking/AllView/Viewport/Content/Content_2/JiFenLine(Clone)";
         const string Photos = "Normal/Book_Panel(Clone)/VerticalScroll_Grid/Viewport/Content/BookButton(Clone)";
         const string Tip = "Error_Tips/Text Text ";
+        const string Rows = "Normal/WarMapList_Panel(Clone)/Ranking/AllView/Viewport/Content/Content_2/WarMapButton(Clone)";
 
         static void Open(Game game)
         {
@@ -143,9 +144,8 @@ namespace Sudoku.Tests
                 game.Run("click Normal/Book_Panel(Clone)/Titel/RetBtn");
 
                 game.Run("click " + Map + "Titel/Name");
-                string rows = "Normal/WarMapList_Panel(Clone)/Ranking/AllView/Viewport/Content/Content_2/WarMapButton(Clone)";
-                Assert.Contains(rows + "#2/WarMapButton(Clone)_0 Text \"夏夜星空\"", game.Run("show"));
-                game.Run("click " + rows + "#2");
+                Assert.Contains(Rows + "#2/WarMapButton(Clone)_0 Text \"夏夜星空\"", game.Run("show"));
+                game.Run("click " + Rows + "#2");
                 game.Run("wait 3");
                 game.Run("click " + Touch + "540 960");
                 var ended = game.Run("show");
@@ -159,6 +159,28 @@ namespace Sudoku.Tests
                 Assert.Contains(awards + "/Warjiang(Clone)_1 Text \"30钻石\"", game.Run("show"));
                 game.Run("click " + List + "Titel/GiftBtn");
                 Assert.Contains(Tip + "\"领取失败\"", game.Run("show"));
+            }
+        }
+
+        /// <summary>A map picked in the territory war's list leaves the picture map as it was: its
+        /// own list then switches it to the second map.</summary>
+        [Fact]
+        public void AMapPickedInTheWarListLeavesThePictureMap()
+        {
+            using (Game game = new Game())
+            {
+                Open(game);
+                game.Run("click " + Map + "Titel/RetBtn");
+                game.Run("click " + Home + "Game/HomepageView/Viewport/Content/New Game Object#3");
+                game.Run("click Normal/War_Panel(Clone)/Titel/Name");
+                game.Run("click " + Rows + "#2");
+                game.Run("wait 3");
+                game.Run("click Normal/War_Panel(Clone)/Titel/RetBtn");
+                Open(game);
+                game.Run("click " + Map + "Titel/Name");
+                game.Run("click " + Rows + "#2");
+                game.Run("wait 3");
+                Assert.Contains(Map + "Titel/Name Text \"夏夜星空\"", game.Run("show"));
             }
         }
     }
