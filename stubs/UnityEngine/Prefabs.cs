@@ -1,9 +1,11 @@
 // Stand-in for the Unity engine's prefabs, which were never part of this code. A prefab loads as a
 // blank object whose children are made as the code looks them up by path or index. Where a screen
-// lists what its prefab holds before anything made it, the game ships that content as a text file
-// in its Resources folder (src/Resources/<path>.txt, copied beside the program): one line per
-// object, its path (it may hold spaces), then the components it holds and optionally size=W,H and
-// the fields its inspector sets on the component before them (name.name=value); '#' starts a comment.
+// lists what its prefab holds before anything made it, or reads which of its objects the prefab
+// holds hidden, the game ships that content as a text file in its Resources folder
+// (src/Resources/<path>.txt, copied beside the program): one line per object, its path (it may
+// hold spaces), then the components it holds and optionally size=W,H, active=false (the prefab
+// holds the object hidden) and the fields its inspector sets on the component before them
+// (name.name=value); '#' starts a comment.
 using System;
 using System.IO;
 using System.Reflection;
@@ -45,6 +47,7 @@ namespace UnityEngine
                         string[] wh = parts[i].Substring(5).Split(',');
                         ((RectTransform)t).sizeDelta = new Vector2(float.Parse(wh[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(wh[1], System.Globalization.CultureInfo.InvariantCulture));
                     }
+                    else if (parts[i] == "active=false") t.gameObject.SetActive(false);
                     else if (parts[i].Contains("=")) SetField(component, parts[i]);
                     else component = t.gameObject.AddComponent(ComponentType(parts[i]));
                 }

@@ -40,7 +40,7 @@ namespace Sudoku.Tests
         }
 
         /// <summary>Home → 九宫数独 → 入门 → level 1; returns what the board shows.</summary>
-        static List<string> OpenFirstLevel(Game game)
+        internal static List<string> OpenFirstLevel(Game game)
         {
             game.Run("click " + Home + "Game/Button_Layout/Answer_Btn");
             game.Run("click " + Select + "Level_Page/Scroll View/Viewport/Content/Content_0");

@@ -23,7 +23,8 @@ namespace Sudoku.Tests
         const string Super = "Normal/SuperStorePanel(Clone)/";
         const string Tip = "Error_Tips/Text Text ";
         const string Skins = "Normal/Skin_Panel(Clone)/";
-        const string Beach = Skins + "SkinView/Viewport/Content/skin_Toggle(Clone)#2";
+        const string DefaultSkin = Skins + "SkinView/Viewport/Content/skin_Toggle(Clone)";
+        const string Beach = DefaultSkin + "#2";
 
         static List<string> OpenStore(Game game)
         {
@@ -193,14 +194,42 @@ namespace Sudoku.Tests
                         Assert.Contains(Beach + " Toggle on", game.Run("show"));
                         game.Run("click " + Skins + "Titel/return_Button");
                         game.Run("click " + Store + "RetBtn");
-                        game.Run("click " + Home + "Game/Button_Layout/Answer_Btn");
-                        game.Run("click Normal/Answer_Select_Panel(Clone)/Level_Page/Scroll View/Viewport/Content/Content_0");
-                        game.Run("click Normal/Answer_Table_Panel(Clone)/Panel/Scroll View/Viewport/Content/Answer_Btn(Clone)");
-                        Assert.Contains(game.Run("show"), l => l.StartsWith("Normal/Answer_Panel(Clone)/"));
+                        Assert.Contains(ClassicTests.OpenFirstLevel(game), l => l.StartsWith("Normal/Answer_Panel(Clone)/"));
                         Assert.Equal("#A26416", Static(game, "Sudoku", "Color_Table", "TEXT_ANSWER").GetValue(null));
                     }
                 }
                 finally { Game.DeleteData(data); }
+            }
+        }
+        /// <summary>After a bought skin is used, the default theme (its tile has no price) can be
+        /// chosen again: it is used and a classic board loads no skin; the bought skin can then be
+        /// chosen again.</summary>
+        [Fact]
+        public void TheDefaultSkinCanBeChosenAgain()
+        {
+            using (Game game = new Game())
+            {
+                OpenStore(game);
+                game.Run("click " + Mall + "SkinPrefecture");
+                game.Run("click " + Beach + "/BuyButton");
+                game.Run("click " + Skins + "BG/BuyKuang/Buy");
+                game.Run("click " + Skins + "UseBtn");
+                game.Run("click " + Mall + "SkinPrefecture");
+                game.Run("click " + DefaultSkin);
+                game.Run("click " + Skins + "UseBtn");
+                Assert.Contains(Tip + "\"已使用\"", game.Run("show"));
+                game.Run("click " + Store + "RetBtn");
+                Assert.Contains(ClassicTests.OpenFirstLevel(game), l => l.StartsWith("Normal/Answer_Panel(Clone)/"));
+                Assert.Equal("#646e7b", Static(game, "Sudoku", "Color_Table", "TEXT_ANSWER").GetValue(null));
+
+                game.Run("click Normal/Answer_Panel(Clone)/Titel/return_Button");
+                game.Run("click Normal/Answer_Table_Panel(Clone)/Titel/return_Button");
+                game.Run("click Normal/Answer_Select_Panel(Clone)/Titel/return_Button");
+                OpenStore(game);
+                game.Run("click " + Mall + "SkinPrefecture");
+                game.Run("click " + Beach);
+                game.Run("click " + Skins + "UseBtn");
+                Assert.Contains(Tip + "\"已使用海滩\"", game.Run("show"));
             }
         }
         /// <summary>The membership pages: a privilege tile opens its details with the same offer,
