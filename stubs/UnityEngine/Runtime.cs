@@ -89,7 +89,15 @@ namespace UnityEngine
         }
         public static string dataPath { get { return Path.GetFullPath("."); } }
         public static string temporaryCachePath { get { return Path.GetTempPath(); } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        /// <summary>The phone the setting SUDOKU_PLATFORM names (Android or IPhonePlayer), else the desktop player.</summary>
+        public static RuntimePlatform platform
+        {
+            get
+            {
+                string v = Environment.GetEnvironmentVariable("SUDOKU_PLATFORM");
+                return v == "Android" ? RuntimePlatform.Android : v == "IPhonePlayer" ? RuntimePlatform.IPhonePlayer : RuntimePlatform.LinuxPlayer;
+            }
+        }
         public static bool isMobilePlatform { get { return false; } }
         public static bool isEditor { get { return false; } }
         public static int targetFrameRate { get; set; } = -1;

@@ -77,6 +77,31 @@ namespace Sudoku.Tests
             Game.DeleteData(streaming);
         }
 
+        /// <summary>On a phone (SUDOKU_PLATFORM Android) the share buttons go out through ShareSDK:
+        /// CiLiFang's card answered fail says so and claims nothing; answered success its one-off
+        /// reward's diamonds come.</summary>
+        [Fact]
+        public void OnAPhoneASuccessfulShareGivesItsReward()
+        {
+            Game.With("SUDOKU_PLATFORM", "Android", () =>
+            {
+                using (Game game = new Game())
+                {
+                    game.Run("click " + Home + "Game/BarButtonL/CLF_Btn");
+                    game.Run("click Normal/CiLiFang_Panel(Clone)/AllView/Viewport/Content/Page0/Share/ShareBtn");
+                    game.Run("wait 2");
+                    Game.With("SUDOKU_SHARE_RESULT", "fail", () => game.Run("click " + Share + "AllButton/weixin"));
+                    Assert.Contains(Tip + "\"分享失败\"", game.Run("show"));
+                    Game.With("SUDOKU_SHARE_RESULT", "success", () => game.Run("click " + Share + "AllButton/weixin"));
+                    Assert.Contains(Tip + "\"领取成功获得" + GameServer.Server.HomeRules.OneOffReward + "钻石\"", game.Run("show"));
+                    game.Run("click " + Share + "Titel/return_Button");
+                    game.Run("click Normal/CiLiFang_Panel(Clone)/Titel/RetBtn");
+                    game.Run("click " + Home + "Bar/Bar/My_Btn");
+                    Assert.Contains(Home + "Mine/MyLayout/Panel/MineLayout/Text/Money Text \"30\"", game.Run("show"));
+                }
+            });
+        }
+
         /// <summary>The invitation screen shows the invited count and the rewards; its QR code holds
         /// the download address with the player's invitation code, and the share card shows the
         /// code. A friend who scans that QR code is invited; back on the inviter's screen, the
