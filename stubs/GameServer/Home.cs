@@ -558,13 +558,18 @@ namespace GameServer
             return ForCaller(req, (a, s) => req.Str("type").Length == 0 ? Status("param_error") : GameType(s, req.Str("type")));
         }
 
-        /// <summary>{type} → {gameType} unlocked: these types open by a QR code or a share, free.</summary>
+        /// <summary>The types that open by a QR code or a share, free: the fire-pig corner (7,
+        /// QR_CodeUI) and blue sky six and nine (11, 12, ShareUI).</summary>
+        static readonly string[] SharedUnlockTypes = { "7", "11", "12" };
+
+        /// <summary>{type} → {gameType} unlocked, for a type of SharedUnlockTypes; param_error for
+        /// any other.</summary>
         JsonData SaveGameTypeUnlockOther(Request req)
         {
             return ForCaller(req, (a, s) =>
             {
                 string type = req.Str("type");
-                if (type.Length == 0) return Status("param_error");
+                if (!SharedUnlockTypes.Contains(type)) return Status("param_error");
                 s.UnlockedGameTypes.Add(type);
                 return GameType(s, type);
             });
