@@ -1,6 +1,6 @@
 // The start: what Unity's player does when it opens the game's first scene. It builds that scene,
 // starts the game server stand-in unless the setting SUDOKU_SERVER_URL names a server, runs the
-// frames, and takes the user's commands (show, click, type, key, wait, quit).
+// frames, and takes the user's commands (show, click, type, drag, key, wait, quit).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -127,6 +127,7 @@ namespace Player
                     case "show": Show(); return;
                     case "click": Click(rest); break;
                     case "type": Type(rest); break;
+                    case "drag": Drag(rest); break;
                     case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); break;
                     case "wait": Wait(float.Parse(rest, CultureInfo.InvariantCulture)); return;
                     case "quit": EngineLoop.QuitRequested = true; return;
@@ -196,18 +197,25 @@ namespace Player
             if (xy.Length != 0 && xy.Length != 2) throw new ArgumentException("usage: click PATH [X Y]");
             if (xy.Length == 2)
                 Input.mousePosition = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
-            PointerEventData data = new PointerEventData(EventSystem.current)
+            PointerEventData data = PointerOn(go);
+            bool handled = Send<IPointerDownHandler>(go, h => h.OnPointerDown(data));
+            handled |= Send<IPointerUpHandler>(go, h => h.OnPointerUp(data));
+            handled |= Send<IPointerClickHandler>(go, h => h.OnPointerClick(data));
+            if (!handled) output("error: nothing at " + go.name + " takes a tap");
+        }
+
+        /// <summary>The pointer, pressed on go at the mouse position.</summary>
+        static PointerEventData PointerOn(GameObject go)
+        {
+            return new PointerEventData(EventSystem.current)
             {
                 position = Input.mousePosition,
                 pressPosition = Input.mousePosition,
                 pointerPress = go,
                 pointerEnter = go,
+                pointerDrag = go,
                 rawPointerPress = go
             };
-            bool handled = Send<IPointerDownHandler>(go, h => h.OnPointerDown(data));
-            handled |= Send<IPointerUpHandler>(go, h => h.OnPointerUp(data));
-            handled |= Send<IPointerClickHandler>(go, h => h.OnPointerClick(data));
-            if (!handled) output("error: nothing at " + go.name + " takes a tap");
         }
 
         static bool Send<T>(GameObject go, Action<T> call) where T : class
@@ -224,6 +232,31 @@ namespace Player
                 return true;
             }
             return false;
+        }
+
+        /// <summary>Drag moves a swipe takes, one a frame.</summary>
+        const int DragMoves = 10;
+
+        /// <summary>A swipe by DX DY screen pixels: begin-drag, the drag moves (their deltas summing
+        /// to DX DY), end-drag, each to the nearest object on the way up that handles it.</summary>
+        void Drag(string args)
+        {
+            GameObject go;
+            string[] d = Resolve(args, out go).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (d.Length != 2) throw new ArgumentException("usage: drag PATH DX DY");
+            Vector2 move = new Vector2(float.Parse(d[0], CultureInfo.InvariantCulture), float.Parse(d[1], CultureInfo.InvariantCulture)) / DragMoves;
+            PointerEventData data = PointerOn(go);
+            bool handled = Send<IBeginDragHandler>(go, h => h.OnBeginDrag(data));
+            for (int i = 0; i < DragMoves; i++)
+            {
+                data.delta = move;
+                data.position += move;
+                Input.mousePosition = data.position;
+                handled |= Send<IDragHandler>(go, h => h.OnDrag(data));
+                EngineLoop.RunFrame();
+            }
+            handled |= Send<IEndDragHandler>(go, h => h.OnEndDrag(data));
+            if (!handled) output("error: nothing at " + go.name + " takes a drag");
         }
 
         void Type(string args)

@@ -43,7 +43,10 @@ namespace UnityEngine.UI
         public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
     }
 
-    public class ScrollRect : UIBehaviour
+    /// <summary>The view is the scroll rect's own rect (Unity's scroll view stretches its Viewport
+    /// over it); with no anchors or layout pass here, the content's anchored position is the offset
+    /// of its lower left corner from the view's.</summary>
+    public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public class ScrollRectEvent : UnityEvent<Vector2> { }
 
@@ -64,23 +67,53 @@ namespace UnityEngine.UI
             set { viewportRect = value; }
         }
 
-        public float horizontalNormalizedPosition { get; set; }
-        public float verticalNormalizedPosition { get; set; } = 1f;
+        /// <summary>As Unity has them: how far the view's lower left corner is into the content, over
+        /// the length of content the view can't hold (0 left or bottom, 1 right or top; a content no
+        /// longer than the view gives 0 or 1); setting one moves the content.</summary>
+        public float horizontalNormalizedPosition { get { return GetNormalized(0); } set { SetNormalized(0, value); } }
+        public float verticalNormalizedPosition { get { return GetNormalized(1); } set { SetNormalized(1, value); } }
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
 
-        /// <summary>A drag moves the content by the pointer's delta along the axes that scroll,
-        /// as a share of the content's size (clamped to 0..1).</summary>
-        public virtual void OnBeginDrag(PointerEventData eventData) { }
+        float Hidden(int axis) { return content.sizeDelta[axis] - ((RectTransform)transform).sizeDelta[axis]; }
+
+        float GetNormalized(int axis)
+        {
+            float into = -content.anchoredPosition[axis];
+            return Hidden(axis) > 0 ? into / Hidden(axis) : into > 0 ? 1 : 0;
+        }
+
+        void SetNormalized(int axis, float value)
+        {
+            Vector2 p = content.anchoredPosition;
+            p[axis] = -value * Hidden(axis);
+            content.anchoredPosition = p;
+        }
+
+        bool dragging;
+        Vector2 pointerStart, contentStart;
+
+        /// <summary>A drag moves the content with the pointer along the axes that scroll (no elastic
+        /// pull back at the ends, no inertia).</summary>
+        public virtual void OnBeginDrag(PointerEventData eventData)
+        {
+            dragging = true;
+            pointerStart = eventData.position;
+            contentStart = content.anchoredPosition;
+        }
+
         public virtual void OnDrag(PointerEventData eventData)
         {
-            Vector2 size = content != null ? content.sizeDelta : Vector2.zero;
-            if (horizontal && size.x > 0) horizontalNormalizedPosition = Mathf.Clamp01(horizontalNormalizedPosition - eventData.delta.x / size.x);
-            if (vertical && size.y > 0) verticalNormalizedPosition = Mathf.Clamp01(verticalNormalizedPosition + eventData.delta.y / size.y);
+            if (!dragging) return;
+            Vector2 p = contentStart + eventData.position - pointerStart;
+            if (!horizontal) p.x = content.anchoredPosition.x;
+            if (!vertical) p.y = content.anchoredPosition.y;
+            content.anchoredPosition = p;
             onValueChanged.Invoke(new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition));
         }
-        public virtual void OnEndDrag(PointerEventData eventData) { }
+
+        public virtual void OnEndDrag(PointerEventData eventData) { dragging = false; }
     }
 
     public class RawImage : MaskableGraphic
