@@ -138,6 +138,50 @@ namespace Sudoku.Tests
             }
         }
 
+        /// <summary>Swipes: the statistics turn to the second level's page, its games' figures and
+        /// records; the records list loads its next page past the first ten; the badge detail turns
+        /// to the next medal, which it claims and shares.</summary>
+        [Fact]
+        public void SwipesTurnTheStatisticsAndBadgePages()
+        {
+            string url = Game.NoServer();
+            using (GameServer.Server server = Game.StartServer(url))
+            {
+                string token = Game.Guest(server, "profile-swipes");
+                Game.Call(server, token, "/app/game/saveOrUpdateGameLog", "{\"libraryId\":\"101\",\"time\":100}");
+                for (int i = 1; i <= 11; i++)
+                    Game.Call(server, token, "/app/game/saveOrUpdateGameLog", "{\"libraryId\":\"103\",\"time\":" + (60 + i) + ",\"remindNum\":1}");
+                using (Game game = GuestOf(url, "profile-swipes"))
+                {
+                    const string Stats = "Normal/Statistics_Panel(Clone)/StatisticsLayout/";
+                    const string Rows = Stats + "RecordLayout/ResultLayout/ScrollView/Viewport/Content/";
+                    game.Run("click " + Main + "ToStatisticsBtn");
+                    game.Run("drag " + Stats + "LevelMessage/pageView -600 0");
+                    List<string> shown = game.Run("show");
+                    string page = Stats + "LevelMessage/pageView/Viewport/Content/Level2/";
+                    Assert.Contains(page + "Level2_1/Level2_1_1 Text \"11\"", shown);
+                    Assert.Contains(page + "Level2_3 Text \"11\"", shown);
+                    Assert.Contains(page + "Level2_4/Level2_4_0 Text \"01:01\"", shown);
+                    Assert.Contains(page + "Level2_5/Level2_5_0 Text \"01:06\"", shown);
+                    Assert.Contains(Rows + "Record(Clone)/Record(Clone)_1 Text \"01:11\"", shown);
+                    Assert.Equal(10, shown.Count(l => l.StartsWith(Rows) && l.EndsWith("_3 Button")));
+                    game.Run("drag " + Rows.TrimEnd('/') + " 0 300");
+                    shown = game.Run("show");
+                    Assert.Equal(11, shown.Count(l => l.StartsWith(Rows) && l.EndsWith("_3 Button")));
+                    Assert.Contains(Rows + "Record(Clone)#11/Record(Clone)_0 Text \"11\"", shown);
+                    Assert.Contains(Rows + "Record(Clone)#11/Record(Clone)_1 Text \"01:01\"", shown);
+
+                    game.Run("click Normal/Statistics_Panel(Clone)/RetBtn");
+                    game.Run("click " + Main + "ToBadgeBtn");
+                    game.Run("click Normal/Badge_Panel(Clone)/ScrollView/Viewport/Content/MedalType(Clone)#2/MedalType(Clone)_0/Viewport/Content/Medal(Clone)");
+                    game.Run("drag Normal/BadgeDetail_Panel(Clone)/Panel/MedalLayout/PageView -600 0");
+                    Assert.Contains("Normal/BadgeDetail_Panel(Clone)/ReceiveDate Text \"" + DateTime.Now.ToString("yyyy.MM.dd") + " 获得\"", game.Run("show"));
+                    game.Run("click Normal/BadgeDetail_Panel(Clone)/ShareBtn");
+                    Assert.Contains("PopUp/ShareBadge_Panel(Clone)/ShareBG/Name Text \"难度闯关2阶徽章\"", game.Run("show"));
+                }
+            }
+        }
+
         /// <summary>A won game makes two medals due: the badge list counts them, the detail page of
         /// one claims it, and its share page shows it; on the home page the other still waits.</summary>
         [Fact]
