@@ -8,27 +8,25 @@ namespace Soduko.Component
     /// endDrag when it ends, and, when it ends with the list pulled to (or past) its bottom,
     /// callback1(true) then callback2() so the owner loads the next page.
     /// </summary>
-    public class ScrollRectRef : ScrollRect, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class ScrollRectRef : ScrollRect
     {
         public CallBack<bool> callback1;
         public CallBack callback2;
         public CallBack beginDrag;
         public CallBack endDrag;
 
-        public void OnBeginDrag(PointerEventData eventData)
+        public override void OnBeginDrag(PointerEventData eventData)
         {
+            base.OnBeginDrag(eventData);
             if (beginDrag != null)
             {
                 beginDrag();
             }
         }
 
-        public void OnDrag(PointerEventData eventData)
+        public override void OnEndDrag(PointerEventData eventData)
         {
-        }
-
-        public void OnEndDrag(PointerEventData eventData)
-        {
+            base.OnEndDrag(eventData);
             if (endDrag != null)
             {
                 endDrag();
