@@ -38,8 +38,10 @@ namespace Player
                 s.server.Start(0);
                 url = s.server.BaseUrl;
             }
-            Constant.base_url = url;
+            // After the scene: the debug overlay's Awake sets the server it has stored, which the
+            // setting or the stand-in replaces.
             s.BuildScene();
+            Constant.base_url = url;
             s.Wait(Settle);
             return s;
         }

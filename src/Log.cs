@@ -204,11 +204,13 @@ class Log : MonoBehaviour
                     int index = reader1.GetInt32(reader1.GetOrdinal("base_url"));
                     IP.value = index;
                     Debuger.Log(str_IP[index]);
+                    Constant.base_url = str_IP[index];
                     break;
                 }
             }
             else
             {
+                Constant.base_url = str_IP[IP.value];
                 Debuger.Log("创建IP表");
                 DBManager.Instance.CreateTable("base_url", new string[] { "base_url" }, new string[] { "INTEGER" });
                 DBManager.Instance.InsertValues("base_url", new string[] { IP.value+"" });
@@ -323,6 +325,8 @@ class Log : MonoBehaviour
     /// </summary>
     void OnToggleValueChanged(int value)
     {
+        Constant.base_url = str_IP[value];
+
         if (DBManager.Instance.OpenSQLite("sqlite4unity"))
         {
             Debuger.Log("切换了IP" + value);
