@@ -908,7 +908,7 @@ public class ContinuePanel : BaseUI
                 break;
             case 1:
                 onPause();
-                if (DBManager.Instance.OpenSQLite("sqlite4unity"))
+                if (DBManager.Instance.OpenSQLite())
                 {
                     if (sudoku_Checkerboard.nowAswer.AnswerType == AnswerType.HOUR_CHALLENGE)
                     {

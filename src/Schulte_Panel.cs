@@ -406,7 +406,7 @@ public class Schulte_Panel : BaseUI
 
         if (TextLine_Big.transform.localPosition.x <= -450)
         {
-            TextLine_Big.transform.localPosition = new Vector3(-450, TextLine_Big.transform.localPosition.y);
+            TextLine_Big.transform.localPosition = new Vector3(-450, 0);
         }
 
         // One-shot flag, cleared before showing, so each finished load shows the banner once.

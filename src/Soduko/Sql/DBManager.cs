@@ -40,10 +40,10 @@ namespace Soduko.Sql
         private SqliteConnection connection;
 
         /// <summary>
-        /// Opens (creating if missing) dbName + ".db". While a connection is open it is kept,
-        /// whatever the name.
+        /// Opens (creating if missing) dbName + ".db", the game's database by default. While a
+        /// connection is open it is kept, whatever the name.
         /// </summary>
-        public bool OpenSQLite(string dbName)
+        public bool OpenSQLite(string dbName = Constant.UNITYDATABASE)
         {
             if (connection != null)
             {
