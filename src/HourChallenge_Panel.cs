@@ -606,7 +606,7 @@ public class HourChallenge_Panel : BaseUI
         EventCenter.AddListener<string, string>(eEventType.ON_UPDATE, OnUpdate);
 
         EventCenter.AddListener<HourAnswer>(eEventType.HOURANSWER_DO_OLD, onHourAnswerOldBtn);
-
+        UpdateMyBar();
     }
     void OnDisable()
     {

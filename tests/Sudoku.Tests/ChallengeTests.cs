@@ -133,6 +133,7 @@ namespace Sudoku.Tests
                 Assert.Contains(Rows + "1/zan/zan_0 Text \"3\"", back);
                 Assert.Contains(Ranking + "kuang/title/haveNum Text \"剩余次数:2\"", back);
                 game.Run("click " + Ranking + "ReplayBG");
+                Assert.Contains(Hour + "Bar/Bar/My/Num Text \"10\"", game.Run("show"));
                 game.Run("click " + Hour + "Titel/Bang");
                 Assert.Contains("Normal/HourChallengeList_Panel(Clone)/Myjifen/Title/Title_2 Text \"10\"", game.Run("show"));
             }
