@@ -952,9 +952,7 @@ public partial class Global_Data
     /// <summary>
     /// 保存网络图片: the cache copy of a downloaded picture at path (a banner's is
     /// persistentDataPath/&lt;md5(url)&gt;.png), which the caller loads instead of the address
-    /// next time. In Unity the file is the texture's PNG encoding (EncodeToPNG); the engine
-    /// stand-in's Texture2D has no encoder and the caller hands over no bytes, so nothing is
-    /// written: the caller finds no file and downloads again.
+    /// next time: the texture's PNG encoding.
     /// </summary>
     public void SaveNetImage(Texture2D texture, string path)
     {
@@ -962,7 +960,7 @@ public partial class Global_Data
         {
             return;
         }
-        Debuger.Log("SaveNetImage: no PNG encoding of the texture, not cached: " + path);
+        System.IO.File.WriteAllBytes(path, texture.EncodeToPNG());
     }
 
     #endregion

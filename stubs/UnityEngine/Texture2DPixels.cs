@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: the pixels of a Texture2D, the screen read into one and its JPEG
-// encoding, and the wrap mode and formats of textures. Nothing is drawn here, so the screen reads
-// as opaque black.
+// and PNG encodings, and the wrap mode and formats of textures. Nothing is drawn here, so the
+// screen reads as opaque black.
 using System;
 
 namespace UnityEngine
@@ -59,5 +59,7 @@ namespace UnityEngine
         public byte[] EncodeToJPG() { return EncodeToJPG(75); }
 
         public byte[] EncodeToJPG(int quality) { return JpegEncoder.Encode(Pixels, width, height, quality); }
+
+        public byte[] EncodeToPNG() { return PngEncoder.Encode(Pixels, width, height); }
     }
 }

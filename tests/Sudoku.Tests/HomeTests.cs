@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -31,14 +32,16 @@ namespace Sudoku.Tests
             }
         }
 
-        /// <summary>A first start logs in as a guest by itself and opens the home screen; each of its
-        /// five tabs is reached from the bar.</summary>
+        /// <summary>A first start logs in as a guest by itself and opens the home screen, whose
+        /// banners are kept as pictures in the data folder; each of its five tabs is reached from
+        /// the bar.</summary>
         [Fact]
         public void HomeTabsOpenFromTheBar()
         {
             using (Game game = new Game())
             {
                 Assert.Contains(Bar + "Play_Btn Toggle on", game.Run("show"));
+                Assert.NotEmpty(Directory.GetFiles(game.DataDir, "*.png"));
                 string[] tabs = { "Course_Btn", "Tool_Btn", "Goals_Btn", "My_Btn" };
                 string[] names = { "课程", "工具", "目标", "我的" };
                 for (int i = 0; i < tabs.Length; i++)
