@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using LitJson;
 using Xunit;
 
 namespace Sudoku.Tests
@@ -213,9 +215,9 @@ namespace Sudoku.Tests
             }
         }
 
-        /// <summary>A newer version on the server brings up the update dialog, whose update button
-        /// opens the server's download page; once the server requires it, the dialog can't be put
-        /// off. The server choice the debug overlay stored at the first start doesn't take the
+        /// <summary>The newer version of the server's data brings up the update dialog, whose update
+        /// button opens the server's download page; once the server requires it, the dialog can't
+        /// be put off. The server choice the debug overlay stored at the first start doesn't take the
         /// restart away from the server stand-in.</summary>
         [Fact]
         public void TheUpdateDialogShowsWhenTheServerHasANewerVersion()
@@ -223,15 +225,15 @@ namespace Sudoku.Tests
             const string Dialog = "MustUpdate/WriteBG/";
             string url = Game.NoServer();
             string dir = Game.NewDir();
+            JsonData offer = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "gamedata", "version.json")));
             using (GameServer.Server server = Game.StartServer(url))
             {
-                server.PublishVersion("1.4.0", "1.0.0", "新版本");
                 using (Game game = new Game(url, dir))
                 {
                     List<string> shown = game.Run("show");
-                    Assert.Contains(Dialog + "Title/Text Text \"1.4.0\"", shown);
+                    Assert.Contains(Dialog + "Title/Text Text \"" + offer["latest"] + "\"", shown);
                     Assert.Contains(Dialog + "AB/No Button", shown);
-                    Assert.Contains(game.Run("click " + Dialog + "AB/Exit"), l => l == "log: OpenURL " + url + "/download/sudoku-1.4.0");
+                    Assert.Contains(game.Run("click " + Dialog + "AB/Exit"), l => l == "log: OpenURL " + url + offer["url"]);
                     game.Run("click " + Dialog + "AB/No");
                     Assert.DoesNotContain(game.Run("show"), l => l.StartsWith(Dialog));
                     game.Run("quit");
