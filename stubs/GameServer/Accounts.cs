@@ -72,7 +72,7 @@ namespace GameServer
 
         /// <summary>"auth:phone" (register, bind) or "reset:phone" (password reset) → the code last sent.</summary>
         readonly Dictionary<string, VerifyCode> codes = new Dictionary<string, VerifyCode>();
-        readonly Random codeRandom = new Random(2024);
+        readonly Random codeRandom = new Random();
 
         void RegisterAccountRoutes()
         {
