@@ -185,9 +185,6 @@ namespace GameServer
 
         // ---- for the other parts of the stand-in ----
 
-        /// <summary>The account's diamonds.</summary>
-        public int GetDiamonds(Account a) { return HomeStateOf(a).Diamonds; }
-
         /// <summary>Adds (or, negative, takes) diamonds; false, changing nothing, when too few.</summary>
         public bool AddDiamonds(Account a, int amount)
         {

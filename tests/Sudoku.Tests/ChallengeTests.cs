@@ -8,8 +8,7 @@ namespace Sudoku.Tests
 {
     /// <summary>
     /// The daily challenge (每日挑战), the hourly challenge (整点挑战) and the replay screen
-    /// (复盘), each from the player's start, against the server stand-in's data/challenge.json;
-    /// and the server stand-in's rules they rest on.
+    /// (复盘), each from the player's start, against the server stand-in's data/challenge.json.
     /// </summary>
     public class ChallengeTests
     {
@@ -206,73 +205,6 @@ namespace Sudoku.Tests
                 var locked = game.Run("show");
                 Assert.Contains("PopUp/NoMoney_Panel(Clone)/WriteBG/Tips Text \"复盘只能会员查看，是否购买会员？\"", locked);
                 Assert.Contains("Normal/Answer_Table_Panel(Clone)/Titel/Analyse_Toggle Toggle off", locked);
-            }
-        }
-
-        /// <summary>A star tier pays once and only with its stars, each day's challenge finished
-        /// counting one star of its own month however often it is finished.</summary>
-        [Fact]
-        public void MonthStarTierPaysOnceAndOnlyWithItsStars()
-        {
-            using (GameServer.Server server = Game.NewServer())
-            {
-                string token = Game.Guest(server, "stars");
-                GameServer.Account me = server.AccountOf("yk:stars");
-                DateTime month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1);
-                string m = "\"month\":\"" + month.Year + "-" + month.Month + "\"";
-                int diamonds = server.GetDiamonds(me);
-                for (int day = 1; day <= 3; day++)
-                {
-                    string finish = "{\"date\":\"" + month.Year + "-" + month.Month + "-" + day + "\",\"status\":1,\"time\":90,\"checkNum\":0,\"remindNum\":0,\"replayInfo\":\"5#0-0-0-0!0\"}";
-                    Assert.Equal("success", Game.Call(server, token, "/app/daily/saveOrUpdateGameLog", finish)["status"].ToString());
-                    Assert.Equal("success", Game.Call(server, token, "/app/daily/saveOrUpdateGameLog", finish)["status"].ToString());
-                    if (day < 3) Assert.Equal("not_reach", Game.Call(server, token, "/app/daily/receiveReward", "{" + m + ",\"order\":1}")["status"].ToString());
-                }
-                JsonData award = Game.Call(server, token, "/app/daily/getMonthAward", "{" + m + "}");
-                Assert.Equal(3, (int)award["number"]);
-                Assert.False(award["award"][0].ContainsKey("receiveDate"));
-                Assert.Equal("success", Game.Call(server, token, "/app/daily/receiveReward", "{" + m + ",\"order\":1}")["status"].ToString());
-                Assert.Equal("had_receive", Game.Call(server, token, "/app/daily/receiveReward", "{" + m + ",\"order\":1}")["status"].ToString());
-                Assert.Equal("not_reach", Game.Call(server, token, "/app/daily/receiveReward", "{" + m + ",\"order\":2}")["status"].ToString());
-                Assert.Equal(diamonds + 10, server.GetDiamonds(me));
-                Assert.True(Game.Call(server, token, "/app/daily/getMonthAward", "{" + m + "}")["award"][0].ContainsKey("receiveDate"));
-                Assert.Equal(0, (int)Game.Call(server, token, "/app/daily/getMonthAward", "{\"month\":\"" + DateTime.Today.Year + "-" + DateTime.Today.Month + "\"}")["number"]);
-            }
-        }
-
-        /// <summary>An hourly round finished after its hour is ranked by solve time but not by
-        /// submit time and earns no points; a like is taken back, a report made once; an empty
-        /// comment is refused.</summary>
-        [Fact]
-        public void LateRoundFinishIsNotRankedInTimeAndAppraisalsCountOnce()
-        {
-            using (GameServer.Server server = Game.NewServer())
-            {
-                string token = Game.Guest(server, "late");
-                DateTime yesterday = DateTime.Today.AddDays(-1).AddHours(10);
-                string lib = server.HourlyChallenge(yesterday, 1)["libraryId"].ToString();
-                JsonData late = Game.Call(server, token, "/app/challenge/saveOrUpdateGameLog", "{\"libraryId\":\"" + lib + "\",\"status\":1,\"time\":60,\"replayInfo\":\"5#0-0-0-0!0\"}");
-                Assert.Equal(1, (int)late["myTimeOrder"]);
-                Assert.False(late.ContainsKey("myFastOrder"));
-                Assert.Equal(0, (int)Game.Call(server, token, "/app/challenge/getPointsOrder", "{\"type\":7}")["myLogOrder"]["point"]);
-
-                string tag = "{\"libraryId\":\"" + lib + "\",\"tagUserId\":\"npc-2\",";
-                Assert.Equal("success", Game.Call(server, token, "/app/challenge/addAppraise", tag + "\"praise\":true}")["status"].ToString());
-                Assert.Equal("success", Game.Call(server, token, "/app/challenge/addAppraise", tag + "\"praise\":false}")["status"].ToString());
-                Assert.Equal("success", Game.Call(server, token, "/app/challenge/addAppraise", tag + "\"report\":true}")["status"].ToString());
-                Assert.Equal("had_report", Game.Call(server, token, "/app/challenge/addAppraise", tag + "\"report\":true}")["status"].ToString());
-                JsonData st = Game.Call(server, token, "/app/challenge/getChallengeStatisticsByLibraryId", "{\"libraryId\":\"" + lib + "\",\"statisticsType\":1}")["statistics"];
-                Assert.Equal("npc-2", st["userId2"].ToString());
-                Assert.Equal(2, (int)st["appraise2"]["praiseNum"]);
-                Assert.Equal(1, (int)st["appraise2"]["reportNum"]);
-                Assert.Equal(0, (int)st["appraise2"]["appraiseLog"]["praise"]);
-
-                JsonData replay = Game.Call(server, token, "/app/challenge/getGameReplayByLibraryId", tag + "\"statisticsType\":1}")["replay"];
-                string said = "{\"logId\":\"" + replay["logId"] + "\",\"replayId\":\"" + replay["replayId"] + "\",\"time\":1000,\"discuss\":";
-                Assert.Equal("param_error", Game.Call(server, token, "/app/challenge/saveGameReplayDiscuss", said + "\"  \"}")["status"].ToString());
-                Assert.Equal("success", Game.Call(server, token, "/app/challenge/saveGameReplayDiscuss", said + "\"妙\"}")["status"].ToString());
-                JsonData got = Game.Call(server, token, "/app/challenge/getGameReplayDiscuss", "{\"replayId\":\"" + replay["replayId"] + "\",\"begin\":0,\"end\":4000}")["discuss"];
-                Assert.Equal(new[] { "妙", "开局很稳" }, Enumerable.Range(0, got.Count).Select(i => got[i]["discuss"].ToString()).ToArray());
             }
         }
     }

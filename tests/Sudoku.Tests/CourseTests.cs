@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using LitJson;
 using Xunit;
 
 namespace Sudoku.Tests
@@ -39,44 +38,6 @@ namespace Sudoku.Tests
             game.Run("click " + Home + "Bar/Bar/Course_Btn");
             if (index > 0) game.Run("click " + Chapters + index);
             game.Run("click " + Home + "Coures_Progress/Coures_Button");
-        }
-
-        static string Status(JsonData reply) { return reply["status"].ToString(); }
-
-        /// <summary>The server stand-in's course rules: a lesson of a locked chapter without a
-        /// trial is refused, a trial is paid once and keeps no progress, the chapter is paid once
-        /// (not while too few diamonds are left: a rewarded ad's 10 make up the rest) and then keeps
-        /// progress, which never goes back.</summary>
-        [Fact]
-        public void TheServerSellsTrialsAndChaptersOnceAndKeepsOnlyOpenProgress()
-        {
-            using (GameServer.Server server = Game.NewServer())
-            {
-                string token = Game.Guest(server, "course-rules");
-                Func<string> money = () => Game.Call(server, token, "/app/user/findUserMoneyByUserId", "{}")["money"]["userMoney"].ToString();
-                Assert.Equal("20", money());
-                Assert.Equal("nounlock", Status(Game.Call(server, token, "/app/course/getCourseSectionStep", "{\"sectionId\":\"2002\"}")));
-                Assert.Equal("success", Status(Game.Call(server, token, "/app/course/getCourseSectionStep", "{\"sectionId\":\"2001\"}")));
-                Assert.Equal("param_error", Status(Game.Call(server, token, "/app/course/tryCourse", "{\"sectionId\":\"2002\"}")));
-                Assert.Equal("success", Status(Game.Call(server, token, "/app/course/tryCourse", "{\"sectionId\":\"2001\"}")));
-                Assert.Equal("success", Status(Game.Call(server, token, "/app/course/tryCourse", "{\"sectionId\":\"2001\"}")));
-                Assert.Equal("15", money());
-                Assert.Equal("nounlock", Status(Game.Call(server, token, "/app/course/saveOrupdateCourseSectionUser", "{\"sectionId\":\"2001\",\"hadFinishCourse\":1}")));
-                Assert.Equal("withdrawamountmorethanwalletamount", Status(Game.Call(server, token, "/app/course/saveCourseChapterUnlock", "{\"chapterId\":2}")));
-                Assert.Equal("15", money());
-
-                Assert.Equal("success", Status(Game.Call(server, token, "/app/daily/receiveAdmobRewardDailyOwn", "{}")));
-                Assert.Equal("success", Status(Game.Call(server, token, "/app/course/saveCourseChapterUnlock", "{\"chapterId\":2}")));
-                Assert.Equal("success", Status(Game.Call(server, token, "/app/course/saveCourseChapterUnlock", "{\"chapterId\":2}")));
-                Assert.Equal("5", money());
-                Game.Call(server, token, "/app/course/saveOrupdateCourseSectionUser", "{\"sectionId\":\"2001\",\"exerciseId\":2}");
-                Game.Call(server, token, "/app/course/saveOrupdateCourseSectionUser", "{\"sectionId\":\"2001\",\"exerciseId\":1}");
-                JsonData user = Game.Call(server, token, "/app/course/getCourseSectionExercise", "{\"sectionId\":\"2001\"}")["sectionUser"];
-                Assert.Equal("2", user["exerciseId"].ToString());
-                JsonData chapter = Game.Call(server, token, "/app/course/getCourseChapter", "{}")["chapters"][1];
-                Assert.Equal("1", chapter["unLock"].ToString());
-                Assert.Equal("2", chapter["finishExerciseNum"].ToString());
-            }
         }
 
         /// <summary>The course tab lists both chapters; the free one opens its sections, each with

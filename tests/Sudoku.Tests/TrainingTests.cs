@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using LitJson;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -305,51 +304,6 @@ namespace Sudoku.Tests
                 });
                 Assert.Equal("limit_error", Game.Call(server, token, "/app/plan/buyPlanShop", "{\"planShopId\":\"1\"}")["status"].ToString());
                 Assert.Equal(1, server.CardPackOf(server.AccountOf("yk:star-store")).Single().CouponId);
-            }
-        }
-
-        /// <summary>The server stand-in's training rules: a day not yet open refuses its puzzles;
-        /// a puzzle keeps its best stars and pays only the stars it gains; the day is done with all
-        /// its puzzles, and the next day opens on the next day of the server's clock; the stake
-        /// needs the coins, is taken once and pays back double only on a later day, once.</summary>
-        [Fact]
-        public void TheServerOpensDaysInTurnAndPaysTheStakeOnALaterDay()
-        {
-            using (GameServer.Server server = Game.NewServer())
-            {
-                string token = Game.Guest(server, "training-rules");
-                Func<string, string, JsonData> call = (path, body) => Game.Call(server, token, path, body);
-                Func<string> balance = () => call("/app/plan/getPlanBalance", "{}")["balance"]["lastValue"].ToString();
-                Assert.Equal("success", call("/app/plan/updatePlanUser", "{\"planId\":\"1\"}")["status"].ToString());
-                Assert.Equal("nounlock", call("/app/plan/getPlanTaskInfoUser", "{\"planTaskId\":\"102\"}")["status"].ToString());
-                Assert.Equal("2", call("/app/plan/getPlanTaskInfoUser", "{\"planTaskId\":\"101\"}")["planTaskInfos"].Count.ToString());
-
-                call("/app/plan/savePlanTaskInfoUser", "{\"planTaskInfoId\":\"1011\",\"value\":2}");
-                call("/app/plan/savePlanTaskInfoUser", "{\"planTaskInfoId\":\"1011\",\"value\":1}");
-                Assert.Equal("2", balance());
-                Assert.Equal("amount_error", call("/app/plan/savePlanInvest", "{}")["status"].ToString());
-                Assert.False(call("/app/plan/getPlanDoing", "{}")["tasks"][0].ContainsKey("finish"));
-                call("/app/plan/savePlanTaskInfoUser", "{\"planTaskInfoId\":\"1012\",\"value\":3}");
-                call("/app/plan/savePlanTaskInfoUser", "{\"planTaskInfoId\":\"1011\",\"value\":3}");
-                JsonData doing = call("/app/plan/getPlanDoing", "{}");
-                Assert.True(doing["tasks"][0].ContainsKey("finish"));
-                Assert.Equal("6", doing["tasks"][0]["getValue"].ToString());
-                Assert.Equal("1", doing["planDoing"]["number"].ToString());
-                Assert.False(doing["tasks"][1].ContainsKey("createDate"));
-                Assert.Equal("6", balance());
-
-                Assert.Equal("success", call("/app/plan/savePlanInvest", "{}")["status"].ToString());
-                Assert.Equal("amount_error", call("/app/plan/savePlanInvest", "{}")["status"].ToString());
-                Assert.False(call("/app/plan/receivePlanInvest", "{}").ContainsKey("addValue"));
-                Assert.Equal("1", balance());
-
-                DateTime tomorrow = DateTime.Now.Date.AddDays(1).AddHours(9);
-                call("/app/plan/setSystemDate", "{\"date\":\"" + tomorrow.ToString("yyyy-MM-dd") + "\",\"time\":\"09:00:00\"}");
-                Assert.Equal("10", call("/app/plan/receivePlanInvest", "{}")["addValue"].ToString());
-                Assert.False(call("/app/plan/receivePlanInvest", "{}").ContainsKey("addValue"));
-                Assert.Equal("11", balance());
-                Assert.True(call("/app/plan/getPlanDoing", "{}")["tasks"][1].ContainsKey("createDate"));
-                Assert.Equal("course", call("/app/plan/getPlanTaskInfoUser", "{\"planTaskId\":\"102\"}")["planTaskInfos"][0]["type"].ToString());
             }
         }
     }

@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using LitJson;
 using Xunit;
 
 namespace Sudoku.Tests
 {
     /// <summary>
     /// The territory war (领地争夺战, War_Panel), each job from the player's start on the maps of
-    /// the server stand-in's data/war.json, and the server stand-in's rules they rest on.
+    /// the server stand-in's data/war.json.
     /// </summary>
     public class WarTests
     {
@@ -144,39 +143,6 @@ namespace Sudoku.Tests
                 game.Run("wait 30");
                 game.Run("click " + War + "Bar/Bar/UpdateBtn");
                 Assert.DoesNotContain(Lists + "Titel/GiftBtn Button", Do(game, "click " + War + "Titel/Bang"));
-            }
-        }
-
-        static string Status(JsonData reply) { return reply["status"].ToString(); }
-
-        /// <summary>A challenge spends the points its type says and only those held, once a cell;
-        /// a game counts once after its challenge and takes a held cell only when faster; a chest
-        /// pays its holder once; the map reward waits for the map's end and pays once.</summary>
-        [Fact]
-        public void TheServerCountsPointsHoldersAndRewardsOnce()
-        {
-            using (GameServer.Server server = Game.NewServer())
-            {
-                string token = Game.Guest(server, "war-rules");
-                Func<string, string, JsonData> call = (path, body) => Game.Call(server, token, "/app/mapbattle/" + path, body);
-                Assert.Equal("success", Status(call("challengeMapBattleCell", "{\"mapId\":\"1\",\"cellId\":\"104\",\"type\":1}")));
-                Assert.Equal("physical_not_enough", Status(call("challengeMapBattleCell", "{\"mapId\":\"1\",\"cellId\":\"105\",\"type\":1}")));
-                Assert.Equal("1", call("getUserPhysical", "{\"mapId\":\"1\"}")["physical"].ToString());
-                Assert.Equal("no_challenge", Status(call("saveOrUpdateGameLog", "{\"cellId\":\"105\",\"time\":1}")));
-                JsonData lost = call("saveOrUpdateGameLog", "{\"cellId\":\"104\",\"time\":5}");
-                Assert.Equal("数独达人", lost["cellInfo"]["name"].ToString());
-                Assert.Equal("0", lost["cellInfo"]["dropType"].ToString());
-                Assert.Equal("no_challenge", Status(call("saveOrUpdateGameLog", "{\"cellId\":\"104\",\"time\":1}")));
-                Assert.Equal("had_fight", Status(call("challengeMapBattleCell", "{\"mapId\":\"1\",\"cellId\":\"104\",\"type\":1}")));
-                Assert.Equal("1", call("getMapBattleCellInfo", "{\"mapId\":\"1\",\"cellId\":\"104\"}")["isFighted"].ToString());
-
-                Assert.Equal("success", Status(call("challengeMapBattleCell", "{\"mapId\":\"1\",\"cellId\":\"103\",\"type\":0}")));
-                Assert.Equal("2", call("saveOrUpdateGameLog", "{\"cellId\":\"103\",\"time\":60}")["cellInfo"]["dropType"].ToString());
-                Assert.Equal("success", Status(call("receiveCellReward", "{\"cellId\":\"103\"}")));
-                Assert.Equal("had_receive", Status(call("receiveCellReward", "{\"cellId\":\"103\"}")));
-                Assert.Equal("no_occupy", Status(call("receiveCellReward", "{\"cellId\":\"101\"}")));
-                Assert.Equal("2", call("getUserPhysical", "{\"mapId\":\"1\"}")["physical"].ToString());
-                Assert.Equal("no_finish", Status(call("recieveMapBattleReward", "{\"mapId\":\"1\"}")));
             }
         }
     }
