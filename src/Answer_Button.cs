@@ -261,8 +261,8 @@ public class Answer_Button : MonoBehaviour
             Global_Data.Instance.record_Answer[(int)answerType].buttonIndex = Num.text;
 
             // This type-to-panel chain is repeated in the cache and server paths. A new type must
-            // be added to all three. Unlike the other two, this chain has no branch for values
-            // 30–36. An unmatched type opens no panel, but GAME_INFO is still broadcast.
+            // be added to all three. An unmatched type opens no panel, but GAME_INFO is still
+            // broadcast.
             if (answerType == AnswerType.NORMAL_LEVEL || answerType == AnswerType.BlUESKY_NINE || answerType == AnswerType.PIG_LITTLECARD || answerType == AnswerType.PIG_EXERCISES)
             {
                 UIManager.instance.ShowUI("Answer_Panel");
@@ -346,6 +346,10 @@ public class Answer_Button : MonoBehaviour
             else if (answerType == AnswerType.SPECIAL_CONTINUE_NINE)
             {
                 UIManager.instance.ShowUI("ContinuePanel");
+            }
+            else if ((int)answerType >= 30 && (int)answerType <= 36)
+            {
+                UIManager.instance.ShowUI("SilkRoadAnswerPanel");
             }
             // The third argument is true only when resuming from the cache, and false here and in
             // the server path.
