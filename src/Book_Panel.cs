@@ -598,7 +598,7 @@ public class Book_Panel : BaseUI
                         Sprite webSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
                         // Adding to the cache lets later entries with the same URL reuse this
                         // sprite without loading the file again.
-                        Global_Data.Instance.BookPhotoList.Add(fileName, webSprite);
+                        Global_Data.Instance.BookPhotoList[fileName] = webSprite;
                         BB.MyPhoto = webSprite;
                         yield return new WaitForSeconds(0.01f);
                     }
@@ -619,7 +619,7 @@ public class Book_Panel : BaseUI
                         Texture2D texture = DownloadHandlerTexture.GetContent(www);
                         yield return new WaitForSeconds(0.01f);
                         Sprite webSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-                        Global_Data.Instance.BookPhotoList.Add(fileName, webSprite);
+                        Global_Data.Instance.BookPhotoList[fileName] = webSprite;
                         BB.MyPhoto = webSprite;
                         yield return new WaitForSeconds(0.01f);
                         // The disk write comes after MyPhoto is set, so the picture can show
