@@ -243,7 +243,7 @@ public class ContinuePanel : BaseUI
                 Dictionary<string, object> param = new Dictionary<string, object>();
                 param.Add("libraryId", sudoku_Checkerboard.nowAswer.libraryId);
                 param.Add("checkNum", Global_Data.Instance.errorIndex);
-                param.Add("remindNum", tipsIndex);
+                param.Add("remindNum", Global_Data.Instance.tipsIndex);
                 param.Add("time", (int)Global_Data.Instance.GameTimeIndex);
                 param.Add("replayInfo", sudoku_Checkerboard.nowAswer.data);
 
@@ -505,7 +505,7 @@ public class ContinuePanel : BaseUI
                 Dictionary<string, object> param = new Dictionary<string, object>();
                 param.Add("libraryId", sudoku_Checkerboard.nowAswer.libraryId);
                 param.Add("checkNum", Global_Data.Instance.errorIndex);
-                param.Add("remindNum", tipsIndex);
+                param.Add("remindNum", Global_Data.Instance.tipsIndex);
                 param.Add("time", (int)Global_Data.Instance.GameTimeIndex);
                 param.Add("replayInfo", sudoku_Checkerboard.nowAswer.data);
 
