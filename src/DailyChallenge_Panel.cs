@@ -571,6 +571,7 @@ public class DailyChallenge_Panel : BaseUI
     public void OnDestroy()
     {
         EventCenter.RemoveListener<DateDayButton>(eEventType.UPDATE_DAILYPLAYBTN, onDateDayButton);
+        EventCenter.RemoveListener<string, string>(eEventType.ON_UPDATE, OnUpdate);
     }
 
     /// <summary>
