@@ -78,7 +78,7 @@ public class DailyGameResults_Panel : BaseUI {
                             // Writes straight to the static SelectDayBtn, so it must point at the
                             // played day's cell when this reply arrives. ShowLeftDayList resets it
                             // to null.
-                            GenerateCalendar.SelectDayBtn.transform.Find("Text").gameObject.SetActive(false); //设置文本
+                            GenerateCalendar.SelectDayBtn.transform.Find("DayText").gameObject.SetActive(false); //设置文本
                             GenerateCalendar.SelectDayBtn.transform.Find("FinishImg").gameObject.SetActive(true); //设置完成页面
                         });
                     }
