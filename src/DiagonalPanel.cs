@@ -491,7 +491,7 @@ public class DiagonalPanel : BaseUI
                 data.Add("libraryId", sudoku_Checkerboard.nowAswer.libraryId);
                 // checkNum is the number of errors made in this game.
                 data.Add("checkNum", Global_Data.Instance.errorIndex);
-                data.Add("remindNum", tipsIndex);
+                data.Add("remindNum", Global_Data.Instance.tipsIndex);
                 data.Add("time", (int)Global_Data.Instance.GameTimeIndex);
                 data.Add("replayInfo", sudoku_Checkerboard.nowAswer.data);
                 // Only an hour challenge sends status 1 and returns to its own panel.
