@@ -194,7 +194,7 @@ public class FourPanel : BaseUI
                 Dictionary<string, object> par = new Dictionary<string, object>();
                 par.Add("libraryId", sudoku_Checkerboard_Four.nowAswer.libraryId);
                 par.Add("checkNum", Global_Data.Instance.errorIndex);
-                par.Add("remindNum", tipsIndex);
+                par.Add("remindNum", Global_Data.Instance.tipsIndex);
                 par.Add("time", (int)Global_Data.Instance.GameTimeIndex);
                 par.Add("replayInfo", sudoku_Checkerboard_Four.nowAswer.data);
                 if (sudoku_Checkerboard_Four.nowAswer.AnswerType == AnswerType.HOUR_CHALLENGE)
@@ -1763,7 +1763,7 @@ public class FourPanel : BaseUI
                 Dictionary<string, object> par = new Dictionary<string, object>();
                 par.Add("libraryId", sudoku_Checkerboard_Four.nowAswer.libraryId);
                 par.Add("checkNum", Global_Data.Instance.errorIndex);
-                par.Add("remindNum", tipsIndex);
+                par.Add("remindNum", Global_Data.Instance.tipsIndex);
                 par.Add("time", (int)Global_Data.Instance.GameTimeIndex);
                 par.Add("replayInfo", sudoku_Checkerboard_Four.nowAswer.data);
                 if (sudoku_Checkerboard_Four.nowAswer.AnswerType == AnswerType.HOUR_CHALLENGE)
