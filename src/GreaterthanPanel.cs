@@ -473,7 +473,7 @@ public class GreaterthanPanel : BaseUI
                             {
                                 { "libraryId", sudoku_Checkerboard.nowAswer.libraryId },//题库ID
                                 { "checkNum", Global_Data.Instance.errorIndex },//错误次数
-                                { "remindNum", tipsIndex },//使用提示次数
+                                { "remindNum", Global_Data.Instance.tipsIndex },//使用提示次数
                                 { "time", (int)Global_Data.Instance.GameTimeIndex },//消耗时间
                                 { "replayInfo", sudoku_Checkerboard.nowAswer.data }//复盘数据
                             };
