@@ -302,9 +302,10 @@ public class HourChallengeList_Panel : UIFrameWork.BaseUI
             dic.Add("type", 7);
         }
 
-        // Rows are written into the tab selected when the response arrives (NowTableBar), not the
-        // one given by type.
+        // Rows are written into the tab selected when the response arrives (NowTableBar); a
+        // response for a tab that is no longer selected is ignored.
         Soduko.Service.AnswerService.getPointsOrder(this, dic, obj => {
+            if (type != NowTableBar) return;
             if ("success" == Soduko.Tool.CommonUtil.getStatus(obj))
             {
                 LitJson.JsonData jsonData = (LitJson.JsonData)obj;
