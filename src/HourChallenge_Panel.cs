@@ -330,22 +330,25 @@ public class HourChallenge_Panel : BaseUI
 
         // NowAnswerBar is set only once a toggle has been switched on. Clearing its rows and
         // dayIndex makes the next open start from today.
-        foreach (var i in NowAnswerBar.HourAnswer_List)
+        if (NowAnswerBar != null)
         {
-            if (i.DayLine!=null)
+            foreach (var i in NowAnswerBar.HourAnswer_List)
             {
+                if (i.DayLine!=null)
+                {
 
 
-            Destroy(i.DayLine.gameObject);
+                Destroy(i.DayLine.gameObject);
+                }
+
+                Destroy(i.gameObject);
             }
 
-            Destroy(i.gameObject);
+
+            NowAnswerBar.HourAnswer_List.Clear();
+
+            NowAnswerBar.dayIndex = 1;
         }
-
-
-        NowAnswerBar.HourAnswer_List.Clear();
-
-        NowAnswerBar.dayIndex = 1;
 
 
 
