@@ -404,7 +404,7 @@ public class KillerPanel : BaseUI {
                 Dictionary<string, object> parametsDic = new Dictionary<string, object>();
                 parametsDic.Add("libraryId", sudoku_Checkerboard.nowAswer.libraryId);    //记录这个题目ID
                 parametsDic.Add("checkNum", Global_Data.Instance.errorIndex);    //记录错误格子个数
-                parametsDic.Add("remindNum", tipsIndex);//记录提示个数
+                parametsDic.Add("remindNum", Global_Data.Instance.tipsIndex);//记录提示个数
                 parametsDic.Add("time", (int)Global_Data.Instance.GameTimeIndex);    //记录游戏用时
                 parametsDic.Add("replayInfo", sudoku_Checkerboard.nowAswer.data);//复盘的游戏数据
                 // Hour challenges add status 1 and return to HourChallenge_Panel. Other modes
