@@ -157,11 +157,11 @@ public class LoadingUI : BaseUI
         else
         {
             //资源加载完成
-            if(curProgressValue/100f < uwr.downloadProgress)
+            if(LoadError || curProgressValue/100f < uwr.downloadProgress)
             {
                 // The bar rises 200 points per second, so a full run takes at least 0.5 s. It only
-                // rises while it is behind the music request, so at 40% downloaded it stops near
-                // 40.
+                // rises while it is behind the music request or once that request has failed, so
+                // at 40% downloaded it stops near 40.
                 curProgressValue += 200f*Time.deltaTime;
             }
             if(curProgressValue>=100)
