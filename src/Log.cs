@@ -441,7 +441,7 @@ class Log : MonoBehaviour
         logs.RemoveRange(0, amountToRemove);
 
         LogView.content.sizeDelta -= new Vector2(0, (20 + logs_Text[0].preferredHeight));
-        Destroy(logs_Text[0]);
+        Destroy(logs_Text[0].gameObject);
         logs_Text.RemoveRange(0, amountToRemove);
 
     }
