@@ -31,7 +31,7 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IEventSystemHandler, I
     float x = this.rect.content.rect.width - this.GetComponent<RectTransform>().rect.width;
     float num = this.GetComponent<RectTransform>().rect.width;
     for (int index = 0; index < ((Component) this.rect.content).transform.childCount; ++index)
-      this.posList.Add(num * index / x);
+      this.posList.Add(x != 0.0f ? num * index / x : 0.0f);
     this.curIndex = 0;
     this.toggleArray.Clear();
     for (int index = 0; index < ((Component) this.toggleGroup).transform.childCount; ++index)
