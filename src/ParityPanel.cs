@@ -442,7 +442,7 @@ public class ParityPanel : BaseUI
                 // checkNum and remindNum go out with the win so the result reflects the errors and
                 // hints used.
                 dictionary3.Add("checkNum", Global_Data.Instance.errorIndex);
-                dictionary3.Add("remindNum", tipsIndex);
+                dictionary3.Add("remindNum", Global_Data.Instance.tipsIndex);
                 dictionary3.Add("time", (int)Global_Data.Instance.GameTimeIndex);
                 dictionary3.Add("replayInfo", sudoku_Checkerboard.nowAswer.data);
                 if (sudoku_Checkerboard.nowAswer.AnswerType == AnswerType.HOUR_CHALLENGE)
