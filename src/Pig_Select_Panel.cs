@@ -292,6 +292,11 @@ public class Pig_Select_Panel : BaseUI
 
         AnswerService.getSudokuLibraryUserInfo(this, data, delegate (object obj)
         {
+            // A reply for a tab that is no longer selected is ignored, so that tab is fetched again.
+            if (index != NowIndex)
+            {
+                return;
+            }
             if ("success".Equals(CommonUtil.getStatus(obj)))
             {
                 if (index == 0)
