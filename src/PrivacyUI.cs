@@ -69,6 +69,10 @@ public class PrivacyUI : BaseUI
             ani.Kill(false);
         }
         loading.gameObject.SetActive(false);
+        if (what >= 0 && what <= 4)
+        {
+            CloseWebView();
+        }
         if (what == 0)
         {
             loading.gameObject.SetActive(true);
@@ -78,8 +82,7 @@ public class PrivacyUI : BaseUI
             ani = loading.DOFillAmount(0.9f, 5f).SetEase(Ease.Linear);
             TitleName.text = "隐私政策";
             ToggleView.gameObject.SetActive(false);
-            // Each call adds a new UniWebView component, and webView keeps only the most recent
-            // one.
+            // Each call adds a new UniWebView component; the one shown before was closed above.
             webView = UnityHelper.Find(this.transform, "webview").gameObject.AddComponent<UniWebView>();
             webView.ReferenceRectTransform = UnityHelper.Find(this.transform, "webview").GetComponent<RectTransform>();
             webView.Load("https://www.studio.example/static/pc/privacy.html");
@@ -139,6 +142,7 @@ public class PrivacyUI : BaseUI
     /// </summary>
     private void PagePrivacy(string bugPath)
     {
+        CloseWebView();
         loading.gameObject.SetActive(true);
         loading.fillAmount = 0;
         ani = loading.DOFillAmount(0.9f, 5f).SetEase(Ease.Linear);
@@ -158,6 +162,16 @@ public class PrivacyUI : BaseUI
     {
         Debuger.Log("网页加载成功");
         loading.gameObject.SetActive(false);
+    }
+    private void CloseWebView()
+    {
+        if (webView != null)
+        {
+            webView.Stop();
+            webView.OnPageFinished -= OnPageFinished;
+            Destroy(webView);
+            webView = null;
+        }
     }
     private void Click()
     {
