@@ -402,6 +402,8 @@ public class QR_CodeUI : BaseUI
                                     else
                                     {
                                         UIManager.instance.ShowTips("领取失败", 0);
+                                        decoding = false;
+                                        httpLogic = false;
                                     }
                                 });
                             }
@@ -439,6 +441,7 @@ public class QR_CodeUI : BaseUI
                     {
                         // No '?' in the link, so httpLogic is released for the next result.
                         httpLogic = false;
+                        decoding = false;
                     }
                 }
                 else
@@ -519,6 +522,7 @@ public class QR_CodeUI : BaseUI
                                 {
                                     // Any other "key" value is shown as it is.
                                     UIManager.instance.ShowTips(result["key"].ToString(), 0);
+                                    this.decoding = false;
                                 }
                             }
                             else if (CommonUtil.hasKey(result, "libraryId"))
@@ -575,6 +579,7 @@ public class QR_CodeUI : BaseUI
                             {
                                 // JSON with neither "key" nor "libraryId" is shown raw.
                                 UIManager.instance.ShowTips(result.ToJson(), 0);
+                                this.decoding = false;
                             }
                         }
                     }
