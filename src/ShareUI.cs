@@ -416,6 +416,7 @@ public class ShareUI : BaseUI
 
 
         var bytes = screenShot.EncodeToJPG();
+        Destroy(screenShot);
         // The streaming assets path is used only off mobile. On iPhone and Android the file goes
         // to persistentDataPath, the same path ShowShareSDK reads.
         string pathName = Application.streamingAssetsPath + "/ScreenShot.jpg";
