@@ -321,7 +321,7 @@ public class SilkRoadAnswerPanel : BaseUI
         }
 
         // Both flags are required so the results screen appears only after the win animation has
-        // finished. The report carries this panel's tipsIndex and the replay string in
+        // finished. The report carries the global hint count and the replay string in
         // nowAswer.data.
         if (sudoku_Checkerboard.isFullAndWin && sudoku_Checkerboard.isFullAndWinAniFinish)
         {
@@ -330,7 +330,7 @@ public class SilkRoadAnswerPanel : BaseUI
                     {
                         { "libraryId", sudoku_Checkerboard.nowAswer.libraryId},
                         { "checkNum", Global_Data.Instance.errorIndex},
-                        { "remindNum", tipsIndex },
+                        { "remindNum", Global_Data.Instance.tipsIndex },
                         { "time", (int)Global_Data.Instance.GameTimeIndex },
                         { "replayInfo", sudoku_Checkerboard.nowAswer.data }
                     };
