@@ -265,7 +265,7 @@ public class SixPanel : BaseUI
             else if (BUY_TYPE == 1)
             {
 
-                if (zuanshiIndex < Global_Data.Instance.CONSUME_TYPE_REMIND)
+                if (zuanshiIndex < Global_Data.Instance.CONSUME_ONE_KEY)
                 {
                     autoTipsLock = false;
                     if (Global_Data.Instance.isNoPay)
@@ -339,7 +339,7 @@ public class SixPanel : BaseUI
                 Dictionary<string, object> dic = new Dictionary<string, object>();
                 dic.Add("libraryId", sudoku_Checkerboard_Six.nowAswer.libraryId);
                 dic.Add("checkNum", Global_Data.Instance.errorIndex);
-                dic.Add("remindNum", tipsIndex);
+                dic.Add("remindNum", Global_Data.Instance.tipsIndex);
                 dic.Add("time", (int)Global_Data.Instance.GameTimeIndex);
                 dic.Add("replayInfo", sudoku_Checkerboard_Six.nowAswer.data);
                 if (sudoku_Checkerboard_Six.nowAswer.AnswerType == AnswerType.HOUR_CHALLENGE)
@@ -651,6 +651,7 @@ public class SixPanel : BaseUI
 
         if (Global_Data.Instance.isWarGame ||Global_Data.Instance.isWarGame_Puzzle)
         {
+            BUY_TYPE = 0;
 
             // In the Windows editor the ad is skipped and the reward is granted at once.
             if(Application.platform == RuntimePlatform.WindowsEditor)
@@ -783,6 +784,7 @@ public class SixPanel : BaseUI
         Global_Data.Instance.isWarGame = false;
         Global_Data.Instance.isWarGame_Puzzle = false;
         vip.transform.GetChild(0).GetComponent<Text>().text = "VIP";
+        All_Candidate.gameObject.SetActive(true);
         isPause = false;
         sudoku_Checkerboard_Six.Sudoku_Checkerboard_Pause.gameObject.SetActive(false);
         DateTime bannerTime;
@@ -1395,7 +1397,7 @@ public class SixPanel : BaseUI
                 Dictionary<string, object> dic = new Dictionary<string, object>();
                 dic.Add("libraryId", sudoku_Checkerboard_Six.nowAswer.libraryId);
                 dic.Add("checkNum", Global_Data.Instance.errorIndex);
-                dic.Add("remindNum", tipsIndex);
+                dic.Add("remindNum", Global_Data.Instance.tipsIndex);
                 dic.Add("time", (int)Global_Data.Instance.GameTimeIndex);
                 dic.Add("replayInfo", sudoku_Checkerboard_Six.nowAswer.data);
                 if (sudoku_Checkerboard_Six.nowAswer.AnswerType == AnswerType.HOUR_CHALLENGE)
