@@ -230,7 +230,12 @@ public class StatisticsUI : BaseUI {
 					// The divisor is parsed from the displayed finish count, so finishNum must be
 					// written first. For example, allTime 300 with 4 finishes gives 75, shown as
 					// "01:15". Anything under a second shows as "00:01".
-					scoreTime = scoreTime/int.Parse(AchieveNumText[index].text);
+					int finishNum = int.Parse(AchieveNumText[index].text);
+					if(finishNum<=0){
+						AverageScoresText[index].text = " --:--";
+						return;
+					}
+					scoreTime = scoreTime/finishNum;
 
 					if(scoreTime<=0){
 						scoreTime =1;
@@ -255,8 +260,17 @@ public class StatisticsUI : BaseUI {
 		// Every other call redraws from cached data.
 		if ((currentPage == 1 && !hasGets.Contains(curIndex))||isDrag) {
 			hasGets.Add(curIndex);
+			int level = curIndex;
 			
 			BaseController<AchieveController>.Instance.getGameLogByTypeLevel(this, curIndex, currentPage, showCount, delegate(JsonData obj) {
+				if (level != curIndex) {
+					if (currentPage == 1) {
+						hasGets.Remove(level);
+					} else {
+						dictResult["currentPage"] = currentPage - 1;
+					}
+					return;
+				}
 				isDrag = false;
 				// An empty first page shows noData and leaves no rows.
 				if (currentPage == 1){
