@@ -452,8 +452,8 @@ public partial class Sudoku_Checkerboard : MonoBehaviour
 
             //根据每个格子返回的Candidates进行提示
             var tClaimExpelInfo1 = node1.getCandidates();
-            // First turns every shown candidate of the triple cells white, then gives the three
-            // triple digits a background.
+            // First turns every shown candidate of the triple cells white, then gives the triple
+            // digits the cell shows a background.
             for (int i = 0; i < cs.Length; i++)
             {
                 int index = cs[i].Point.Where();
@@ -467,8 +467,11 @@ public partial class Sudoku_Checkerboard : MonoBehaviour
                 }
                 for (int j = 0; j < tClaimExpelInfo1.Length; j++)
                 {
-                    grid_Tips[index].Candidate_Num[tClaimExpelInfo1[j] - 1].color = Color.white;
-                    grid_Tips[index].Candidate_Num_BG[tClaimExpelInfo1[j] - 1].color = Global_Data.Instance.color_houxuianshu[4];
+                    if (grid_Button[index].CandidateShow[tClaimExpelInfo1[j] - 1])
+                    {
+                        grid_Tips[index].Candidate_Num[tClaimExpelInfo1[j] - 1].color = Color.white;
+                        grid_Tips[index].Candidate_Num_BG[tClaimExpelInfo1[j] - 1].color = Global_Data.Instance.color_houxuianshu[4];
+                    }
                 }
             }
 
