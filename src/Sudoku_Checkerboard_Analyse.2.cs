@@ -12,7 +12,7 @@ public partial class Sudoku_Checkerboard_Analyse : MonoBehaviour
 	/// </summary>
 	public void Contour(List<int> t, int LNum)
 	{
-		Color color = new Color(UnityEngine.Random.Range(0, 1), UnityEngine.Random.Range(0, 1), UnityEngine.Random.Range(0, 1), 1);
+		Color color = new Color(UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), 1);
 		for (int t1 = 0; t1 < t.Count; t1++)
 		{
 			for (int t2 = 0; t2 < t.Count; t2++)
