@@ -37,10 +37,13 @@ public class Sudoku_Checkerboard_Parity : Sudoku_Checkerboard
             {
                 Recall_Date r_date = GetOneRecallDate(errorlist[i]);
                 r_step.Recall_Date_List.Add(r_date);
-                r_step.time = (int)Global_Data.Instance.GameTimeIndex;
-                Global_Data.Instance.Recall_Date_Step.Push(r_step);
                 grid_Button[errorlist[i]].Num.text = "";
                 SudokuNowList[errorlist[i]] = 0;
+            }
+            r_step.time = (int)Global_Data.Instance.GameTimeIndex;
+            if (r_step.Recall_Date_List.Count > 0)
+            {
+                Global_Data.Instance.Recall_Date_Step.Push(r_step);
             }
             if (nowAswer != null)
             {
@@ -468,10 +471,13 @@ public class Sudoku_Checkerboard_Parity : Sudoku_Checkerboard
             AutoKeyBoard(false);
 
         }
-        // Every path that reaches here pushes the step and saves the game, including a candidate
-        // toggle.
+        // Every path that reaches here saves the game, including a candidate toggle, and pushes
+        // the step when it holds at least one snapshot.
         r_step.time = (int)Global_Data.Instance.GameTimeIndex;
-        Global_Data.Instance.Recall_Date_Step.Push(r_step);
+        if (r_step.Recall_Date_List.Count > 0)
+        {
+            Global_Data.Instance.Recall_Date_Step.Push(r_step);
+        }
 
         nowAswer.data = GetRecall_Data();
         nowAswer.final_data = GetFinal_Data();
