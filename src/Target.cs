@@ -283,6 +283,10 @@ public class Target : MonoBehaviour
                         UIManager.instance.ShowTips("获取失败", 0, 0, 0, true);
                     }
                 }
+                watchBtn.interactable = true;
+                MainAdBtn.interactable = true;
+                flag3 = false;
+                getAdmobRewardDaily();
             }
         });
     }
@@ -358,6 +362,7 @@ public class Target : MonoBehaviour
                     else
                     {
                         Debuger.Log("aaaaaaaaaaaaa");
+                        watchBtn.interactable = true;
                         loading.gameObject.SetActive(false);
 
                         MainAdBtn.interactable = true;
@@ -366,6 +371,7 @@ public class Target : MonoBehaviour
                 }else
                 {
                     Debuger.Log("bbbbbbbbb");
+                    watchBtn.interactable = true;
                     loading.gameObject.SetActive(false);
 
                     MainAdBtn.interactable = true;
