@@ -546,7 +546,6 @@ namespace UIFrameWork
 
         }
 
-        private ResourceRequest request;
         /// <summary>
         /// Passes null to callback when the asset is missing or is not a GameObject.
         /// </summary>
@@ -554,7 +553,7 @@ namespace UIFrameWork
         {
            
           
-            request = Resources.LoadAsync(UIName);
+            ResourceRequest request = Resources.LoadAsync(UIName);
 
             yield return request;
             if (callback!= null)
@@ -1234,7 +1233,7 @@ namespace UIFrameWork
             // Pop throws on an empty stack.
             BaseUI topUIForms = staUIs.Pop();
             topUIForms.ActiveFalse();
-            if (staUIs.Count >= 2)
+            if (staUIs.Count >= 1)
             {
                 BaseUI baseUI = staUIs.Peek();
                 baseUI.ReActiveTrue();
