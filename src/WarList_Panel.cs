@@ -399,6 +399,7 @@ public class WarList_Panel : BaseUI
     /// </summary>
     private void UpdateDate(int type)
     {
+        int mode = war_Type;
         if (war_Type == 0)
         {
             // Header text of the score column depends on the mode.
@@ -410,6 +411,7 @@ public class WarList_Panel : BaseUI
 
                 War_Service.getMapBattleRanking(this, parm, (obj) =>
                 {
+                    if (type != NowTableBar || mode != war_Type) return;
                     if ("success" == CommonUtil.getStatus(obj))
                     {
                         Ranking.gameObject.SetActive(true);
@@ -556,6 +558,7 @@ public class WarList_Panel : BaseUI
 
                 War_Service.getMapBattleRewardList(this, parm, (obj) =>
                 {
+                    if (type != NowTableBar || mode != war_Type) return;
                     if ("success" == CommonUtil.getStatus(obj))
                     {
                         JsonData whole = (JsonData)obj;
@@ -640,6 +643,7 @@ public class WarList_Panel : BaseUI
 
                 War_Service.puzzlecooperateGetMapBattleRanking(this, parm, (obj) =>
                 {
+                    if (type != NowTableBar || mode != war_Type) return;
                     if ("success" == CommonUtil.getStatus(obj))
                     {
                         Ranking.gameObject.SetActive(true);
@@ -771,6 +775,7 @@ public class WarList_Panel : BaseUI
 
                 War_Service.puzzlecooperateGetMapBattleRewardList(this, parm, (obj) =>
                 {
+                    if (type != NowTableBar || mode != war_Type) return;
                     if ("success" == CommonUtil.getStatus(obj))
                     {
                         JsonData whole = (JsonData)obj;
