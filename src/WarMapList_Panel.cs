@@ -259,7 +259,7 @@ public class WarMapList_Panel : BaseUI
                                 }
                                 // The marker on child 2 is shown only while the end time is still
                                 // in the future.
-                                if (tmp<(CommonUtil.convertLongDateTime(long.Parse(result["mapList"][i]["endTime"].ToString()))))
+                                if (CommonUtil.hasKey(result["mapList"][i], "endTime") && tmp<(CommonUtil.convertLongDateTime(long.Parse(result["mapList"][i]["endTime"].ToString()))))
                                 {
                                     toggle.GetChild(2).gameObject.SetActive(true);
                                 }
@@ -284,7 +284,7 @@ public class WarMapList_Panel : BaseUI
                                 {
                                     toggle.GetChild(1).GetComponent<Text>().text = (CommonUtil.convertLongDateTime(long.Parse(result["mapList"][i]["endTime"].ToString()))).ToString("yyyy-MM-dd  HH:mm:ss");
                                 }
-                                if (tmp<(CommonUtil.convertLongDateTime(long.Parse(result["mapList"][i]["endTime"].ToString()))))
+                                if (CommonUtil.hasKey(result["mapList"][i], "endTime") && tmp<(CommonUtil.convertLongDateTime(long.Parse(result["mapList"][i]["endTime"].ToString()))))
                                 {
                                     toggle.GetChild(2).gameObject.SetActive(true);
                                 }
@@ -342,7 +342,7 @@ public class WarMapList_Panel : BaseUI
                                 {
                                     toggle.GetChild(1).GetComponent<Text>().text = (CommonUtil.convertLongDateTime(long.Parse(result["mapList"][i]["endTime"].ToString()))).ToString("yyyy-MM-dd  HH:mm:ss");
                                 }
-                                if (tmp<(CommonUtil.convertLongDateTime(long.Parse(result["mapList"][i]["endTime"].ToString()))))
+                                if (CommonUtil.hasKey(result["mapList"][i], "endTime") && tmp<(CommonUtil.convertLongDateTime(long.Parse(result["mapList"][i]["endTime"].ToString()))))
                                 {
                                     toggle.GetChild(2).gameObject.SetActive(true);
                                 }
@@ -367,7 +367,7 @@ public class WarMapList_Panel : BaseUI
                                 {
                                     toggle.GetChild(1).GetComponent<Text>().text = (CommonUtil.convertLongDateTime(long.Parse(result["mapList"][i]["endTime"].ToString()))).ToString("yyyy-MM-dd  HH:mm:ss");
                                 }
-                                if (tmp<(CommonUtil.convertLongDateTime(long.Parse(result["mapList"][i]["endTime"].ToString()))))
+                                if (CommonUtil.hasKey(result["mapList"][i], "endTime") && tmp<(CommonUtil.convertLongDateTime(long.Parse(result["mapList"][i]["endTime"].ToString()))))
                                 {
                                     toggle.GetChild(2).gameObject.SetActive(true);
                                 }
