@@ -88,7 +88,7 @@ public class WarScrollRect : ScrollRect
                     float minB = -maxB;
 
                     //重新定义位置
-                    Vector3 pos = rect.position;
+                    Vector3 pos = rect.localPosition;
                     if (pos.x > maxL)
                     {
                         pos.x = maxL;
@@ -108,7 +108,7 @@ public class WarScrollRect : ScrollRect
                     }
 
                     //更改坐标
-                    rect.position = pos;
+                    rect.localPosition = pos;
                 }
             }
 
