@@ -90,6 +90,7 @@ public class War_Panel : UIFrameWork.BaseUI
     /// </summary>
     private int ADType = 0;
     private bool GetMapDataFinish = false;
+    private bool GetMapDataFailed = false;
     /// <summary>
     /// Selected button. onADClose and onStarBtn read its region.
     /// </summary>
@@ -742,11 +743,12 @@ public class War_Panel : UIFrameWork.BaseUI
     /// Clears GetMapDataFinish first, so a coroutine waiting on it only continues on new data. The
     /// map list is fetched when forced or when no mapId is known. The entry at mapListIndex
     /// supplies mapId, row and col, which must be set before InitData2 builds the grid. If the list
-    /// has no such entry or the request fails, GetMapData is never called and the flag stays false.
+    /// has no such entry or a request fails, GetMapDataFailed is set instead.
     /// </summary>
     private void GetMapId(bool isChange = false)
     {
         GetMapDataFinish = false;
+        GetMapDataFailed = false;
         if (isChange || string.IsNullOrEmpty(Global_Data.Instance.mapId))
         {
             Dictionary<string, object> map = new Dictionary<string, object>();
@@ -754,6 +756,7 @@ public class War_Panel : UIFrameWork.BaseUI
             map.Add("isNewMap", 1);
             War_Service.getMapBattleInfoList(this, map, (obj) =>
             {
+                GetMapDataFailed = true;
                 if ("success" == CommonUtil.getStatus(obj))
                 {
                     JsonData data = (JsonData)obj;
@@ -765,6 +768,7 @@ public class War_Panel : UIFrameWork.BaseUI
                             Global_Data.Instance.mapId = data["mapList"][Global_Data.Instance.mapListIndex]["mapId"].ToString();
                             Global_Data.Instance.col = int.Parse(data["mapList"][Global_Data.Instance.mapListIndex]["col"].ToString());
                             Global_Data.Instance.row = int.Parse(data["mapList"][Global_Data.Instance.mapListIndex]["row"].ToString());
+                            GetMapDataFailed = false;
 
                             GetMapData(Global_Data.Instance.mapId, 1, 1, 1, 1, 1, 1);
                         }
@@ -899,6 +903,10 @@ public class War_Panel : UIFrameWork.BaseUI
                 }
                 Debug.Log(11111);
             }
+            else
+            {
+                GetMapDataFailed = true;
+            }
         });
     }
 
@@ -906,9 +914,16 @@ public class War_Panel : UIFrameWork.BaseUI
     private IEnumerator InitKey(bool isFirst = false)
     {
         // Waits for GetMapData. Every caller runs GetMapId first, which clears GetMapDataFinish,
-        // so this never continues on the previous map's data.
+        // so this never continues on the previous map's data. A failed load ends the wait and the
+        // loading screen.
         while (!GetMapDataFinish)
         {
+            if (GetMapDataFailed)
+            {
+                LoadingBG.gameObject.SetActive(false);
+                isLoading = false;
+                yield break;
+            }
             yield return 1;
         }
 
@@ -1387,7 +1402,7 @@ public class War_Panel : UIFrameWork.BaseUI
             return a.WBD.i == now_WB.WBD.i;
         });
         for (int i = 0; i < War_Button_List_temp.Count; i++) {
-            if (War_Button_List_temp[i].id - 1 >= 0 && War_My_Data_List.Contains(War_Button_List[War_Button_List_temp[i].id - 1].WBD.i))
+            if (War_Button_List_temp[i].id - 1 >= 0 && War_Button_List_temp[i].id % Global_Data.Instance.col != 0 && War_My_Data_List.Contains(War_Button_List[War_Button_List_temp[i].id - 1].WBD.i))
             {
                 return true;
             }
