@@ -1677,6 +1677,7 @@ public class Answer_Panel : BaseUI
         bool isVip = Global_Data.Instance.getUserisVIP();
         if (Global_Data.Instance.isWarGame || Global_Data.Instance.isWarGame_Puzzle)
         {
+            BUY_TYPE = 0;
 
             if (Application.platform == RuntimePlatform.WindowsEditor)
             {
