@@ -168,6 +168,7 @@ public class Puzzle_Panel : BaseUI
     private bool GetMapDataFinish;
     //获取图片数据完成
     private bool GetMapPhotoFinish;
+    private bool GetMapDataFailed;
 
     /// <summary>
     /// The cell opened last in the question panel. Reward and challenge requests use its area id.
@@ -1114,6 +1115,7 @@ public class Puzzle_Panel : BaseUI
         // Reset so that InitKey waits for this load.
         GetMapDataFinish = false;
         GetMapPhotoFinish = false;
+        GetMapDataFailed = false;
         if (isChange || string.IsNullOrEmpty(Global_Data.Instance.mapId_Puzzle))
         {
             Dictionary<string, object> myMap = new Dictionary<string, object>();
@@ -1121,6 +1123,7 @@ public class Puzzle_Panel : BaseUI
             myMap.Add("isNewMap", 1);
             War_Service.puzzlecooperateGetMapBattleInfoList(this, myMap, (obj) =>
             {
+                GetMapDataFailed = true;
                 if ("success" == CommonUtil.getStatus(obj))
                 {
                     JsonData json = (JsonData)obj;
@@ -1128,7 +1131,7 @@ public class Puzzle_Panel : BaseUI
                     if (CommonUtil.hasKey(json, "mapList"))
                     {
                         // If the stored index is past the end of the list, neither request starts
-                        // and InitKey keeps waiting.
+                        // and InitKey stops waiting.
                         if (Global_Data.Instance.mapListIndex_Puzzle < json["mapList"].Count)
                         {
                             if (CommonUtil.hasKey(json["mapList"][Global_Data.Instance.mapListIndex_Puzzle], "mapId"))
@@ -1138,6 +1141,7 @@ public class Puzzle_Panel : BaseUI
                                 Global_Data.Instance.row_Puzzle = int.Parse(json["mapList"][Global_Data.Instance.mapListIndex_Puzzle]["row"] + "");
                                 Global_Data.Instance.puzzlePhotoUrl = json["mapList"][Global_Data.Instance.mapListIndex_Puzzle]["puzzlePhotoUrl"] + "";
                                 Global_Data.Instance.puzzleMapUrl = json["mapList"][Global_Data.Instance.mapListIndex_Puzzle]["puzzleMapUrl"] + "";
+                                GetMapDataFailed = false;
                                 StartCoroutine(GetPhoto(Global_Data.Instance.puzzleMapUrl));
                                 GetMapData(Global_Data.Instance.mapId_Puzzle, 1, 1, 1, 1, 1, 1);
                             }
@@ -1296,15 +1300,25 @@ public class Puzzle_Panel : BaseUI
                 }
                 Debug.Log(11111);
             }
+            else
+            {
+                GetMapDataFailed = true;
+            }
         });
     }
     IEnumerator InitKey(bool isFirst = false)
     {
         // Waits until both the cell data request and the picture download have set their flags.
-        // GetMapId resets both to false before starting them. If either request fails, its flag
-        // stays false and this loop and the loading screen keep running.
+        // GetMapId resets both to false before starting them. If a request fails, the wait and the
+        // loading screen end.
         while (!GetMapDataFinish || !GetMapPhotoFinish)
         {
+            if (GetMapDataFailed)
+            {
+                LoadingBG.gameObject.SetActive(false);
+                isLoading = false;
+                yield break;
+            }
             yield return 1;
         }
         //是否第一次加载
@@ -1687,7 +1701,7 @@ public class Puzzle_Panel : BaseUI
         List<Puzzle_Button> button_lis = War_Button_List.FindAll(a => a.WBD.i == now_WB.WBD.i);
         for (int i = 0; i < button_lis.Count; i++)
         {
-            if (button_lis[i].id - 1 >= 0)
+            if (button_lis[i].id - 1 >= 0 && button_lis[i].id % Global_Data.Instance.col_Puzzle != 0)
             {
                 if (War_My_Data_List.Contains(War_Button_List[button_lis[i].id - 1].WBD.i))
                 {
@@ -2112,6 +2126,7 @@ public class Puzzle_Panel : BaseUI
                 if (www.isHttpError || www.isNetworkError)
                 {
                     Debuger.Log("加载错误" + www.error);
+                    GetMapDataFailed = true;
                 }
                 else
                 {
@@ -2132,6 +2147,7 @@ public class Puzzle_Panel : BaseUI
                 if (www.isHttpError || www.isNetworkError)
                 {
                     Debuger.Log(www.error);
+                    GetMapDataFailed = true;
                 }
                 else
                 {
