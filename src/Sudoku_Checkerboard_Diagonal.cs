@@ -487,10 +487,13 @@ public class Sudoku_Checkerboard_Diagonal : Sudoku_Checkerboard
             onTouchGridButton(now_Select);
             AutoKeyBoard(false);
         }
-        // Every path that reaches here pushes one step and saves the board, including the
-        // pencil-mark path.
+        // Every path that reaches here saves the board, including the pencil-mark path, and
+        // pushes the step when it holds at least one snapshot.
         a.time = (int)Global_Data.Instance.GameTimeIndex;
-        Global_Data.Instance.Recall_Date_Step.Push(a);
+        if (a.Recall_Date_List.Count > 0)
+        {
+            Global_Data.Instance.Recall_Date_Step.Push(a);
+        }
         nowAswer.data = GetRecall_Data();
         nowAswer.final_data = GetFinal_Data();
         Global_Data.Instance.record_Answer[(int)nowAswer.AnswerType] = nowAswer;
