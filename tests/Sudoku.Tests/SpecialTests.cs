@@ -93,7 +93,8 @@ namespace Sudoku.Tests
         }
 
         /// <summary>Each variant: its first puzzle shows the variant's marks; a wrong digit is red
-        /// and counted, undo takes it away; the answers filled in win, and the results show.</summary>
+        /// and counted, undo takes it away; after the free hint the answers filled in win, the
+        /// results show and the server stand-in's log counts the hint.</summary>
         [Theory]
         [InlineData("diagonal")]
         [InlineData("parity")]
@@ -104,7 +105,9 @@ namespace Sudoku.Tests
         {
             Variant v = Variants[name];
             var (info, answer) = FirstPuzzle(v.Type);
-            using (Game game = new Game())
+            string url = Game.NoServer();
+            using (GameServer.Server server = Game.StartServer(url))
+            using (Game game = new Game(url))
             {
                 var board = OpenFirstPuzzle(game, v);
                 Assert.Contains(v.Screen + "Titel/Name Text \"入门：01\"", board);
@@ -136,11 +139,17 @@ namespace Sudoku.Tests
                 game.Run("click " + v.Screen + "Array_Button/Button_Revocation");
                 Assert.True(Empty(v, game.Run("show"), cell));
 
-                game.Fill(v.Screen, v.Cells, info, answer, 81);
+                // The free hint places a digit; the cells still empty are filled.
+                game.Run("click " + v.Screen + "Array_Button/Button_Hint");
+                var hinted = game.Run("show");
+                string left = new string(Enumerable.Range(0, 81).Select(i => Empty(v, hinted, i) ? '0' : answer[i]).ToArray());
+                game.Fill(v.Screen, v.Cells, left, answer, 81);
                 var results = game.Run("show");
                 Assert.DoesNotContain(results, l => l.StartsWith(v.Screen));
                 Assert.Contains(Results + "Production/Difficulty/Date Text \"入门\"", results);
                 Assert.Contains(Results + "Bar/Back Button", results);
+                // The hint used is reported with the win.
+                Assert.Equal(1, (int)Assert.Single(server.GameLogs())["remindNum"]);
             }
         }
 
