@@ -163,11 +163,14 @@ namespace Sudoku.Tests
         }
 
         /// <summary>A map picked in the territory war's list leaves the picture map as it was: its
-        /// own list then switches it to the second map.</summary>
+        /// own list then switches it to the second map. With the server gone, switching back
+        /// fails: the loading screen ends and the map closes.</summary>
         [Fact]
         public void AMapPickedInTheWarListLeavesThePictureMap()
         {
-            using (Game game = new Game())
+            string url = Game.NoServer();
+            using (GameServer.Server server = Game.StartServer(url))
+            using (Game game = new Game(url))
             {
                 Open(game);
                 game.Run("click " + Map + "Titel/RetBtn");
@@ -181,6 +184,13 @@ namespace Sudoku.Tests
                 game.Run("click " + Rows + "#2");
                 game.Run("wait 3");
                 Assert.Contains(Map + "Titel/Name Text \"夏夜星空\"", game.Run("show"));
+
+                server.Dispose();
+                game.Run("click " + Map + "Titel/Name");
+                game.Run("click " + Rows);
+                game.Run("wait 3");
+                game.Run("click " + Map + "Titel/RetBtn");
+                Assert.DoesNotContain(game.Run("show"), l => l.StartsWith(Map));
             }
         }
     }

@@ -107,11 +107,14 @@ namespace Sudoku.Tests
         /// <summary>The map list offers both maps and switches to the small one; its held cell is
         /// taken by a faster time (the results compare it with the holder's) and its free cell
         /// after it, which finishes the map: refreshed, the map's ranking hands out its reward, and
-        /// refreshed again, does not offer it a second time.</summary>
+        /// refreshed again, does not offer it a second time. With the server gone, a refresh
+        /// fails: the loading screen ends and the map closes.</summary>
         [Fact]
         public void AMapChosenFromTheListIsTakenWholeAndPaysItsRewardOnce()
         {
-            using (Game game = new Game())
+            string url = Game.NoServer();
+            using (GameServer.Server server = Game.StartServer(url))
+            using (Game game = new Game(url))
             {
                 game.Run(Banner);
                 var list = Do(game, "click " + War + "Titel/Name");
@@ -143,6 +146,12 @@ namespace Sudoku.Tests
                 game.Run("wait 30");
                 game.Run("click " + War + "Bar/Bar/UpdateBtn");
                 Assert.DoesNotContain(Lists + "Titel/GiftBtn Button", Do(game, "click " + War + "Titel/Bang"));
+
+                server.Dispose();
+                game.Run("click " + Lists + "Titel/RetBtn");
+                game.Run("wait 30");
+                game.Run("click " + War + "Bar/Bar/UpdateBtn");
+                Assert.DoesNotContain(Do(game, "click " + War + "Titel/RetBtn"), l => l.StartsWith(War));
             }
         }
     }
