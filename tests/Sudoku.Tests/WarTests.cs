@@ -48,7 +48,8 @@ namespace Sudoku.Tests
         /// cost; its challenge plays the cell's 四宫 puzzle to the end, the results show the win and
         /// its chest, and the map counts the cell as the player's. A cell costing more action
         /// points than left opens the recovery popup, whose ad gives points back; a challenge left
-        /// unfinished is spent. The ranking and the reward tiers list the map's.</summary>
+        /// unfinished is spent. The ranking and the reward tiers list the map's. A 六宫 game
+        /// after the map's has its auto notes.</summary>
         [Fact]
         public void ACellIsWonOnTheMapAndActionPointsAreRecovered()
         {
@@ -101,6 +102,15 @@ namespace Sudoku.Tests
                 string tiers = Lists + "Awards/AllView/Viewport/Content/Content_2/Warjiang(Clone)";
                 Assert.Contains(tiers + "/Warjiang(Clone)_0 Text \"第1名\"", rewards);
                 Assert.Contains(tiers + "#3/Warjiang(Clone)_1 Text \"10钻石\"", rewards);
+
+                game.Run("click " + Lists + "Titel/RetBtn");
+                game.Run("click " + War + "Titel/RetBtn");
+                game.Run("click Normal/Main_Panel(Clone)/Special_Soduko_Btn");
+                game.Run("click Normal/SpecialPanel(Clone)/StarView/Viewport/Content/Final/SixBtn");
+                game.Run("click Normal/SpecialPanel(Clone)/Scroll View/Viewport/Content/Content_1/Special_Button(Clone)");
+                game.Run("click Normal/SpecialSelectPanel(Clone)/Level_Page/Scroll View/Viewport/Content/Level_Btn_1");
+                game.Run("click Normal/Answer_Table_Panel(Clone)/Panel/Scroll View/Viewport/Content/Answer_Btn(Clone)");
+                Assert.Contains("Normal/SixPanel(Clone)/Array_Button/Button_Note Button", game.Run("show"));
             }
         }
 
