@@ -24,7 +24,7 @@ public enum AnswerType
     /// </summary>
     CLASSIC = NORMAL_EXERCISE,
     /// <summary>
-    /// 经典数独 in a map battle cell (War_Panel.2 opens Answer_Panel for it), as CLASSIC.
+    /// 经典数独 in a map battle cell (War_Panel opens Answer_Panel for it), as CLASSIC.
     /// </summary>
     SPECIAL = NORMAL_EXERCISE,
     /// <summary>
