@@ -85,7 +85,7 @@ public class OnOff_Candidate : MonoBehaviour
   {
     // Child order is fixed: child 0 is the light and child 1 is the button. This overwrites any
     // inspector assignment.
-    this.LightImage = ((Component) this.transform.GetChild(0)).GetComponent<Image>();
-    this.BtnImage = ((Component) this.transform.GetChild(1)).GetComponent<Image>();
+    this.LightImage = this.transform.GetChild(0).GetComponent<Image>();
+    this.BtnImage = this.transform.GetChild(1).GetComponent<Image>();
   }
 }

@@ -30,25 +30,25 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IEventSystemHandler, I
     // sit at 0, 0.333, 0.667 and 1.
     float x = this.rect.content.rect.width - this.GetComponent<RectTransform>().rect.width;
     float num = this.GetComponent<RectTransform>().rect.width;
-    for (int index = 0; index < ((Component) this.rect.content).transform.childCount; ++index)
+    for (int index = 0; index < this.rect.content.transform.childCount; ++index)
       this.posList.Add(x != 0.0f ? num * index / x : 0.0f);
     this.curIndex = 0;
     this.toggleArray.Clear();
-    for (int index = 0; index < ((Component) this.toggleGroup).transform.childCount; ++index)
+    for (int index = 0; index < this.toggleGroup.transform.childCount; ++index)
     {
       // Dots past the page count are hidden, so toggleArray holds only live dots, indexed like the
       // pages.
-      if (index < ((Component) this.rect.content).transform.childCount)
+      if (index < this.rect.content.transform.childCount)
       {
-        ((Component) ((Component) this.toggleGroup).transform.GetChild(index)).gameObject.SetActive(true);
-        this.toggleArray.Add(((Component) ((Component) this.toggleGroup).transform.GetChild(index)).GetComponent<Toggle>());
+        this.toggleGroup.transform.GetChild(index).gameObject.SetActive(true);
+        this.toggleArray.Add(this.toggleGroup.transform.GetChild(index).GetComponent<Toggle>());
       }
       else
-        ((Component) ((Component) this.toggleGroup).transform.GetChild(index)).gameObject.SetActive(false);
+        this.toggleGroup.transform.GetChild(index).gameObject.SetActive(false);
     }
     // With a single page, its only dot is hidden as well.
     if (this.toggleArray.Count == 1)
-      ((Component) ((Component) this.toggleGroup).transform.GetChild(0)).gameObject.SetActive(false);
+      this.toggleGroup.transform.GetChild(0).gameObject.SetActive(false);
     if (this.toggleArray.Count > 0)
     {
       for (int index = 0; index < this.toggleArray.Count; ++index)
@@ -77,7 +77,7 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IEventSystemHandler, I
   {
     this.rect = this.GetComponent<ScrollRect>();
     // Needs a ScrollRect on this object and a child named "toggleGroup".
-    this.toggleGroup = ((Component) this.transform.Find("toggleGroup")).GetComponent<ToggleGroup>();
+    this.toggleGroup = this.transform.Find("toggleGroup").GetComponent<ToggleGroup>();
     this.initialize();
   }
 

@@ -25,13 +25,13 @@ public class Special_Button : MonoBehaviour
     // Every named child must exist, and the inspector references are overwritten. The listener is
     // added once, here.
     this.SelfImage = this.GetComponent<Image>();
-    this.Names = ((Component) this.transform.Find("Names")).GetComponent<Text>();
-    this.EgName = ((Component) this.transform.Find("EgName")).GetComponent<Text>();
-    this.CompleteDegree = ((Component) this.transform.Find("CompleteDegree")).GetComponent<Text>();
-    this.vip_img = ((Component) this.transform.Find("vip_img")).GetComponent<Image>();
-    this.Title_img = ((Component) this.transform.Find("Title_img")).GetComponent<Image>();
-    this.Unlock_img = ((Component) this.transform.Find("Unlock_img")).GetComponent<Image>();
-    this.SelfButton = ((Component) this.transform).GetComponent<Button>();
+    this.Names = this.transform.Find("Names").GetComponent<Text>();
+    this.EgName = this.transform.Find("EgName").GetComponent<Text>();
+    this.CompleteDegree = this.transform.Find("CompleteDegree").GetComponent<Text>();
+    this.vip_img = this.transform.Find("vip_img").GetComponent<Image>();
+    this.Title_img = this.transform.Find("Title_img").GetComponent<Image>();
+    this.Unlock_img = this.transform.Find("Unlock_img").GetComponent<Image>();
+    this.SelfButton = this.transform.GetComponent<Button>();
     this.SelfButton.onClick.AddListener(new UnityEngine.Events.UnityAction(this.OnClick));
   }
 
