@@ -80,9 +80,9 @@ public class Target : MonoBehaviour
                         countdown = 0.0f;
                     }
 
-                    // sendMessage makes the next Update claim the reward. flag3 lets the diamonds
+                    // sendMessage makes the next Update claim the reward. adWatched lets the diamonds
                     // tip show once the server reports a new lastTime.
-                    flag3 = true;
+                    adWatched = true;
                     sendMessage = true;
                     watchBtnFlag = true;
                 }
@@ -90,7 +90,7 @@ public class Target : MonoBehaviour
                 {
                     // On failure the counts are refetched, so the panel shows the server's current
                     // state.
-                    flag3 = false;
+                    adWatched = false;
                     watchBtnFlag = false;
                     getAdmobRewardDaily();
                 }
@@ -127,7 +127,7 @@ public class Target : MonoBehaviour
         Debuger.Log("rewardVideoAd close");
         watchBtn.interactable = false;
     MainAdBtn.interactable = false;
-    flag3 = true;
+    adWatched = true;
         sendMessage = true;
         watchBtnFlag = true;
         ADManager.Instance.LoadAD();
@@ -139,7 +139,7 @@ public class Target : MonoBehaviour
     }
 
     /// <summary>
-    /// Re-enables both buttons and clears flag3, so a failed view shows no diamonds tip.
+    /// Re-enables both buttons and clears adWatched, so a failed view shows no diamonds tip.
     /// </summary>
     void onADFailed(String transactionId)
     {
@@ -148,7 +148,7 @@ public class Target : MonoBehaviour
         Debuger.Log("rewardVideoAd error");
         watchBtn.interactable = true;
     MainAdBtn.interactable = true;
-    flag3 = false;
+    adWatched = false;
         watchBtnFlag = false;
         getAdmobRewardDaily();
     }
@@ -231,8 +231,8 @@ public class Target : MonoBehaviour
     public void OnDisable()
     {
         flag = false;
-        flag3 = false;
-        flag2 = false;
+        adWatched = false;
+        rewardRecorded = false;
         receive = 0;
         countdown = 0.0f;
         watchBtnFlag = false;
@@ -285,7 +285,7 @@ public class Target : MonoBehaviour
                 }
                 watchBtn.interactable = true;
                 MainAdBtn.interactable = true;
-                flag3 = false;
+                adWatched = false;
                 getAdmobRewardDaily();
             }
         });
@@ -316,15 +316,15 @@ public class Target : MonoBehaviour
                 if (CommonUtil.hasKey(data, "lastTime"))
                 {
                     Debuger.Log("a");
-                    // A changed lastTime means the server recorded a new reward, so flag2 arms the
-                    // diamonds tip in Update.
+                    // A changed lastTime means the server recorded a new reward, so rewardRecorded
+                    // arms the diamonds tip in Update.
                     if (lastTime != long.Parse(data["lastTime"].ToString()))
                     {
                         Debuger.Log("b");
                         lastTime = long.Parse(data["lastTime"].ToString());
                         flag = false;
                         countdown = 0.0f;
-                        flag2 = true;
+                        rewardRecorded = true;
                     }
                 }
                 if (CommonUtil.hasKey(data, "subTime"))
@@ -569,7 +569,7 @@ public class Target : MonoBehaviour
 //====================进行判断，倒计时====================
 
     private float countdown = 0, countdown3 = 0;
-    bool flag = false, flag2 = false, flag3 = false, sendMessage = false, watchBtnFlag = false;
+    bool flag = false, rewardRecorded = false, adWatched = false, sendMessage = false, watchBtnFlag = false;
     GameObject WatchADImg;
     float watchCountDown = 0f;
     public GameObject redBall;
@@ -614,12 +614,12 @@ public class Target : MonoBehaviour
             receiveAdmobRewardDailyOwn();
         }
 
-        // The tip needs both a finished view (flag3) and a new lastTime from the server (flag2),
-        // in either order.
-        if (flag3 && flag2)
+        // The tip needs both a finished view (adWatched) and a new lastTime from the server
+        // (rewardRecorded), in either order.
+        if (adWatched && rewardRecorded)
         {
-            flag3 = false;
-            flag2 = false;
+            adWatched = false;
+            rewardRecorded = false;
             UIManager.instance.ShowTips("钻石+" + receive, 0, 0, 0, true);
         }
         
