@@ -26,8 +26,8 @@ public class LoginUI : UIFrameWork.BaseUI
     private Button weixinBtn;
     private Button qqBtn;
     private Button appleBtn;
-    private Button text1;
-    private Button text2;
+    private Button userProtocolBtn;
+    private Button privacyProtocolBtn;
     private Button registerBtn;
     private Button finPasBtn;
     private Toggle toggle;
@@ -196,8 +196,8 @@ public class LoginUI : UIFrameWork.BaseUI
 
         BG = UnityHelper.Find(this.gameObject.transform, "BG").GetComponent<Image>();
 
-        text1 = UnityHelper.Find(this.gameObject.transform, "Text1").GetComponent<Button>();
-        text2 = UnityHelper.Find(this.gameObject.transform, "Text2").GetComponent<Button>();
+        userProtocolBtn = UnityHelper.Find(this.gameObject.transform, "Text1").GetComponent<Button>();
+        privacyProtocolBtn = UnityHelper.Find(this.gameObject.transform, "Text2").GetComponent<Button>();
         toggle = UnityHelper.Find(this.gameObject.transform, "Toggle").GetComponent<Toggle>();
         toggle.onValueChanged.AddListener(delegate (bool v) { PlayerPrefs.SetInt("toggle.isOn", 1); });
         appleBtn = UnityHelper.Find(this.gameObject.transform, "AppleBtn").GetComponent<Button>();
@@ -208,12 +208,12 @@ public class LoginUI : UIFrameWork.BaseUI
         {
             toggle.isOn = true;
         }
-        text1.onClick.AddListener(() =>
+        userProtocolBtn.onClick.AddListener(() =>
         {
             OpenUI("PrivacyUI");
             EventCenter.Broadcast(eEventType.MINE_PRIVACY, (int)MINE_STATUS.USER_PROTOCOL);
         });
-        text2.onClick.AddListener(() =>
+        privacyProtocolBtn.onClick.AddListener(() =>
         {
             OpenUI("PrivacyUI");
             EventCenter.Broadcast(eEventType.MINE_PRIVACY, (int)MINE_STATUS.PRIVACY_PROTOCOL);

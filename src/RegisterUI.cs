@@ -23,8 +23,8 @@ public class RegisterUI : BaseUI
     private long getInterval;
     private long verifiorDate;
     private Text codeText;
-    private Button text1;
-    private Button text2;
+    private Button userProtocolBtn;
+    private Button privacyProtocolBtn;
     private Toggle toggle;
     private float panelHeight;
     private float panelWidth;
@@ -48,21 +48,21 @@ public class RegisterUI : BaseUI
         getCodeBtn = UnityHelper.Find(transform, "GetCodeBtn").GetComponent<Button>();
         regBtn = UnityHelper.Find(transform, "RegBtn").GetComponent<Button>();
         codeText = UnityHelper.Find(transform, "GetCodeBtn/Text").GetComponent<Text>();
-        text1 = UnityHelper.Find(gameObject.transform, "Text1").GetComponent<Button>();
-        text2 = UnityHelper.Find(gameObject.transform, "Text2").GetComponent<Button>();
+        userProtocolBtn = UnityHelper.Find(gameObject.transform, "Text1").GetComponent<Button>();
+        privacyProtocolBtn = UnityHelper.Find(gameObject.transform, "Text2").GetComponent<Button>();
         panel2 = UnityHelper.Find(transform, "Panel2");
-        text1.onClick.AddListener(delegate ()
+        userProtocolBtn.onClick.AddListener(delegate ()
         {
             this.OpenUI("PrivacyUI");
-            EventCenter.Broadcast(eEventType.MINE_PRIVACY, 2);
+            EventCenter.Broadcast(eEventType.MINE_PRIVACY, (int)MINE_STATUS.USER_PROTOCOL);
         });
         toggle = UnityHelper.Find(gameObject.transform, "Toggle").GetComponent<Toggle>();
         // Consent starts as given.
         toggle.isOn = true;
-        text2.onClick.AddListener(delegate ()
+        privacyProtocolBtn.onClick.AddListener(delegate ()
         {
             this.OpenUI("PrivacyUI");
-            EventCenter.Broadcast(eEventType.MINE_PRIVACY, 0);
+            EventCenter.Broadcast(eEventType.MINE_PRIVACY, (int)MINE_STATUS.PRIVACY_PROTOCOL);
         });
         // The button's position is taken in Awake and later used as the reference for placing the
         // agreement panel.
