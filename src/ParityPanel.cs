@@ -108,9 +108,9 @@ public class ParityPanel : BaseUI
         onOff_Candidate.GetComponent<Button>().onClick.AddListener(delegate
         {
             onOff_Candidate.Click(false);
-            for (int num = 0; num < 9; num++)
+            for (int i = 0; i < 9; i++)
             {
-                Num_Button_Array[num].SetPoint(onOff_Candidate.isOn);
+                Num_Button_Array[i].SetPoint(onOff_Candidate.isOn);
             }
             onUpdateNumButtonPoint();
         });
@@ -242,12 +242,12 @@ public class ParityPanel : BaseUI
             else if (Global_Data.Instance.isWarGame_Puzzle)
             {
                 MusicManager.instance.stopBG();
-                Dictionary<string, object> dictionary2 = new Dictionary<string, object>();
-                dictionary2.Add("cellId", cellId_photo);
-                dictionary2.Add("time", (int)Global_Data.Instance.GameTimeIndex);
-                dictionary2.Add("replayInfo", "0");
+                Dictionary<string, object> puzzleParam = new Dictionary<string, object>();
+                puzzleParam.Add("cellId", cellId_photo);
+                puzzleParam.Add("time", (int)Global_Data.Instance.GameTimeIndex);
+                puzzleParam.Add("replayInfo", "0");
                 UIManager.instance.ShowUI("PuzzleGameResultsPanel");
-                EventCenter.Broadcast(eEventType.WIN_LOSE, true, (int)Global_Data.Instance.GameTimeIndex, dictionary2, Global_Data.Instance.DifficultyName[sudoku_Checkerboard.nowAswer.level - 1], sudoku_Checkerboard.nowAswer.AnswerType);
+                EventCenter.Broadcast(eEventType.WIN_LOSE, true, (int)Global_Data.Instance.GameTimeIndex, puzzleParam, Global_Data.Instance.DifficultyName[sudoku_Checkerboard.nowAswer.level - 1], sudoku_Checkerboard.nowAswer.AnswerType);
             }
             if (ADManager.Instance.isShanhuBanner && Application.platform == RuntimePlatform.Android)
             {
@@ -428,26 +428,26 @@ public class ParityPanel : BaseUI
             }
             else if (Global_Data.Instance.isWarGame_Puzzle)
             {
-                Dictionary<string, object> dictionary2 = new Dictionary<string, object>();
-                dictionary2.Add("cellId", cellId_photo);
-                dictionary2.Add("time", (int)Global_Data.Instance.GameTimeIndex);
-                dictionary2.Add("replayInfo", sudoku_Checkerboard.nowAswer.data);
+                Dictionary<string, object> puzzleParam = new Dictionary<string, object>();
+                puzzleParam.Add("cellId", cellId_photo);
+                puzzleParam.Add("time", (int)Global_Data.Instance.GameTimeIndex);
+                puzzleParam.Add("replayInfo", sudoku_Checkerboard.nowAswer.data);
                 UIManager.instance.ShowUI("PuzzleGameResultsPanel");
-                EventCenter.Broadcast(eEventType.WIN_LOSE, true, (int)Global_Data.Instance.GameTimeIndex, dictionary2, Global_Data.Instance.DifficultyName[sudoku_Checkerboard.nowAswer.level - 1], sudoku_Checkerboard.nowAswer.AnswerType);
+                EventCenter.Broadcast(eEventType.WIN_LOSE, true, (int)Global_Data.Instance.GameTimeIndex, puzzleParam, Global_Data.Instance.DifficultyName[sudoku_Checkerboard.nowAswer.level - 1], sudoku_Checkerboard.nowAswer.AnswerType);
             }
             else
             {
-                Dictionary<string, object> dictionary3 = new Dictionary<string, object>();
-                dictionary3.Add("libraryId", sudoku_Checkerboard.nowAswer.libraryId);
+                Dictionary<string, object> param = new Dictionary<string, object>();
+                param.Add("libraryId", sudoku_Checkerboard.nowAswer.libraryId);
                 // checkNum and remindNum go out with the win so the result reflects the errors and
                 // hints used.
-                dictionary3.Add("checkNum", Global_Data.Instance.errorIndex);
-                dictionary3.Add("remindNum", Global_Data.Instance.tipsIndex);
-                dictionary3.Add("time", (int)Global_Data.Instance.GameTimeIndex);
-                dictionary3.Add("replayInfo", sudoku_Checkerboard.nowAswer.data);
+                param.Add("checkNum", Global_Data.Instance.errorIndex);
+                param.Add("remindNum", Global_Data.Instance.tipsIndex);
+                param.Add("time", (int)Global_Data.Instance.GameTimeIndex);
+                param.Add("replayInfo", sudoku_Checkerboard.nowAswer.data);
                 if (sudoku_Checkerboard.nowAswer.AnswerType == AnswerType.HOUR_CHALLENGE)
                 {
-                    dictionary3.Add("status", 1);
+                    param.Add("status", 1);
                     UIManager.instance.ShowUI("GameResults_Panel", "HourChallenge_Panel");
                 }
                 else
@@ -458,11 +458,11 @@ public class ParityPanel : BaseUI
                 // A game titled "试玩" is reported under that label instead of a difficulty name.
                 if (TitleName.text == "试玩")
                 {
-                    EventCenter.Broadcast(eEventType.WIN_LOSE, true, (int)Global_Data.Instance.GameTimeIndex, dictionary3, "试玩", sudoku_Checkerboard.nowAswer.AnswerType);
+                    EventCenter.Broadcast(eEventType.WIN_LOSE, true, (int)Global_Data.Instance.GameTimeIndex, param, "试玩", sudoku_Checkerboard.nowAswer.AnswerType);
                 }
                 else
                 {
-                    EventCenter.Broadcast(eEventType.WIN_LOSE, true, (int)Global_Data.Instance.GameTimeIndex, dictionary3, Global_Data.Instance.DifficultyName[sudoku_Checkerboard.nowAswer.level - 1], sudoku_Checkerboard.nowAswer.AnswerType);
+                    EventCenter.Broadcast(eEventType.WIN_LOSE, true, (int)Global_Data.Instance.GameTimeIndex, param, Global_Data.Instance.DifficultyName[sudoku_Checkerboard.nowAswer.level - 1], sudoku_Checkerboard.nowAswer.AnswerType);
                 }
             }
             if (ADManager.Instance.isShanhuBanner && Application.platform == RuntimePlatform.Android)
@@ -505,15 +505,15 @@ public class ParityPanel : BaseUI
                 {
                     isPause = false;
                     UIManager.instance.ShowUI("GameResults_Panel", "Answer_Table_Panel");
-                    Dictionary<string, object> dictionary4 = new Dictionary<string, object>();
-                    dictionary4.Add("libraryId", sudoku_Checkerboard.nowAswer.libraryId);
+                    Dictionary<string, object> loseParam = new Dictionary<string, object>();
+                    loseParam.Add("libraryId", sudoku_Checkerboard.nowAswer.libraryId);
                     if (TitleName.text == "试玩")
                     {
-                        EventCenter.Broadcast(eEventType.WIN_LOSE, false, (int)Global_Data.Instance.GameTimeIndex, dictionary4, "试玩", sudoku_Checkerboard.nowAswer.AnswerType);
+                        EventCenter.Broadcast(eEventType.WIN_LOSE, false, (int)Global_Data.Instance.GameTimeIndex, loseParam, "试玩", sudoku_Checkerboard.nowAswer.AnswerType);
                     }
                     else
                     {
-                        EventCenter.Broadcast(eEventType.WIN_LOSE, false, (int)Global_Data.Instance.GameTimeIndex, dictionary4, Global_Data.Instance.DifficultyName[sudoku_Checkerboard.nowAswer.level - 1], sudoku_Checkerboard.nowAswer.AnswerType);
+                        EventCenter.Broadcast(eEventType.WIN_LOSE, false, (int)Global_Data.Instance.GameTimeIndex, loseParam, Global_Data.Instance.DifficultyName[sudoku_Checkerboard.nowAswer.level - 1], sudoku_Checkerboard.nowAswer.AnswerType);
                     }
                 }
             }
@@ -528,9 +528,9 @@ public class ParityPanel : BaseUI
                 Global_Data.Instance.GameTimeIndex += Time.deltaTime;
                 // Minutes and seconds come from the float total. For example, 125.7 s gives 2 and
                 // 5, shown as "02:05". PadLeft only adds digits, so 100 minutes shows "100:00".
-                int num = (int)(Global_Data.Instance.GameTimeIndex / 60f);
-                int num2 = (int)Global_Data.Instance.GameTimeIndex % 60;
-                Elapsed_Time.text = num.ToString().PadLeft(2, '0') + ":" + num2.ToString().PadLeft(2, '0');
+                int minutes = (int)(Global_Data.Instance.GameTimeIndex / 60f);
+                int seconds = (int)Global_Data.Instance.GameTimeIndex % 60;
+                Elapsed_Time.text = minutes.ToString().PadLeft(2, '0') + ":" + seconds.ToString().PadLeft(2, '0');
             }
             // canShowBanner is a one-shot flag and is cleared before showing. The callback code 0
             // shifts the layout for the banner, and 1 restores it.
@@ -1447,9 +1447,9 @@ public class ParityPanel : BaseUI
             {
                 Sudoku_Line.GetChild(1).GetChild(n).GetComponent<Image>().color = Color_Table.GetColor(Color_Table.BIG_LINE);
             }
-            for (int num = 0; num < Sudoku_Line.GetChild(2).childCount; num++)
+            for (int i = 0; i < Sudoku_Line.GetChild(2).childCount; i++)
             {
-                Sudoku_Line.GetChild(2).GetChild(num).GetComponent<Image>().color = Color_Table.GetColor(Color_Table.BIG_LINE);
+                Sudoku_Line.GetChild(2).GetChild(i).GetComponent<Image>().color = Color_Table.GetColor(Color_Table.BIG_LINE);
             }
             UnityHelper.Find(base.transform, "Array_Button/Button_Revocation").GetChild(0).GetComponent<Image>().sprite = ResourcesMgr.Get_UI_Sprite("UIAtlas/Answer", "button_answer_backout");
             UnityHelper.Find(base.transform, "Array_Button/Button_Erasure").GetChild(0).GetComponent<Image>().sprite = ResourcesMgr.Get_UI_Sprite("UIAtlas/Answer", "button_answer_eraser_0");
@@ -1475,19 +1475,19 @@ public class ParityPanel : BaseUI
         Color_Table.TEXT_ANSWER = "#A26416";
         Color_Table.CANDIDATE_NORMAL = "#A26416";
         Color_Table.TEXT_CCCCC = "#0000FF";
-        for (int num2 = 0; num2 < 81; num2++)
+        for (int i = 0; i < 81; i++)
         {
-            if (sudoku_Checkerboard.grid_Button[num2].isAnswer)
+            if (sudoku_Checkerboard.grid_Button[i].isAnswer)
             {
-                sudoku_Checkerboard.grid_Button[num2].Num.color = Color_Table.GetColor(Color_Table.TEXT_ANSWER);
+                sudoku_Checkerboard.grid_Button[i].Num.color = Color_Table.GetColor(Color_Table.TEXT_ANSWER);
             }
-            else if (sudoku_Checkerboard.grid_Button[num2].isError)
+            else if (sudoku_Checkerboard.grid_Button[i].isError)
             {
-                sudoku_Checkerboard.grid_Button[num2].Num.color = Color_Table.GetColor(Color_Table.TEXT_ERROR);
+                sudoku_Checkerboard.grid_Button[i].Num.color = Color_Table.GetColor(Color_Table.TEXT_ERROR);
             }
             else
             {
-                sudoku_Checkerboard.grid_Button[num2].Num.color = Color_Table.GetColor(Color_Table.TEXT_CORRECT);
+                sudoku_Checkerboard.grid_Button[i].Num.color = Color_Table.GetColor(Color_Table.TEXT_CORRECT);
             }
         }
         Debug.Log("加载皮肤");
@@ -1513,9 +1513,9 @@ public class ParityPanel : BaseUI
         {
             if (sp != null)
             {
-                Image component2 = UnityHelper.Find(base.transform, "return_Button").GetChild(0).GetComponent<Image>();
-                component2.sprite = sp;
-                component2.SetNativeSize();
+                Image closeImage = UnityHelper.Find(base.transform, "return_Button").GetChild(0).GetComponent<Image>();
+                closeImage.sprite = sp;
+                closeImage.SetNativeSize();
             }
         }));
         StartCoroutine(Singleton<BundleManager>.Instance.GetObjectFromBundle<GameObject>("skin_beach", "Skin_Up", delegate (GameObject cr)
@@ -1530,12 +1530,12 @@ public class ParityPanel : BaseUI
         {
             if (sp != null)
             {
-                for (int num3 = 0; num3 < Num_Button_Array.Length; num3++)
+                for (int i = 0; i < Num_Button_Array.Length; i++)
                 {
                     // S1 is set before OnEnable so the button redraws with the skin sprite. S2 is
                     // only stored.
-                    Num_Button_Array[num3].S1 = sp;
-                    Num_Button_Array[num3].OnEnable();
+                    Num_Button_Array[i].S1 = sp;
+                    Num_Button_Array[i].OnEnable();
                 }
             }
         }));
@@ -1543,9 +1543,9 @@ public class ParityPanel : BaseUI
         {
             if (sp != null)
             {
-                for (int num4 = 0; num4 < Num_Button_Array.Length; num4++)
+                for (int i = 0; i < Num_Button_Array.Length; i++)
                 {
-                    Num_Button_Array[num4].S2 = sp;
+                    Num_Button_Array[i].S2 = sp;
                 }
             }
         }));
@@ -1565,17 +1565,17 @@ public class ParityPanel : BaseUI
                 onOff_Candidate.Click(true);
             }
         }));
-        for (int num3 = 0; num3 < Sudoku_Line.GetChild(0).childCount; num3++)
+        for (int i = 0; i < Sudoku_Line.GetChild(0).childCount; i++)
         {
-            Sudoku_Line.GetChild(0).GetChild(num3).GetComponent<Image>().color = Color_Table.GetColor(Color_Table.SMALL_LINE);
+            Sudoku_Line.GetChild(0).GetChild(i).GetComponent<Image>().color = Color_Table.GetColor(Color_Table.SMALL_LINE);
         }
-        for (int num4 = 0; num4 < Sudoku_Line.GetChild(1).childCount; num4++)
+        for (int i = 0; i < Sudoku_Line.GetChild(1).childCount; i++)
         {
-            Sudoku_Line.GetChild(1).GetChild(num4).GetComponent<Image>().color = Color_Table.GetColor(Color_Table.BIG_LINE);
+            Sudoku_Line.GetChild(1).GetChild(i).GetComponent<Image>().color = Color_Table.GetColor(Color_Table.BIG_LINE);
         }
-        for (int num5 = 0; num5 < Sudoku_Line.GetChild(2).childCount; num5++)
+        for (int i = 0; i < Sudoku_Line.GetChild(2).childCount; i++)
         {
-            Sudoku_Line.GetChild(2).GetChild(num5).GetComponent<Image>().color = Color_Table.GetColor(Color_Table.BIG_LINE);
+            Sudoku_Line.GetChild(2).GetChild(i).GetComponent<Image>().color = Color_Table.GetColor(Color_Table.BIG_LINE);
         }
         StartCoroutine(Singleton<BundleManager>.Instance.Get_UI_Sprite_Bandle("skin_beach", "skin_back", delegate (Sprite sp)
         {
