@@ -28,10 +28,10 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IEventSystemHandler, I
     // Page i sits at normalized position i * viewWidth / (contentWidth - viewWidth), which assumes
     // each page is one view wide. For example, with a view of 100 and content of 400, the pages
     // sit at 0, 0.333, 0.667 and 1.
-    float x = this.rect.content.rect.width - this.GetComponent<RectTransform>().rect.width;
-    float num = this.GetComponent<RectTransform>().rect.width;
+    float scrollWidth = this.rect.content.rect.width - this.GetComponent<RectTransform>().rect.width;
+    float viewWidth = this.GetComponent<RectTransform>().rect.width;
     for (int index = 0; index < this.rect.content.transform.childCount; ++index)
-      this.posList.Add(x != 0.0f ? num * index / x : 0.0f);
+      this.posList.Add(scrollWidth != 0.0f ? viewWidth * index / scrollWidth : 0.0f);
     this.curIndex = 0;
     this.toggleArray.Clear();
     for (int index = 0; index < this.toggleGroup.transform.childCount; ++index)
@@ -88,8 +88,7 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IEventSystemHandler, I
     this.startTime += Time.deltaTime;
     // Lerp clamps its factor at 1, so the view reaches the target after 1/speed seconds (0.25s at
     // speed 4) and is then held there every frame.
-    float num = this.startTime * this.speed;
-    this.rect.horizontalNormalizedPosition = Mathf.Lerp(this.rect.horizontalNormalizedPosition, this.targethorizontal, num);
+    this.rect.horizontalNormalizedPosition = Mathf.Lerp(this.rect.horizontalNormalizedPosition, this.targethorizontal, this.startTime * this.speed);
   }
 
   public void OnBeginDrag(PointerEventData eventData)
