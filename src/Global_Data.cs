@@ -796,9 +796,9 @@ public partial class Global_Data
     {
         try
         {
-            if (DBManager.Instance.OpenSQLite(Constant.UNITYDATABASE) && DBManager.Instance.ReadFullTable("GradeTime") != null)
+            if (DBManager.Instance.OpenSQLite(Constant.UNITYDATABASE) && DBManager.Instance.ReadFullTable(Constant.GradeTime) != null)
             {
-                DBManager.Instance.UpdateParameters("GradeTime", new string[] { "opentime", "addtime", "sendtype" },
+                DBManager.Instance.UpdateParameters(Constant.GradeTime, new string[] { "opentime", "addtime", "sendtype" },
                     new object[] { openTime.ToString(), AddTime, canSendApp }, new string[] { "typeId" }, new object[] { 0 });
             }
         }

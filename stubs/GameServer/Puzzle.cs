@@ -168,7 +168,7 @@ namespace GameServer
         JsonData BuyMapBattlePhoto(Account a, PuzzleMap m, PuzzlePlayer p)
         {
             if (!IsFinished(m)) return Status("no_finish");
-            if (!HasPhoto(m, p) && !AddDiamonds(a, -photoPrice)) return Status("withdrawamountmorethanwalletamount");
+            if (!HasPhoto(m, p) && !AddDiamonds(a, -photoPrice)) return Status(StatusNoMoney);
             p.Photo = true;
             return Success("answer", m.Source["answer"]);
         }

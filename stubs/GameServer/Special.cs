@@ -116,7 +116,7 @@ namespace GameServer
                 SpecialType t = SpecialTypeOf(req.Str("type"));
                 if (t == null) return Status("param_error");
                 if (IsSpecialUnlocked(a, t)) return Status("success");
-                if (!AddDiamonds(a, -t.Price)) return Status("withdrawamountmorethanwalletamount");
+                if (!AddDiamonds(a, -t.Price)) return Status(StatusNoMoney);
                 UnlockGameType(a, t.Type.ToString());
                 specialBuyers.TryGetValue(t.Type, out int buyers);
                 specialBuyers[t.Type] = buyers + 1;

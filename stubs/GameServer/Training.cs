@@ -361,7 +361,7 @@ namespace GameServer
                 TrainingTask task = FindTask(req.Str("planTaskId"), out TrainingPlan plan);
                 if (task == null) return Status("param_error");
                 PlanProgress p = ProgressOf(t, plan.PlanId);
-                if (!p.Opened.ContainsKey(task.PlanTaskId)) return Status("nounlock");
+                if (!p.Opened.ContainsKey(task.PlanTaskId)) return Status(StatusLocked);
                 JsonData list = EmptyList();
                 if (task.Puzzles == null)
                 {
@@ -412,7 +412,7 @@ namespace GameServer
                     }
                 if (task == null) return Status("param_error");
                 PlanProgress p = ProgressOf(t, plan.PlanId);
-                if (!p.Opened.ContainsKey(task.PlanTaskId)) return Status("nounlock");
+                if (!p.Opened.ContainsKey(task.PlanTaskId)) return Status(StatusLocked);
                 int value = Math.Max(0, Math.Min(most, Int(req, "value", 0)));
                 p.Stars.TryGetValue(infoId, out int before);
                 if (value > before)

@@ -35,7 +35,7 @@ namespace Soduko.Sql
         /// <summary>
         /// The data-record table; its column DataRecordHelper.COLUMN_onoff holds the log switch.
         /// </summary>
-        public const string Table_DataRecord = "On_Off_Log";
+        public const string Table_DataRecord = Constant.ON_OFF_LOG;
 
         private SqliteConnection connection;
 
