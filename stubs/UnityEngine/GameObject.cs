@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: GameObject with its components and active state. Prefabs and
 // scene content don't exist here, so GetComponent of a concrete component type that is missing
-// adds one (the blank prefab's placeholder), as shared/design.md describes.
+// adds one (the blank prefab's placeholder).
 using System;
 using System.Collections.Generic;
 
