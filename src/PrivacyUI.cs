@@ -177,12 +177,7 @@ public class PrivacyUI : BaseUI
     {
         // The handler is removed before the component is destroyed, so no page callback reaches
         // this screen after closing.
-        if (webView != null)
-        {
-            webView.Stop();
-            webView.OnPageFinished -= OnPageFinished;
-            Destroy(webView);
-        }
+        CloseWebView();
         CloseUI();
 
     }
