@@ -33,19 +33,12 @@ public partial class Sudoku_Checkerboard : MonoBehaviour
             }
             //先记录操作内容
             Recall_Date RD_Temp = GetOneRecallDate(now_Select);
-            // The snapshot is taken before the cell is cleared so that undo can restore it. This
-            // branch pushes and saves on its own and returns, skipping the archive at the end.
+            // The snapshot is taken before the cell is cleared so that undo can restore it, and the
+            // board is saved once it is cleared. This branch pushes and saves on its own and
+            // returns, skipping the archive at the end.
             Ste_Temp.Recall_Date_List.Add(RD_Temp);
             Ste_Temp.time = (int)Global_Data.Instance.GameTimeIndex;
             Global_Data.Instance.Recall_Date_Step.Push(Ste_Temp);
-            if (nowAswer != null)
-            {
-                nowAswer.data = GetRecall_Data();
-                nowAswer.final_data = GetFinal_Data();
-                nowAswer.association_data = GetAssociation_Data();
-                Global_Data.Instance.record_Answer[(int)nowAswer.AnswerType] = nowAswer;
-                Global_Data.Instance.SaveAnswerDB(nowAswer);
-            }
             //先判断是否是填进去过数字，如果有，则要自动填进候选数
             if(SudokuNowList[now_Select] > 0&&!grid_Button[now_Select].isError)
             {
@@ -61,6 +54,14 @@ public partial class Sudoku_Checkerboard : MonoBehaviour
             }
             grid_Button[now_Select].Clear();
             SudokuNowList[now_Select] = 0;
+            if (nowAswer != null)
+            {
+                nowAswer.data = GetRecall_Data();
+                nowAswer.final_data = GetFinal_Data();
+                nowAswer.association_data = GetAssociation_Data();
+                Global_Data.Instance.record_Answer[(int)nowAswer.AnswerType] = nowAswer;
+                Global_Data.Instance.SaveAnswerDB(nowAswer);
+            }
             AutoKeyBoard(false);
             onTouchGridButton(now_Select);
             return;

@@ -335,13 +335,13 @@ public class Sudoku_Checkerboard_Parity : Sudoku_Checkerboard
             r_step.time = (int)Global_Data.Instance.GameTimeIndex;
             Global_Data.Instance.Recall_Date_Step.Push(r_step);
 
+            grid_Button[now_Select].Clear();
+            SudokuNowList[now_Select] = 0;
+
             nowAswer.data = GetRecall_Data();
             nowAswer.final_data = GetFinal_Data();
             Global_Data.Instance.record_Answer[(int)nowAswer.AnswerType] = nowAswer;
             Global_Data.Instance.SaveAnswerDB(nowAswer);
-
-            grid_Button[now_Select].Clear();
-            SudokuNowList[now_Select] = 0;
             AutoKeyBoard(false);
             onTouchGridButton(now_Select);
             return;

@@ -375,7 +375,8 @@ namespace Sudoku.Tests
         }
 
         /// <summary>A game left and the program started again comes back as it was: digits, notes,
-        /// the wrong digit and its count, the used hint, the clock and the undo history.</summary>
+        /// the wrong digit and its count, the used hint, a note erased last, the clock and the undo
+        /// history.</summary>
         [Fact]
         public void ALeftGameResumesAfterARestart()
         {
@@ -394,6 +395,8 @@ namespace Sudoku.Tests
                     first.Run("click " + Board + "Array_Button/Button_Hint");
                     first.Run("click " + Tips + "Tips_ButtonDown");
                     first.Run("wait 5");
+                    Enter(first, 80, 6);
+                    first.Run("click " + Board + "Array_Button/Button_Erasure");
                     clock = first.Run("show").Single(l => l.StartsWith(Board + "Pause_Btn/Game_Time"));
                     first.Run("click " + Board + "Titel/return_Button");
                     first.Run("quit");
@@ -408,11 +411,16 @@ namespace Sudoku.Tests
                     Assert.Contains(Digit(0, 7), board);
                     Assert.True(Empty(board, 2));
                     Assert.Contains(Mark(10, 8), board);
+                    Assert.True(Empty(board, 80));
                     Assert.Contains(Board + "Error_Num Text \"错误：1 / 3\"", board);
                     Assert.Contains(Board + "Array_Button/Button_Hint/AI_icon/Num Text \"0\"", board);
                     string resumed = board.Single(l => l.StartsWith(Board + "Pause_Btn/Game_Time"));
                     Assert.True(string.CompareOrdinal(resumed, clock) >= 0, resumed + " < " + clock);
 
+                    again.Run("click " + Board + "Array_Button/Button_Revocation");
+                    Assert.Contains(Mark(80, 6), again.Run("show"));
+                    again.Run("click " + Board + "Array_Button/Button_Revocation");
+                    Assert.True(Empty(again.Run("show"), 80));
                     again.Run("click " + Board + "Array_Button/Button_Revocation");
                     Assert.Contains(Digit(2, 9), again.Run("show"));
                     again.Run("click " + Board + "Array_Button/Button_Revocation");

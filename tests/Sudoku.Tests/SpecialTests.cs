@@ -259,13 +259,17 @@ namespace Sudoku.Tests
         }
 
         /// <summary>A variant game left and the program started again comes back from the
-        /// difficulty page's offer to continue: its digits, its counted mistake and its undo steps.</summary>
-        [Fact]
-        public void AVariantGameResumesAfterARestart()
+        /// difficulty page's offer to continue: its digits, its counted mistake, a digit erased
+        /// last and its undo steps.</summary>
+        [Theory]
+        [InlineData("killer", "杀手数独")]
+        [InlineData("diagonal", "对角线数独")]
+        [InlineData("parity", "奇偶数独")]
+        public void AVariantGameResumesAfterARestart(string name, string title)
         {
-            Variant v = Variants["killer"];
+            Variant v = Variants[name];
             var (info, answer) = FirstPuzzle(v.Type);
-            int[] open = Enumerable.Range(0, 81).Where(i => info[i] == '0').Take(2).ToArray();
+            int[] open = Enumerable.Range(0, 81).Where(i => info[i] == '0').Take(3).ToArray();
             int wrong = WrongDigit(info, answer, open[1]);
             string url = Game.NoServer();
             string dir = Game.NewDir();
@@ -276,20 +280,27 @@ namespace Sudoku.Tests
                     OpenFirstPuzzle(first, v);
                     Enter(first, v, open[0], answer[open[0]] - '0');
                     Enter(first, v, open[1], wrong);
+                    Enter(first, v, open[2], answer[open[2]] - '0');
+                    first.Run("click " + v.Screen + "Array_Button/Button_Erasure");
                     first.Run("click " + v.Screen + "Titel/return_Button");
                     first.Run("quit");
                 }
                 using (Game again = new Game(url, dir))
                 {
                     OpenVariant(again, v);
-                    Assert.Contains(again.Run("show"), l => l.StartsWith(Select + "BG/ContinueBar") && l.Contains("【杀手数独 入门难度-1】"));
+                    Assert.Contains(again.Run("show"), l => l.StartsWith(Select + "BG/ContinueBar") && l.Contains("【" + title + " 入门难度-1】"));
                     again.Run("click " + Select + "BG/ContinueBar/All_Button/Level_Continue_Btn");
                     var board = again.Run("show");
                     Assert.Contains(v.Screen + "Titel/Name Text \"入门：01\"", board);
                     Assert.Contains(Digit(v, open[0], answer[open[0]] - '0'), board);
                     Assert.Contains(Digit(v, open[1], wrong), board);
+                    Assert.True(Empty(v, board, open[2]));
                     Assert.Contains(v.Screen + "Error_Num Text \"错误：1 / 3\"", board);
 
+                    again.Run("click " + v.Screen + "Array_Button/Button_Revocation");
+                    Assert.Contains(Digit(v, open[2], answer[open[2]] - '0'), again.Run("show"));
+                    again.Run("click " + v.Screen + "Array_Button/Button_Revocation");
+                    Assert.True(Empty(v, again.Run("show"), open[2]));
                     again.Run("click " + v.Screen + "Array_Button/Button_Revocation");
                     Assert.True(Empty(v, again.Run("show"), open[1]));
                     again.Run("click " + v.Screen + "Array_Button/Button_Revocation");
