@@ -258,7 +258,7 @@ public partial class Sudoku_Checkerboard_Analyse : MonoBehaviour
 				grid_Button[i * 9 + Last_green_B].MyImage.color = Color_Table.GetColor(Color_Table.PITCH_ON_NEXT) * ((NowAnswerType == AnswerType.SPECIAL_PARITY && int.Parse(Answer[i * 9 + Last_green_B].ToString()) > 0 && int.Parse(Answer[i * 9 + Last_green_B].ToString()) % 2 == 0) ? new Color(great_color, great_color, great_color, 1) : new Color(1, 1, 1, 1));
 			}
 			// Main-diagonal cells are multiples of 10 (0, 10, … 80). The other diagonal is 8, 16,
-			// … 72, and the second test skips cells already handled as main-diagonal.
+			// … 72, the multiples of 8 between 0 and 80, so the centre, 40, is on both.
 			if (NowAnswerType == AnswerType.SPECIAL_DIAGONAL)
 			{
 				if (now_Select % 10 == 0)
@@ -271,7 +271,7 @@ public partial class Sudoku_Checkerboard_Analyse : MonoBehaviour
 						}
 					}
 				}
-				if (now_Select % 8 == 0 && now_Select % 10 != 0)
+				if (now_Select % 8 == 0 && now_Select > 0 && now_Select < 80)
 				{
 					for (int i = 0; i < 9; i++)
 					{

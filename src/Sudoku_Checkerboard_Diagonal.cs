@@ -196,7 +196,7 @@ public class Sudoku_Checkerboard_Diagonal : Sudoku_Checkerboard
             }
 
             // The anti-diagonal is 8, 16, ..., 72, that is (i + 1) * 8 for i from 0 to 8.
-            if (now_Select % 8 == 0)
+            if (now_Select % 8 == 0 && now_Select > 0 && now_Select < 80)
             {
                 for (int i = 0; i < 9; i++)
                 {
@@ -650,7 +650,7 @@ public class Sudoku_Checkerboard_Diagonal : Sudoku_Checkerboard
                 }
             }
             //副斜线
-            if (now_Select % 8 == 0 && now_Select % 10 != 0)
+            if (now_Select % 8 == 0 && now_Select > 0 && now_Select < 80)
             {
                 for (int i = 0; i < 9; i++)
                 {
@@ -841,7 +841,7 @@ public class Sudoku_Checkerboard_Diagonal : Sudoku_Checkerboard
         }
 
         //副斜线
-        if (now_Select % 8 == 0)
+        if (now_Select % 8 == 0 && now_Select > 0 && now_Select < 80)
         {
             bool isNotError_4 = true;
             for (int i = 0; i < 9; i++)
@@ -909,7 +909,7 @@ public class Sudoku_Checkerboard_Diagonal : Sudoku_Checkerboard
                     }
                 }
             }
-            if (now_Select % 8 == 0 && now_Select % 10 != 0)
+            if (now_Select % 8 == 0 && now_Select > 0 && now_Select < 80)
             {
                 for (int i = 0; i < 9; i++)
                 {
@@ -1025,7 +1025,7 @@ public class Sudoku_Checkerboard_Diagonal : Sudoku_Checkerboard
                 }
             }
         }
-        if (now_Select % 8 == 0 && now_Select % 10 != 0)
+        if (now_Select % 8 == 0 && now_Select > 0 && now_Select < 80)
         {
             for (int i = 0; i < 9; i++)
             {

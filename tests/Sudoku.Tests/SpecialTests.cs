@@ -200,7 +200,8 @@ namespace Sudoku.Tests
         }
 
         /// <summary>With the answer check (填数纠错) off, 对角线 and 奇偶 judge each digit by the rules,
-        /// and the answers filled in still win.</summary>
+        /// and the answers filled in still win. In 对角线's next puzzle the centre, on both
+        /// diagonals, takes its answer 1 as a mistake once R3C7 holds 1 on the other diagonal.</summary>
         [Theory]
         [InlineData("diagonal")]
         [InlineData("parity")]
@@ -214,6 +215,15 @@ namespace Sudoku.Tests
                 game.AnswerCheckOff(v.Screen);
                 game.Fill(v.Screen, v.Cells, info, answer, 81);
                 Assert.Contains(Results + "Bar/Back Button", game.Run("show"));
+                if (name == "diagonal")
+                {
+                    game.Run("click " + Results + "Bar/Next");
+                    Assert.Contains(v.Screen + "Titel/Name Text \"入门：02\"", game.Run("show"));
+                    Enter(game, v, 24, 1);
+                    Assert.Contains(v.Screen + "Error_Num Text \"错误：0 / 3\"", game.Run("show"));
+                    Enter(game, v, 40, 1);
+                    Assert.Contains(v.Screen + "Error_Num Text \"错误：1 / 3\"", game.Run("show"));
+                }
             }
         }
 
