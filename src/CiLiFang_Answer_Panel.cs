@@ -346,7 +346,16 @@ public class CiLiFang_Answer_Panel : BaseUI
                     if ("success" == CommonUtil.getStatus(obj))
                     {
                         JsonData datas = (JsonData)obj;
-                        Json469[nowType, nowType469] = (JsonData)obj;
+                        Json469[Type, Type469] = (JsonData)obj;
+                        // Only data from the server is written to the cache. File and Resources
+                        // data are already on the device.
+                        Write(DataPathPPP, datas);
+                        // A reply for a library or grid size that the player has left meanwhile is
+                        // kept for when it is shown again, and not drawn.
+                        if (nowType != Type || nowType469 != Type469)
+                        {
+                            return;
+                        }
                         if (nowType469 == 2)
                         {
                             havePage = datas["suoukuLibrary"].Count / 18 + ((datas["suoukuLibrary"].Count % 18) > 0 ? 1 : 0);
@@ -357,9 +366,6 @@ public class CiLiFang_Answer_Panel : BaseUI
                         }
                         pageIndex = 0;
                         PageText.text = (pageIndex + 1) + "/" + havePage;
-                        // Only data from the server is written to the cache. File and Resources
-                        // data are already on the device.
-                        Write(DataPathPPP, Json469[nowType, nowType469]);
                         UpdateButton(Json469[nowType, nowType469]);
                         return;
                     }
@@ -637,9 +643,11 @@ public class CiLiFang_Answer_Panel : BaseUI
         param.Add("getGameInfo", 1);
         // Only the ids on this page are sent, so the reply covers this page alone.
         param.Add("libraryIds", CheckLibrary);
+        // The marks are set only while the grid size they were asked for is still shown.
+        int markedType469 = nowType469;
         AnswerService.getSudokuLibraryUserInfo(this, param, (obj) =>
         {
-            if ("success" == CommonUtil.getStatus(obj))
+            if ("success" == CommonUtil.getStatus(obj) && nowType469 == markedType469)
             {
                 JsonData datas = (JsonData)obj;
                 Debuger.Log(CheckLibrary + "-=-=-=--=-=" + datas.ToJson());
